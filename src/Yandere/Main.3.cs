@@ -1,0 +1,1087 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using iRobi;
+
+namespace Yandere
+{
+	public partial class Main : MonoBehaviour
+	{
+		void Sunny()
+		{
+			// Clear weather does not reset snow, so snow that has built up stays visible after
+			// switching to sunny.
+			whether = 0;
+			if (whether1)
+			{
+				Destroy(whether1);
+			}
+			if (whether2)
+			{
+				Destroy(whether2);
+			}
+		}
+		void Rainny()
+		{
+			// Snow is cleared before rain starts so the snow shader and rain never show together.
+			setSnow(0f);
+			whether = 1;
+			// Any previous weather objects are destroyed first so that repeated switches do not
+			// stack particle systems.
+			if (whether1)
+			{
+				Destroy(whether1);
+			}
+			if (whether2)
+			{
+				Destroy(whether2);
+			}
+			// Rain is parented to the player object so the effect follows the player around.
+			whether1 = (GameObject)Instantiate(Resources.Load("Rain Storm Parent Mobile"), CharacterObjects[2].transform);
+			RainInner = FindDeep2(whether1, "RainInner").GetComponent<ParticleSystem>();
+			RainOuter = FindDeep2(whether1, "RainOuter").GetComponent<ParticleSystem>();
+			RainInner.Play();
+			RainOuter.Play();
+		}
+		void ThunderStorm()
+		{
+			setSnow(0f);
+			// Storm uses the same whether value as rain; only the extra lightning object tells the
+			// two apart.
+			whether = 1;
+			if (whether1)
+			{
+				Destroy(whether1);
+			}
+			if (whether2)
+			{
+				Destroy(whether2);
+			}
+			whether1 = (GameObject)Instantiate(Resources.Load("Rain Storm Parent Mobile"), CharacterObjects[2].transform);
+			whether2 = (GameObject)Instantiate(Resources.Load("Lightning Parent Mobile"), CharacterObjects[2].transform);
+			RainInner = FindDeep2(whether1, "RainInner").GetComponent<ParticleSystem>();
+			RainOuter = FindDeep2(whether1, "RainOuter").GetComponent<ParticleSystem>();
+			RainInner.Play();
+			RainOuter.Play();
+		}
+		void setupAllUniform()
+		{
+			for (int i = 0; i < Characters.Count; i++)
+			{
+				if (Characters[i] == null) continue;
+				// Index 2 is the player character throughout this class, so the player's outfit is
+				// never overwritten by the school-wide uniform.
+				if (i == 2) continue;
+				// Only type 0 characters are dressed; together with this skip, the later type
+				// check always holds.
+				if (Characters[i].type != 0) continue;
+				if (!Characters[i].isUniform(i)) continue;
+				if (Characters[i].type == 0)
+				{
+					if (Characters[i].sex == 0 && Characters[i].model == 0)
+					{
+						if (environment.uniform == 0)
+						{
+							// Default uniform: base cosNo 1; every 4th index (0, 4, 8, ...) gets
+							// 10, index 2 mod 4 gets 13. The mod-20 checks come later and
+							// overwrite these for indices 1, 3 and 5 mod 20, e.g. i = 21 ends with
+							// 14, i = 23 with 16, i = 25 with 19.
+							Characters[i].cosNo = 1;
+							if (i % 4 == 0) Characters[i].cosNo = 10;
+							if (i % 4 == 2) Characters[i].cosNo = 13;
+							if (i % 20 == 1) Characters[i].cosNo = 14;
+							if (i % 20 == 3) Characters[i].cosNo = 16;
+							if (i % 20 == 5) Characters[i].cosNo = 19;
+						}
+						else if (environment.uniform == 1)
+						{
+							Characters[i].cosNo = 0;
+						}
+						else if (environment.uniform == 2)
+						{
+							Characters[i].cosNo = 30;
+						}
+						else if (environment.uniform == 3)
+						{
+							Characters[i].cosNo = 31;
+						}
+						else if (environment.uniform == 5)
+						{
+							Characters[i].cosNo = 36;
+						}
+						else if (environment.uniform == 6)
+						{
+							Characters[i].cosNo = 37;
+						}
+						else if (environment.uniform == 7)
+						{
+							Characters[i].cosNo = 38;
+						}
+						else if (environment.uniform == 4)
+						{
+							// Mixed uniform: each student gets an even chance, via Range(0, 10000)
+							// < 5000, of the default pattern or cosNo 0. The roll is per student
+							// and per call, so repeated calls can reshuffle who wears what.
+							if (UnityEngine.Random.Range(0, 10000) < 5000)
+							{
+								Characters[i].cosNo = 1;
+								if (i % 4 == 0) Characters[i].cosNo = 10;
+								if (i % 4 == 2) Characters[i].cosNo = 13;
+								if (i % 20 == 1) Characters[i].cosNo = 14;
+								if (i % 20 == 3) Characters[i].cosNo = 16;
+								if (i % 20 == 5) Characters[i].cosNo = 19;
+							}
+							else
+							{
+								Characters[i].cosNo = 0;
+							}
+						}
+					}
+					else if (Characters[i].sex == 0 && Characters[i].model == 1)
+					{
+						if (environment.uniform == 0)
+						{
+							Characters[i].cosNo = 1;
+						}
+						else if (environment.uniform == 1)
+						{
+							Characters[i].cosNo = 0;
+						}
+						else if (environment.uniform == 2)
+						{
+							Characters[i].cosNo = 30;
+						}
+						else if (environment.uniform == 3)
+						{
+							Characters[i].cosNo = 31;
+						}
+						else if (environment.uniform == 5)
+						{
+							Characters[i].cosNo = 33;
+						}
+						else if (environment.uniform == 6)
+						{
+							Characters[i].cosNo = 34;
+						}
+						else if (environment.uniform == 7)
+						{
+							Characters[i].cosNo = 35;
+						}
+						else if (environment.uniform == 4)
+						{
+							if (UnityEngine.Random.Range(0, 10000) < 5000)
+							{
+								Characters[i].cosNo = 1;
+							}
+							else
+							{
+								Characters[i].cosNo = 0;
+							}
+						}
+					}
+					else if (Characters[i].sex == 1)
+					{
+						// Male students follow uniform2, not uniform. Values 2 and 3 both map to
+						// cosNo 7.
+						if (environment.uniform2 == 0)
+						{
+							Characters[i].cosNo = 6;
+						}
+						else if (environment.uniform2 == 1)
+						{
+							Characters[i].cosNo = 0;
+						}
+						else if (environment.uniform2 == 2)
+						{
+							Characters[i].cosNo = 7;
+						}
+						else if (environment.uniform2 == 3)
+						{
+							Characters[i].cosNo = 7;
+						}
+						else if (environment.uniform2 == 5)
+						{
+							Characters[i].cosNo = 8;
+						}
+						else if (environment.uniform2 == 6)
+						{
+							Characters[i].cosNo = 9;
+						}
+						else if (environment.uniform2 == 7)
+						{
+							Characters[i].cosNo = 10;
+						}
+						else if (environment.uniform2 == 4)
+						{
+							if (UnityEngine.Random.Range(0, 10000) < 5000)
+							{
+								Characters[i].cosNo = 6;
+							}
+							else
+							{
+								Characters[i].cosNo = 0;
+							}
+						}
+					}
+					// setupHair rebuilds the model with the new cosNo; changing cosNo alone does
+					// not alter what is shown.
+					setupHair(i, Characters[i].hairNo, Characters[i].HairReversed, Characters[i].hairColor, Characters[i].eyeColor, Characters[i].megane, Characters[i].cosNo);
+				}
+			}
+		}
+		void setFence()
+		{
+			// The fence spans grid cells ax..bx by ay..by, with each cell 3 units wide. x runs
+			// from -14 to 16, giving 31 wall pieces on each of the south and north sides.
+			int ax = -14;
+			int ay = -41;
+			int bx = 16;
+			int by = 11;
+			GameObject fen = GameObject.Find("/Fence2");
+			GameObject fen2 = (GameObject)Resources.Load("StoneFence_Wall_LOD2");
+			Debug.Log(fen);
+			Debug.Log(fen2);
+
+			Quaternion q = Quaternion.identity;
+			Quaternion q2 = Quaternion.Euler(0, -90, 0);
+			int cx = 0;
+			int cy = ay;
+			for (cx = ax; cx <= bx; cx++)
+			{
+				// The south row is pulled in by 1 unit on z to meet the side walls; z = -41*3 - 1
+				// = -124.
+				Vector3 pos = new Vector3(cx * 3, 0, (cy * 3) - 1);
+				// The wall prefab faces along x by default, so the north and south rows use a -90°
+				// yaw and the side walls use identity.
+				var fff = Instantiate(fen2, Vector3.zero, q2, fen.transform);
+				// The "(Clone)" suffix is stripped so that lookups by name find the pieces by
+				// their prefab name.
+				fff.name = fff.name.Replace("(Clone)", string.Empty);
+				fff.transform.localPosition = pos;
+			}
+			cy = by;
+			cx = ax;
+			for (cx = ax; cx <= bx; cx++)
+			{
+				Vector3 pos = new Vector3(cx * 3, 0, (cy * 3));
+				var fff = Instantiate(fen2, Vector3.zero, q2, fen.transform);
+				fff.name = fff.name.Replace("(Clone)", string.Empty);
+				fff.transform.localPosition = pos;
+			}
+			cx = ax - 1;
+			cy = ay;
+			// The side walls run from ay to by-1, 52 pieces each. They sit one cell outside the x
+			// range with a ±1 offset, e.g. west x = -15*3 + 1 = -44, east x = 17*3 - 1 = 50.
+			for (cy = ay; cy <= by - 1; cy++)
+			{
+				Vector3 pos = new Vector3(cx * 3 + 1, 0, cy * 3 + 1);
+				var fff = Instantiate(fen2, Vector3.zero, q, fen.transform);
+				fff.name = fff.name.Replace("(Clone)", string.Empty);
+				fff.transform.localPosition = pos;
+			}
+			cx = bx + 1;
+			cy = ay;
+			for (cy = ay; cy <= by - 1; cy++)
+			{
+				Vector3 pos = new Vector3(cx * 3 - 1, 0, cy * 3 + 1);
+				var fff = Instantiate(fen2, Vector3.zero, q, fen.transform);
+				fff.name = fff.name.Replace("(Clone)", string.Empty);
+				fff.transform.localPosition = pos;
+			}
+		}
+		/// <summary>
+		/// The wait of 0.1 s lets the thrown object finish its own setup before owner, timer and
+		/// zansu are overwritten here.
+		/// </summary>
+		public System.Collections.IEnumerator setTrowingKnife(GameObject obj, int no2)
+		{
+			yield return new WaitForSeconds(0.1f);
+			ball2 tk = obj.GetComponent<ball2>();
+			tk.owner = no2;
+			tk.timer = 2f;
+			tk.zansu = 1;
+		}
+		/// <summary>
+		/// Snow rises by 0.02 every 2 s, and 0.6 is applied as a scale. The break at 1.0 is reached
+		/// at about 50 steps, after roughly 100 s, so _Snow peaks near 0.6.
+		/// </summary>
+		private System.Collections.IEnumerator makeSnow()
+		{
+			float snow = 0f;
+			for (int i = 0; i < 50; i++)
+			{
+				yield return new WaitForSeconds(2f);
+				snow += 0.02f;
+				setSnow(snow * 0.6f);
+				if (snow >= 1f) break;
+			}
+		}
+		void setSnow(float snow)
+		{
+			Shader shader1 = Shader.Find("Mobile/Diffuse");
+			Shader shader2 = Shader.Find("Custom/Snow2");
+			for (int i = 0; i < snowMaterials.Length; i++)
+			{
+				// Exactly 0 swaps back to the plain diffuse shader, so the snow shader only runs
+				// while snow is present. Any tiny nonzero value keeps the snow shader on.
+				if (snow == 0f)
+				{
+					snowMaterials[i].shader = shader1;
+				}
+				else
+				{
+					snowMaterials[i].shader = shader2;
+					// _Snow is only set while the snow shader is active; the diffuse shader would
+					// ignore it.
+					snowMaterials[i].SetFloat("_Snow", snow);
+				}
+			}
+		}
+		void setOutline()
+		{
+			Shader shader1 = Shader.Find("Toony Colors Free/Regular");
+			Shader shader2 = Shader.Find("Toony Colors Free/Outline");
+			Shader shader3 = Shader.Find("Toon/Face");
+			Shader shader4 = Shader.Find("Toon/FaceOutline");
+			Shader shader5 = Shader.Find("Toon/HairEyeDecal");
+			Shader shader6 = Shader.Find("Toon/HairEyeDecalOutline");
+
+			// The player's myHair2 material is switched as well because it is not covered by the
+			// shared material arrays.
+			if (Characters[2].myHair2 != null)
+			{
+				// Each material group alternates between a plain shader and its outline twin. Face
+				// materials and male hair/face materials have their own shader pairs.
+				if (environment.outline)
+				{
+					Characters[2].myHair2.material.shader = shader2;
+				}
+				else
+				{
+					Characters[2].myHair2.material.shader = shader1;
+				}
+			}
+			for (int i = 0; i < hairMaterials.Length; i++)
+			{
+				if (environment.outline)
+				{
+					hairMaterials[i].shader = shader2;
+				}
+				else
+				{
+					hairMaterials[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < costuneMaterials.Length; i++)
+			{
+				if (environment.outline)
+				{
+					costuneMaterials[i].shader = shader2;
+				}
+				else
+				{
+					costuneMaterials[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < maleCos.Length; i++)
+			{
+				if (environment.outline)
+				{
+					maleCos[i].shader = shader2;
+				}
+				else
+				{
+					maleCos[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < NakahairMaterials.Length; i++)
+			{
+				if (environment.outline)
+				{
+					NakahairMaterials[i].shader = shader2;
+				}
+				else
+				{
+					NakahairMaterials[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < hair01.Length; i++)
+			{
+				if (environment.outline)
+				{
+					hair01[i].shader = shader2;
+				}
+				else
+				{
+					hair01[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < hair02.Length; i++)
+			{
+				if (environment.outline)
+				{
+					hair02[i].shader = shader2;
+				}
+				else
+				{
+					hair02[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < hair03.Length; i++)
+			{
+				if (environment.outline)
+				{
+					hair03[i].shader = shader2;
+				}
+				else
+				{
+					hair03[i].shader = shader1;
+				}
+			}
+			for (int i = 0; i < faceMaterials.Length; i++)
+			{
+				if (environment.outline)
+				{
+					faceMaterials[i].shader = shader4;
+				}
+				else
+				{
+					faceMaterials[i].shader = shader3;
+				}
+			}
+			for (int i = 0; i < maleHairFace.Length; i++)
+			{
+				if (environment.outline)
+				{
+					maleHairFace[i].shader = shader6;
+				}
+				else
+				{
+					maleHairFace[i].shader = shader5;
+				}
+			}
+		}
+		void allWindowFalse()
+		{
+			// Sound and chat are stopped before the panels are hidden so nothing keeps playing
+			// behind a closed window.
+			stopSound2();
+			chatOff();
+			SetActive(canvas, "SmartPhone", false);
+			SetActive(canvas, "SetupMenu", false);
+			SetActive(canvas, "Move", false);
+			SetActive(canvas, "Mission", false);
+			SetActive(canvas, "Kakunin", false);
+			SetActive(canvas, "Chat", false);
+			SetActive(canvas, "Ghost", false);
+		}
+
+		/// <summary>
+		/// b is an item id. Most ids toggle an accessory on the player (index 2) or set a fixed
+		/// hair or outfit number. Some ids fall through several independent if-blocks, so the order
+		/// of these checks matters.
+		/// </summary>
+		public void setLockItems(int b)
+		{
+			GameObject ob;
+			if (b == 2)
+			{
+				// Cat ears: if any ear set is worn, pressing any of ids 2, 3 or 38 removes all of
+				// them rather than switching sets. nekoMimi records the set as 1, 2 or 3.
+				if (Characters[2].nekoMimi >= 1)
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko01");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko02");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko03");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 0;
+				}
+				else
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko02");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko03");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 1;
+					ob = (GameObject)Instantiate(Resources.Load("Neko01"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			} else if (b == 3)
+			{
+				if (Characters[2].nekoMimi >= 1)
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko01");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko02");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko03");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 0;
+				}
+				else
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko01");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko03");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 2;
+					ob = (GameObject)Instantiate(Resources.Load("Neko02"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			} else if (b == 38)
+			{
+				if (Characters[2].nekoMimi >= 1)
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko01");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko02");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko03");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 0;
+				}
+				else
+				{
+					GameObject ff;
+					ff = FindDeep(CharacterObjects[2], "Neko01");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					ff = FindDeep(CharacterObjects[2], "Neko02");
+					if (ff)
+					{
+						Destroy(ff);
+					}
+					Characters[2].nekoMimi = 3;
+					ob = (GameObject)Instantiate(Resources.Load("Neko03"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			} else if (b == 43)
+			{
+				Characters[2].hairNo = 29;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 44)
+			{
+				Characters[2].hairNo = 30;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 42)
+			{
+				GameObject ff;
+				ff = FindDeep(CharacterObjects[2], "scarf");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				else
+				{
+					ob = (GameObject)Instantiate(Resources.Load("scarf"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			} else if (b == 41)
+			{
+				Characters[2].hairNo = 28;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 40)
+			{
+				Characters[2].hairNo = 27;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 39)
+			{
+				Characters[2].hairNo = 26;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 4)
+			{
+				Characters[2].hairNo = 17;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			} else if (b == 22)
+			{
+				Characters[2].hairNo = 19;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			// Hats are mutually exclusive. Pressing the hat already worn only removes it;
+			// otherwise every entry in hats is cleared before the new hat is equipped.
+			if (b == 45)
+			{
+				GameObject ff;
+				ff = FindDeep(CharacterObjects[2], "Soldier_helmet");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				ff = FindDeep(CharacterObjects[2], "Hairband");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				ff = FindDeep(CharacterObjects[2], "XmasHat");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				else
+				{
+					for (int i = 0; i < hats.Length; i++)
+					{
+						ff = FindDeep(CharacterObjects[2], hats[i]);
+						if (ff)
+						{
+							Destroy(ff);
+						}
+					}
+					ob = (GameObject)Instantiate(Resources.Load("hats/XmasHat"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+			if (b == 23)
+			{
+				GameObject ff;
+				ff = FindDeep(CharacterObjects[2], "PoliceCap");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				ff = FindDeep(CharacterObjects[2], "Soldier_helmet");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				else
+				{
+					for (int i = 0; i < hats.Length; i++)
+					{
+						ff = FindDeep(CharacterObjects[2], hats[i]);
+						if (ff)
+						{
+							Destroy(ff);
+						}
+					}
+					ob = (GameObject)Instantiate(Resources.Load("Soldier_helmet"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+			if (b == 30)
+			{
+				GameObject ff;
+				ff = FindDeep(CharacterObjects[2], "Soldier_helmet");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				ff = FindDeep(CharacterObjects[2], "PoliceCap");
+				if (ff)
+				{
+					Destroy(ff);
+				}
+				else
+				{
+					for (int i = 0; i < hats.Length; i++)
+					{
+						ff = FindDeep(CharacterObjects[2], hats[i]);
+						if (ff)
+						{
+							Destroy(ff);
+						}
+					}
+					ob = (GameObject)Instantiate(Resources.Load("hats/PoliceCap"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+			// Ribbons: ids 31..37 map to "ribbon" and "ribbon 1".."ribbon 6". All ribbons are
+			// removed first. i2 turns false only when the one just pressed was already worn, so
+			// that press acts as an unequip.
+			if (b >= 31 && b <= 37)
+			{
+				bool i2 = true;
+				GameObject ff;
+				ff = FindDeep(CharacterObjects[2], "ribbon");
+				if (ff)
+				{
+					if (b == 31) i2 = false;
+					Destroy(ff);
+				}
+				for (int i = 1; i <= 6; i++)
+				{
+					ff = FindDeep(CharacterObjects[2], "ribbon " + i);
+					if (ff)
+					{
+						if (b - 31 == i) i2 = false;
+						Destroy(ff);
+					}
+				}
+				if (i2)
+				{
+					if (b == 31)
+					{
+						ob = (GameObject)Instantiate(Resources.Load("ribbon"));
+					}
+					else
+					{
+						ob = (GameObject)Instantiate(Resources.Load("ribbon " + (b - 31)));
+					}
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+					Characters[2].ribbonObj = ob;
+				}
+			}
+			if (b == 24)
+			{
+				GameObject tt;
+				tt = FindDeep(CharacterObjects[2], "Hairband");
+				if (tt)
+				{
+					Destroy(tt);
+				}
+				else
+				{
+					ob = (GameObject)Instantiate(Resources.Load("Hairband"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+			if (b == 25)
+			{
+				Characters[2].hairNo = 22;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			// This else-if chain is separate from the one above, so ids already handled earlier
+			// (for example 5..15 are not) must not be reused here.
+			if (b == 26)
+			{
+				Characters[2].hairNo = 23;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			else if (b == 27)
+			{
+				Characters[2].isLongSkirt = true;
+				Characters[2].cosNo = 25;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			else if (b == 28)
+			{
+				Characters[2].hairNo = 24;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			else if (b == 29)
+			{
+				Characters[2].hairNo = 25;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			else if (b >= 5 && b <= 15)
+			{
+				// Outfit ids 5..15 map to cosNo 14..24, e.g. b = 5 gives 14.
+				Characters[2].cosNo = b + 9;
+				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
+			}
+			else if (b == 16)
+			{
+				GameObject dd = FindDeep(CharacterObjects[2], "Headphone");
+				if (dd)
+				{
+					Destroy(dd);
+				}
+				// Pressing the headphone id already equipped removes it and returns early. Any
+				// other headphone id replaces the current one.
+				if (Characters[2].headphone == b)
+				{
+					Characters[2].headphone = 0;
+					return;
+				}
+				else if (Characters[2].headphone != b)
+				{
+					Characters[2].headphone = b;
+					ob = (GameObject)Instantiate(Resources.Load("Headphone"));
+					ob.name = ob.name.Replace("(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+			else if (b >= 17 && b <= 21)
+			{
+				GameObject dd = FindDeep(CharacterObjects[2], "Headphone");
+				if (dd)
+				{
+					Destroy(dd);
+				}
+				if (Characters[2].headphone == b)
+				{
+					Characters[2].headphone = 0;
+					return;
+				}
+				else if (Characters[2].headphone != b)
+				{
+					Characters[2].headphone = b;
+					ob = (GameObject)Instantiate(Resources.Load("Headphone" + (b - 15).ToString()));
+					// Prefabs "Headphone2".."Headphone6" are renamed to plain "Headphone" so the
+					// removal lookup above finds them whichever variant is worn.
+					ob.name = ob.name.Replace((b - 15).ToString() + "(Clone)", string.Empty);
+					Characters[2].AcceEquip(ob);
+				}
+			}
+		}
+
+		//セーブ・ロード
+		public void playLoad(int no)
+		{
+			string s = string.Empty;
+			if (no == 1)
+			{
+				s = "p1";
+			}
+			else
+			{
+				s = "p2";
+			}
+			// The load reads into the *Two objects and resets the *One objects; userCopy and
+			// userCopy2 then carry the data across. Slot 1 uses keys p1/p1b and any other number
+			// uses p2/p2b.
+			PlayerDataTwo = SaveData.GetClass<PlayerData>(s, new PlayerData());
+			PlayerDataOne = new PlayerData();
+			userCopy();
+			if (no == 1)
+			{
+				s = "p1b";
+			}
+			else
+			{
+				s = "p2b";
+			}
+			PlayerDataExtraTwo = SaveData.GetClass<user2>(s, new user2());
+			PlayerDataExtraOne = new user2();
+			userCopy2();
+			state = 12;
+			// After loading, the clock is reset to morning: 25200 s is 7:00. State and schedule
+			// are restored alongside it, matching the message shown below.
+			datetime = 25200f;
+			timeSchedule = 0f;
+			copyUser2chcc();
+			if (English)
+			{
+				Characters[2].showMessage("Load Game: Time goes back to morning \n but Eval and Money are restored");
+			}
+			else
+			{
+				Characters[2].showMessage("ロードゲームでは時間は朝に戻ります\n信頼度や所持金は保存されています。");
+			}
+		}
+		string getName(int no2)
+		{
+			// A custom player name overrides the generated one only when it is not empty.
+			if (no2 == playerNo && environment.userName != string.Empty)
+			{
+				return environment.userName;
+			}
+			if (English)
+			{
+				return getLname(no2) + " " + getFname(no2);
+			}
+			else
+			{
+				// Japanese order puts the given name first with no separator; English puts lname
+				// first with a space.
+				return getFname(no2) + string.Empty + getLname(no2);
+			}
+		}
+		string getFname(int no2)
+		{
+			if (English)
+			{
+				return fnamesE[Characters[no2].fname];
+			}
+			else
+			{
+				return fnames[Characters[no2].fname];
+			}
+		}
+		string getLname(int no2)
+		{
+			if (English)
+			{
+				// These fixed ids get a hard-coded name instead of the lname table entry. Any
+				// other id falls through to the table lookup.
+				if (no2 == 7)
+				{
+					return "Sora";
+				}
+				else if (no2 == 14)
+				{
+					return "Asato";
+				}
+				else if (no2 == 22)
+				{
+					return "Kyota";
+				}
+				else if (no2 == 30)
+				{
+					return "Keiya";
+				}
+				else if (no2 == 45)
+				{
+					return "Rin";
+				}
+				else if (no2 == 34)
+				{
+					return "Hayato";
+				}
+				else if (no2 == 36)
+				{
+					return "Daiki";
+				}
+				else if (no2 == 40)
+				{
+					return "Yoshiki";
+				}
+				else if (no2 == 44)
+				{
+					return "Akira";
+				}
+				else if (no2 == 38)
+				{
+					return "Yutaro";
+				}
+			}
+			else
+			{
+				if (no2 == 7)
+				{
+					return "そら";
+				}
+				else if (no2 == 14)
+				{
+					return "あさと";
+				}
+				else if (no2 == 22)
+				{
+					return "きょうた";
+				}
+				else if (no2 == 30)
+				{
+					return "けいや";
+				}
+				else if (no2 == 45)
+				{
+					return "りん";
+				}
+				else if (no2 == 34)
+				{
+					return "はやと";
+				}
+				else if (no2 == 36)
+				{
+					return "だいき";
+				}
+				else if (no2 == 40)
+				{
+					return "よしき";
+				}
+				else if (no2 == 44)
+				{
+					return "あきら";
+				}
+				else if (no2 == 38)
+				{
+					return "ゆうたろう";
+				}
+			}
+			if (English)
+			{
+				return lnamesE[Characters[no2].lname];
+			}
+			else
+			{
+				return lnames[Characters[no2].lname];
+			}
+		}
+		public void playSave(int no)
+		{
+			// Environment and character state are copied into PlayerDataOne and PlayerDataExtraOne
+			// before writing. Both save keys of a slot are flushed separately, so both must be
+			// written for a load to match.
+			envSave();
+			copyChcc2user();
+			string s = string.Empty;
+			if (no == 1)
+			{
+				s = "p1";
+			}
+			else
+			{
+				s = "p2";
+			}
+			SaveData.SetClass<PlayerData>(s, PlayerDataOne);
+			SaveData.Save();
+			if (no == 1)
+			{
+				s = "p1b";
+			}
+			else
+			{
+				s = "p2b";
+			}
+			SaveData.SetClass<user2>(s, PlayerDataExtraOne);
+			SaveData.Save();
+			if (English)
+			{
+				Characters[2].showMessage("SAVE GAME");
+			}
+			else
+			{
+				Characters[2].showMessage("ゲームセーブ");
+			}
+		}
+	}
+}
