@@ -1,22 +1,28 @@
 using System;
-using UnityEngine;
 
 namespace Example
 {
     /// <summary>
-    /// Does the host's part: builds the scene, runs frames, maps typed keys to the game's input
-    /// and prints what the HUD shows. One line of keys per frame; "quit" or end of input stops.
+    /// Starts the game in the example scene and plays it from typed keys: one line a frame (see
+    /// Scene.Frame), a number alone runs that many frames; "quit" or end of input stops. After each
+    /// line it prints what the HUD shows.
     /// </summary>
     public static class Program
     {
         public static void Main(string[] args)
         {
+            // the language the player chose: en or es on the command line, else Japanese
+            Yandere.Main.English = args.Length > 0 && args[0] == "en";
+            Yandere.Main.Spanish = args.Length > 0 && args[0] == "es";
+            Yandere.Main.Lang = Yandere.Main.English ? 1 : Yandere.Main.Spanish ? 2 : 0;
             Scene.Build();
-            Console.WriteLine("Keys per line, then Enter: one frame. quit: stop.");
+            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, quit.");
+            Console.WriteLine(Scene.Hud());
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
-                Scene.Frame(line);
+                int n = int.TryParse(line, out var k) ? k : 1;
+                for (int i = 0; i < n; i++) Scene.Frame(n == 1 ? line : "");
                 Console.WriteLine(Scene.Hud());
             }
         }

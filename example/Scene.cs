@@ -1,27 +1,173 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Yandere;
 
 namespace Example
 {
-    /// <summary>The scene the started code looks up, built by hand as the host's scene file would hold it.</summary>
+    /// <summary>
+    /// The host's part: the scene the started code looks up (only the named objects, components
+    /// and prefabs it needs), as the engine's scene file would hold it; input and frames.
+    /// </summary>
     public static class Scene
     {
-        static Transform walker;
-        static Collider walkerCollider;
-        static Yandere.DoorOpen door;
+        public static Main main;
 
-        public static void Build()
+        /// <summary>The school with the player (characterNo 2) and the given students (numbers from 3).</summary>
+        public static Main Build(int students = 2)
         {
             Host.Reset();
-            door = new GameObject("EntranceDoor").AddComponent<Yandere.DoorOpen>();
-            door.transform.position = new Vector3(0, 0, 3);
-            door.doorL = Child(door.gameObject, "doorL").gameObject;
-            door.doorR = Child(door.gameObject, "doorR").gameObject;
-            var bike = new GameObject("mountine_bike2");
-            foreach (var n in new[] { "Cylinder098", "PedalPivot", "HandleSet" }) Child(bike, n);
-            bike.AddComponent<bikeTear>();
-            walkerCollider = new GameObject("p_Sakura").AddComponent<CapsuleCollider>();
-            walker = walkerCollider.transform;
+            Environment.SetEnvironmentVariable("YANDERE_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "yandere-example"));
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 2, -4);
+            Prefabs();
+
+            var canvas = new GameObject("Canvas");
+            var game = Child(canvas, "Game");
+            foreach (var n in new[] { "crosshair", "crosshair2", "Panel" }) Child(game, n).gameObject.AddComponent<Image>();
+            foreach (var n in new[] { "Text", "ActionText", "ActionText (1)", "ActionText (2)", "ActionStatic", "StatusText2", "Message" })
+                Child(game, n).gameObject.AddComponent<Text>();
+            Child(Child(canvas, "Kuji").gameObject, "KujiText").gameObject.AddComponent<Text>();
+            foreach (var n in new[] { "SmartPhone", "SetupMenu", "Move", "Mission", "Kakunin", "Chat", "Ghost" }) Child(canvas, n);
+            var pads = Child(canvas, "Pads").gameObject;
+
+            main = new GameObject("Main").AddComponent<Main>();
+            Assets(main);
+            main.audioSource = main.gameObject.AddComponent<AudioSource>();
+            main.audioSource2 = main.gameObject.AddComponent<AudioSource>();
+            main.PanelImage = game.Find("Panel").GetComponent<Image>();
+            main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
+            main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
+            main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
+            main._joypadB = Child(pads, "B").gameObject.AddComponent<Joypad>();
+            main._joypadX = Child(pads, "X").gameObject.AddComponent<Joypad>();
+            main._joypadY = Child(pads, "Y").gameObject.AddComponent<Joypad>();
+            main._joypadL = Child(pads, "L").gameObject.AddComponent<Joypad>();
+            main._joypadR = Child(pads, "R").gameObject.AddComponent<Joypad>();
+            main._joystickL = Child(pads, "StickL").gameObject.AddComponent<Joystick>();
+            main._joystickR = Child(pads, "StickR").gameObject.AddComponent<JoystickR>();
+            Main.axis = 2;
+            // interaction points: 1 stall, 2 4 17 seats, 3 18 beds, 5 8 baths, 19 toilet, 22 incinerator
+            var points = new GameObject("Points");
+            main.points = Enumerable.Range(0, 23).Select(i => Child(points, "point" + i).gameObject).ToArray();
+            for (int i = 0; i < 23; i++) main.points[i].transform.position = new Vector3(100 + i * 10, 0, 100);
+            main.liftStart = Child(points, "liftStart").gameObject;
+            main.liftGoal = Child(points, "liftGoal").gameObject;
+            main.liftStart.transform.position = new Vector3(-100, 0, 0);
+            main.SpawnZ3 = Child(points, "SpawnZ3").gameObject;
+            main.SpawnZ3.transform.position = new Vector3(-100, 0, 50);
+            new GameObject("Main2").AddComponent<Main2>();
+            new GameObject("Fence2");
+            new GameObject("GunTarget");
+
+            var way = new GameObject("WayPoint");
+            for (int i = 0; i < 6; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
+            foreach (var n in new[] { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" })
+                Child(way, n).position = new Vector3(20, 0, n.Length);
+            var school = new GameObject("School");
+            var toilet = Child(school, "Toilet").gameObject;
+            foreach (var n in new[] { "MirrorCamera", "Toilet01", "Toilet02", "Toilet03" }) Child(toilet, n).position = new Vector3(-30, 0, n.Length);
+            Child(Child(school, "TeacherRoom").gameObject, "Chair (6)").position = new Vector3(30, 0, -30);
+            Child(school, "shop2").position = new Vector3(40, 0, -40);
+            var all = new GameObject("SCHOOL_ALL");
+            Child(Child(all, "lockers"), "locker1").position = new Vector3(-40, 0, 10);
+            var restaurant = Child(all, "RESTAURANT");
+            foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
+            Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
+            foreach (var n in new[] { "ball", "ball2", "ball3" })
+            {
+                var ball = new GameObject(n);
+                ball.transform.position = new Vector3(60, 0, n.Length * 3);
+                ball.AddComponent<Rigidbody>(); ball.AddComponent<SphereCollider>().radius = 0.1f;
+            }
+
+            Player(0, 0);
+            for (int i = 0; i < students; i++) Student(3 + i, i % 2, new Vector3(i * 2 - 1, 0, 3));
             Host.Step();
+            return main;
+        }
+
+        /// <summary>The player root p_Sakura: Character number 2, with its bones and UI children.</summary>
+        public static Character Player(int sex, int model) =>
+            Body("p_Sakura", 2, 0, sex, model, Vector3.zero, true);
+
+        public static Character Student(int no, int sex, Vector3 pos) =>
+            Body("npc", no, 0, sex, 0, pos, false);
+
+        static Character Body(string name, int no, int type, int sex, int model, Vector3 pos, bool player)
+        {
+            var root = new GameObject(name);
+            root.transform.position = pos;
+            root.AddComponent<AudioSource>();
+            root.AddComponent<Rigidbody>().isKinematic = true;
+            root.AddComponent<CharacterController>();
+            root.AddComponent<NavMeshAgent>();
+            root.AddComponent<FixedJoint>();
+            root.AddComponent<LineRenderer>();
+            var mec = Child(root, sex == 1 ? "m01_h_noRag" : model == 1 ? "f05_h_noRag" : "f02_h_noRag").gameObject;
+            (player ? root : mec).AddComponent<Animator>();
+            var skin = Child(mec, sex == 1 ? "m01_schoolwear_000_h" : "f02_h_Merged").gameObject.AddComponent<SkinnedMeshRenderer>();
+            skin.sharedMaterials = new[] { new Material(), new Material(), new Material() };
+            var hips = Child(mec, "Hips"); hips.localPosition = new Vector3(0, 1, 0);
+            hips.gameObject.AddComponent<Rigidbody>();
+            var spine = Child(hips.gameObject, "Spine");
+            var neck = Child(spine.gameObject, "Neck"); neck.localPosition = new Vector3(0, 0.4f, 0);
+            var head = Child(neck.gameObject, "Head"); head.localPosition = new Vector3(0, 0.1f, 0);
+            foreach (var n in new[] { "jaw", "eyebrow_b_Left", "eyebrow_b_Right", "eye_Right", "eye_Left" }) Child(head.gameObject, n);
+            var rh = Child(spine.gameObject, "RightHand"); rh.localPosition = new Vector3(0.3f, 0, 0.2f);
+            Child(spine.gameObject, "LeftHand").localPosition = new Vector3(-0.3f, 0, 0.2f);
+            Child(rh.gameObject, "writing_implements01_pen");
+            Child(rh.gameObject, "chalk01_white");
+            var ui = Child(root, "characterUI").gameObject;
+            foreach (var n in new[] { "FukidasiImage", "SmileImage", "NamidaImage", "WarnImage" }) Child(ui, n).gameObject.AddComponent<SpriteRenderer>();
+            foreach (var n in new[] { "FukidasiText", "StatusText", "StatusTextOutline" }) Child(ui, n).gameObject.AddComponent<TextMesh>();
+            Child(ui, "HeartParticle").gameObject.AddComponent<ParticleSystem>();
+            Child(root, "RIK"); Child(root, "LIK");
+            var c = root.AddComponent<Character>();
+            c.characterNo = no; c.type = type; c.sex = sex; c.model = model;
+            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 0;
+            return c;
+        }
+
+        /// <summary>The prefabs the code loads, as blank placeholders with the children and components it looks up.</summary>
+        static void Prefabs()
+        {
+            var rain = new GameObject("Rain Storm Parent Mobile");
+            Child(rain, "RainInner").gameObject.AddComponent<ParticleSystem>();
+            Child(rain, "RainOuter").gameObject.AddComponent<ParticleSystem>();
+            Host.RegisterPrefab("Rain Storm Parent Mobile", rain);
+            for (int i = 1; i <= 30; i++)
+            {
+                var hair = new GameObject("Hair00" + i);
+                hair.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material() };
+                Child(hair, "Hair").gameObject.AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material(), new Material() };
+                Host.RegisterPrefab("hairs/Hair00" + i, hair);
+            }
+            foreach (var n in new[] { "m01_hair", "m02_hair", "m03_hair", "megane", "megane2", "megane3" })
+            {
+                var g = new GameObject(n);
+                g.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material() };
+                Host.RegisterPrefab("hairs/" + n, g);
+            }
+        }
+
+        /// <summary>The art the inspector would hold: a blank placeholder in every asset slot of Main.</summary>
+        static void Assets(Main m)
+        {
+            foreach (var f in typeof(Main).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.FieldType == typeof(AudioClip)) f.SetValue(m, new AudioClip { name = f.Name });
+                else if (f.FieldType == typeof(Material)) f.SetValue(m, new Material { name = f.Name });
+                else if (f.FieldType == typeof(Mesh)) f.SetValue(m, new Mesh { name = f.Name });
+                else if (f.FieldType == typeof(Material[]))
+                    f.SetValue(m, Enumerable.Range(0, 64).Select(i => new Material { name = f.Name + i }).ToArray());
+                else if (f.FieldType == typeof(Mesh[]))
+                    f.SetValue(m, Enumerable.Range(0, 64).Select(i => new Mesh { name = f.Name + i }).ToArray());
+            }
         }
 
         public static Transform Child(GameObject parent, string name)
@@ -30,17 +176,46 @@ namespace Example
             t.SetParent(parent.transform, false);
             return t;
         }
+        static Transform Child(Transform parent, string name) => Child(parent.gameObject, name);
 
-        /// <summary>w/a/s/d move the walker a step; the host reports the door's trigger.</summary>
-        public static void Frame(string keys)
+        static readonly string held = "xr";
+
+        /// <summary>
+        /// One frame of typed keys: A B X Y L R tap a pad, x and r hold X and R while they are typed
+        /// on following lines, w a s d push the left stick. Then the frame runs.
+        /// </summary>
+        public static void Frame(string keys, float deltaTime = 1f / 30)
         {
-            foreach (char k in keys)
-                walker.position += k switch { 'w' => Vector3.forward, 's' => Vector3.back, 'a' => Vector3.left, 'd' => Vector3.right, _ => Vector3.zero } * 0.5f;
-            door.SendMessage(Vector3.Distance(walker.position, door.transform.position) < 1.5f ? "OnTriggerStay" : "OnTriggerExit", walkerCollider);
-            Host.Step(1f / 30);
+            var e = new PointerEventData();
+            Joypad[] pads = { main._joypadA, main._joypadB, main._joypadX, main._joypadY, main._joypadL, main._joypadR };
+            string names = "ABXYLR";
+            for (int i = 0; i < 6; i++)
+            {
+                bool hold = held.Contains(char.ToLower(names[i])) && keys.Contains(char.ToLower(names[i]));
+                if (keys.Contains(names[i]) || (hold && !pads[i].isDown)) pads[i].OnPointerDown(e);
+                else if (!hold && pads[i].isDown && !keys.Contains(names[i])) pads[i].OnPointerUp(e);
+            }
+            var stick = main._joystickL;
+            var d = new Vector2((keys.Contains('d') ? 1 : 0) - (keys.Contains('a') ? 1 : 0), (keys.Contains('w') ? 1 : 0) - (keys.Contains('s') ? 1 : 0));
+            var at = stick.transform.position;
+            e.position = new Vector2(at.x + d.x * 100, at.y + d.y * 100);
+            if (d.x != 0 || d.y != 0) stick.OnDrag(e); else stick.OnPointerUp(e);
+            Host.Step(deltaTime);
+            for (int i = 0; i < 6; i++) if (keys.Contains(names[i])) pads[i].OnPointerUp(e);
         }
 
-        public static string Hud() =>
-            $"at {walker.position}  door L {door.doorL.transform.localPosition.x:F2} R {door.doorR.transform.localPosition.x:F2}";
+        /// <summary>What the HUD shows: the action texts, the message and the talk bubbles.</summary>
+        public static string Hud()
+        {
+            var sb = new StringBuilder();
+            foreach (var n in new[] { "ActionText", "ActionText (1)", "ActionText (2)", "ActionStatic", "Message" })
+            {
+                var t = GameObject.Find("/Canvas/Game/" + n)?.GetComponent<Text>();
+                if (t != null && t.text != "") sb.AppendLine(n + ": " + t.text);
+            }
+            foreach (var c in Main.Characters.Where(c => c != null && c.Fukidasi && c.Fukidasi.activeSelf && c.fukidasi))
+                sb.AppendLine(c.name + " #" + c.characterNo + " says: " + c.fukidasi.text);
+            return sb.ToString().TrimEnd();
+        }
     }
 }

@@ -372,5 +372,59 @@ namespace Yandere
 				}
 			}
 		}
+
+		private void Update()
+		{
+			// An NPC is set up (bones, HUD bubble, looks, animation and agent on) on its first frame;
+			// useLOD 1 marks it done. Sounds are heard within 20 of the camera.
+			if (this.characterNo != 2 && this.useLOD == 0)
+			{
+				this.useLOD = 1;
+				this.setupNPC(this.characterNo, true);
+			}
+			this.distCamera = Vector3.Distance(this.cameraTransform.position, base.transform.position);
+			// Timers count down while above zero.
+			float dt = Time.deltaTime;
+			this.timer -= this.timer > 0f ? dt : 0f;
+			this.timer2 -= this.timer2 > 0f ? dt : 0f;
+			this.timer3 -= this.timer3 > 0f ? dt : 0f;
+			this.timer4 -= this.timer4 > 0f ? dt : 0f;
+			this.ztimer -= this.ztimer > 0f ? dt : 0f;
+			this.talkTimer -= this.talkTimer > 0f ? dt : 0f;
+			this.kissTimer -= this.kissTimer > 0f ? dt : 0f;
+			this.pointTimer -= this.pointTimer > 0f ? dt : 0f;
+			// The message and the speech bubble go away when their time is up.
+			if (this.mesTimer > 0f && (this.mesTimer -= dt) <= 0f)
+			{
+				this.showMessage(string.Empty);
+			}
+			if (this.ballonTalkTimer > 0f && (this.ballonTalkTimer -= dt) <= 0f)
+			{
+				this.showTalkText(string.Empty);
+			}
+			if (this.characterNo == 2 && !Main.Auto)
+			{
+				// The player's prompts last one frame: its frame shows this frame's.
+				this.showActionText(string.Empty);
+				this.showActionText1(string.Empty);
+				this.showActionText2(string.Empty);
+				this.Player2();
+			}
+			else if (!this.isDead && !this.freeze && !this.wait && this.agent && this.agent.enabled)
+			{
+				// NPCs (and the player in auto mode) look at their goal on the fast tick, every
+				// 0.4 s, and ask for the next one once they are there.
+				this.timerFast -= dt;
+				if (this.timerFast <= 0f)
+				{
+					this.timerFast = 0.4f;
+					if (this.agent.remainingDistance < 1f)
+					{
+						this.isGoal = true;
+						this.newGoal();
+					}
+				}
+			}
+		}
 	}
 }

@@ -4,6 +4,153 @@ using UnityEngine.UI;
 
 namespace Yandere {
 public partial class Character : MonoBehaviour {
+	//---set in the inspector---
+	public int characterNo;
+	public int type;
+	public int sex;	//0:female 1:male
+	public int model;
+	public int playerNo;
+	public int fname, lname;	//index of the first and last name
+	public int hairNo, hairColor, eyeColor, megane, cosNo;
+	public bool HairReversed;
+	public float height = 1.0f;	//body scale, 1:standard
+	public GameObject mecanim;
+
+	//---components---
+	public Main main;
+	public Main2 main2;
+	public Animator anim;
+	public AudioSource audioSource;
+	public Rigidbody rb;
+	public CharacterController controller;
+	public UnityEngine.AI.NavMeshPath path;
+	public UnityEngine.AI.NavMeshAgent agent;
+	public Camera mainCamera;
+	public Transform cameraTransform;
+	public LineRenderer trailLine;
+	public int useLOD;
+	public float distCamera;
+
+	//---bones---
+	public GameObject playerHead, playerTorso, playerHipmaster, playerRightHand, playerLeftHand, playerNeck;
+	public GameObject jaw, mayuLeft, mayuRight, eyeLeft, eyeRight;
+	public Transform RIK, LIK;
+	public SkinnedMeshRenderer skinRender;
+
+	//---looks---
+	public MeshRenderer myHair, myMegane, armBand;
+	public SkinnedMeshRenderer myHair2;
+	public GameObject myHairObj, ribbonObj;
+	public int hatNo, nekoMimi, headphone, shoes;
+	public bool isLongSkirt, isArmBand;
+
+	//---speech bubble and face---
+	public GameObject Baloon, Fukidasi;
+	public TextMesh fukidasi, StatusText, StatusTextOutline;
+	public SpriteRenderer FukidasiImage, SmileImage, NamidaImage, WarnImage;
+	public Transform SmileTransform, NamidaTransform, WarnTransform;
+	public ParticleSystem heart;
+	public string preTalkText;
+	public int emotionFace;
+
+	//---HUD (player)---
+	public Text Text, ActionText, ActionText1, ActionText2, ActionStatic, StatusText2, gameMessage;
+	public Image PanelImage, crosshair, crosshair2;
+	public Transform gunTarget, gunfire;
+	public GameObject mirrorCamera;
+	public bool messageWindow, informationWindow, itemWindow, lockerWindow;
+	public int informationNo;
+
+	//---scene objects---
+	public GameObject principalDesk, WayPoint3, home, spawnp, dress, ball, ball2, ball3;
+	public GameObject nurse, nurse2, nurse3, nurse4, toilet03, shop, drink, drink2, drink3, drink4;
+	public GameObject myLocker, myChair, myDesk;
+	public GameObject PenObject, ChalkObject;
+	public GameObject BloodEffect, HeartEffect, GunFireEffect;
+
+	//---state and goal---
+	public int state;
+	public GameObject goal;
+	public int goalNo;
+	public Vector3 goalPos;
+	public bool isGoal;
+	stateInfo[] stateStack;
+	public int stackPoint, index, shakeCount;
+	public System.Collections.IEnumerator routine;
+	public bool freeze, wait, isDead, isExit, sleep, isSleep, isBath, skipFlag, speechFlag;
+	public float timer, timer2, timer3, timer4, ztimer, timerFast, pointTimer, ballonTalkTimer, talkTimer, mesTimer, kissTimer;
+	public int timer5;
+
+	//---movement---
+	public bool isGround, isJump, isCrouch, isSitdown, isStateEat;
+	public float ax, ay, upspeed, dropPositionY;
+	public RaycastHit hit;
+	public bool inPool, inWater, isSwim, inMensToilet, inWomensToilet;
+	public int sitType;
+	public chair pickupChair, lastSittingChair;
+	public float urine;
+
+	//---vehicles and ski---
+	public GameObject[] mobiles;
+	public GameObject Mobile;
+	public CharacterController MobileCC;
+	public int mobileNo;
+	public bool isMobile, isBus, isSki;
+	public string busName;
+	public Rigidbody skiRb;
+	public TrailRenderer skiTrail;
+	public int ridingLover = -1;
+
+	//---items---
+	public GameObject holdItem, holdItem2;
+	public int isItemHave, isItemHave2;
+	public GameObject pickupItemObj, triggerItemObj;
+	public int pickupItem = -1;
+	public buy pickupBuy;
+	public Medicine pickupMed;
+	public suna sunaObj;
+	public Syringe syr;
+	public GameObject kasa;	//umbrella
+	public int weaponNo, reload, magazine;
+	public static string[] foods = buy.foods;
+
+	//---damage and bodies---
+	public float hp = 100f, hpMax = 100f;
+	public float o2 = 100f;
+	public bool firstAttack, nowMurder, nowSwing;
+	public int kickCombo, zombieKillCount, deadNo, murderNo, reportNo, captureReason;
+	public int isDrag, isDrag2;
+	public int isStraddle = -1;
+	public int targetNo, targetedTeacher;
+
+	//---talk and relations---
+	public int talkingNo, lastCommunicateNo, lookTarget;
+	public int lookableNearestNo = -1;
+	public bool isCommunicate, isConfess, isKuji;
+	public float[] reputation;
+	public float emotion;
+	public int lover = -1;
+	public float LoveMax;
+	public int LoveMaxNo = -1;
+	public int HandShakeNo;
+	public bool isHandShake, isHeartMoving;
+	public int goodRumorNo, goodRumorPower, badRumorNo, badRumorPower;
+	public int wantAny;
+	public bool isWantAny;
+	public string cafeOrder;
+	public int cafeState, cafeTargeted;
+	public int money;
+	public int clubNo;	//0:none 1-9:club 100:council president 102:council
+
+	//---words (J:Japanese E:English, b_:said by a boy)---
+	public static string[] good2 = { "かわいいね", "すてきだね", "頭いいね" };
+	public static string[] b_good2 = { "かわいいな", "すごいな", "やるじゃん" };
+	public static string[] good2E = { "You're cute!", "You're so nice!", "You're smart!" };
+	public static string[] bad2 = { "ばか", "きらい", "ださいね" };
+	public static string[] bad2E = { "Stupid!", "I hate you", "You're lame" };
+	public static string[] clubNameJ = { "", "テニス", "水泳", "ゲーム", "空手", "バスケ", "音楽", "サッカー", "料理", "園芸" };
+	public static string[] clubNameE = { "", "Tennis", "Swimming", "Game", "Karate", "Basketball", "Music", "Soccer", "Cooking", "Gardening" };
+
 	/// <summary>
 	/// Prepares the character at index no2 in Main.Characters. A true flag switches animation and
 	/// path-finding on and, for some model types, gives a new goal; a false flag switches both off.

@@ -132,5 +132,81 @@ namespace Yandere
                 Characters[2].newGoal();
             }
         }
+
+        // On-screen pads: buttonX() is true on the frame the pad went down, buttonXdown() while held.
+        public bool buttonA() { return _joypadA.isPressed; }
+        public bool buttonB() { return _joypadB.isPressed; }
+        public bool buttonX() { return _joypadX.isPressed; }
+        public bool buttonY() { return _joypadY.isPressed; }
+        public bool buttonL() { return _joypadL.isPressed; }
+        public bool buttonR() { return _joypadR.isPressed; }
+        public bool buttonRdown() { return _joypadR.isDown; }
+        public bool buttonXdown() { return _joypadX.isDown; }
+
+        public void playSound(AudioClip au)
+        {
+            audioSource.volume = environment.vol2;
+            audioSource.PlayOneShot(au);
+        }
+
+        void stopSound2()
+        {
+            audioSource2.Stop();
+        }
+
+        // Blood spurts from the hit point on the victim, with its sound, when blood is allowed.
+        public void getBloodFlush(Vector3 pos, GameObject ob)
+        {
+            if (!BloodOk)
+            {
+                return;
+            }
+            GameObject blood = (GameObject)Instantiate(Resources.Load("Eff_Blood_1"), pos, Quaternion.identity, ob.transform);
+            Destroy(blood, 2f);
+            playSound(SoundEffect1);
+        }
+
+        // no2's lover when alive, human and within 3 units of no2, else -1.
+        public int getLover(int no2)
+        {
+            int lover = Characters[no2].lover;
+            if (lover < 0 || Characters[lover] == null || Characters[lover].isDead || Characters[lover].type >= 50)
+            {
+                return -1;
+            }
+            if (Vector3.Distance(Characters[no2].transform.position, Characters[lover].transform.position) > 3.0f)
+            {
+                return -1;
+            }
+            return lover;
+        }
+
+        // The bath at home: the player is back to full health with an empty bladder.
+        public void fullRestore()
+        {
+            Characters[2].hp = Characters[2].hpMax;
+            Characters[2].urine = 0f;
+        }
+
+        // Up to num zombies ("ZomOyaji" prefab) around pos, each in a free character slot from the top.
+        public void spawnZombies(int num, Vector3 pos)
+        {
+            for (int i = maxPlayer - 1; i >= 0 && num > 0; i--)
+            {
+                if (Characters[i] != null)
+                {
+                    continue;
+                }
+                GameObject ob = (GameObject)Instantiate(Resources.Load("ZomOyaji"), pos, Quaternion.identity);
+                ob.name = ob.name.Replace("(Clone)", string.Empty);
+                ob.transform.position += getStartPos(ob, 2f);
+                Character cc = ob.GetComponent<Character>();
+                cc.characterNo = i;
+                cc.type = 50;
+                Characters[i] = cc;
+                CharacterObjects[i] = ob;
+                num--;
+            }
+        }
     }
 }

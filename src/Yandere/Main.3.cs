@@ -918,7 +918,7 @@ namespace Yandere
 				Characters[2].showMessage("ロードゲームでは時間は朝に戻ります\n信頼度や所持金は保存されています。");
 			}
 		}
-		string getName(int no2)
+		public string getName(int no2)
 		{
 			// A custom player name overrides the generated one only when it is not empty.
 			if (no2 == playerNo && environment.userName != string.Empty)
@@ -1082,6 +1082,199 @@ namespace Yandere
 			{
 				Characters[2].showMessage("ゲームセーブ");
 			}
+		}
+		/// <summary>
+		/// Runs before any Start: the 70 character slots from the scene's characters (null where
+		/// none), the canvas, the saved settings and missions, and the tables characters read.
+		/// </summary>
+		void Awake()
+		{
+			Characters = new List<Character>();
+			CharacterObjects = new List<GameObject>();
+			for (int i = 0; i < maxPlayer; i++)
+			{
+				Characters.Add(null);
+				CharacterObjects.Add(null);
+			}
+			foreach (Character cc in FindObjectsOfType<Character>())
+			{
+				Characters[cc.characterNo] = cc;
+				CharacterObjects[cc.characterNo] = cc.gameObject;
+			}
+			canvas = GameObject.Find("/Canvas");
+			main2 = GameObject.Find("/Main2").GetComponent<Main2>();
+			environment = SaveData.GetClass<envData>("env", new envData());
+			mis1 = SaveData.GetClass<missionData>("mis", new missionData());
+			timeLine = new string[maxPlayer, 20];
+			timeLineIndex = new int[maxPlayer];
+			startStudy = new bool[maxPlayer];
+			// Benches are the children of /WayPoint/FreeSeat; -1 marks a free seat.
+			GameObject seats = GameObject.Find("/WayPoint/FreeSeat");
+			freeSeat = new GameObject[seats ? seats.transform.childCount : 0];
+			FreeSeats = new int[freeSeat.Length];
+			sittingSeat = new int[freeSeat.Length];
+			for (int i = 0; i < freeSeat.Length; i++)
+			{
+				freeSeat[i] = seats.transform.GetChild(i).gameObject;
+				FreeSeats[i] = sittingSeat[i] = -1;
+			}
+			busStop = GameObject.Find("/WayPoint/busStop");
+			Toilet01Pos = GameObject.Find("/School/Toilet/Toilet01");
+			Toilet02Pos = GameObject.Find("/School/Toilet/Toilet02");
+			Toilet01 = Toilet02 = -1;
+		}
+		// The uniforms wait one frame, for the students to be set up on their first frame.
+		System.Collections.IEnumerator Start()
+		{
+			setFence();
+			setOutline();
+			allWindowFalse();
+			setWeather(whether);
+			yield return null;
+			setupAllUniform();
+		}
+		void Update()
+		{
+			// weatherTimer counts down to the next, random, weather.
+			weatherTimer -= Time.deltaTime;
+			if (weatherTimer <= 0f)
+			{
+				setWeather(UnityEngine.Random.Range(0, 4));
+			}
+		}
+		// 0 sunny, 1 rain, 2 thunderstorm, 3 snow; the next change comes in 3 to 10 minutes.
+		void setWeather(int w)
+		{
+			weatherTimer = UnityEngine.Random.Range(180f, 600f);
+			if (snowRoutine != null)
+			{
+				StopCoroutine(snowRoutine);
+			}
+			snowRoutine = null;
+			if (w == 1)
+			{
+				Rainny();
+			}
+			else if (w == 2)
+			{
+				ThunderStorm();
+			}
+			else
+			{
+				Sunny();
+				if (w == 3)
+				{
+					snowRoutine = StartCoroutine(makeSnow());
+				}
+			}
+		}
+		void chatOff()
+		{
+			// Stops polling the chat; the caller hides its window.
+			if (chatRoutine != null)
+			{
+				StopCoroutine(chatRoutine);
+			}
+			chatRoutine = null;
+		}
+		public void envSave()
+		{
+			SaveData.SetClass<envData>("env", environment);
+			SaveData.SetClass<missionData>("mis", mis1);
+			SaveData.Save();
+		}
+		// Loaded slot data (*Two) into the working copies (*One) that copyUser2chcc applies.
+		void userCopy()
+		{
+			PlayerDataOne.money = PlayerDataTwo.money;
+			PlayerDataOne.day = PlayerDataTwo.day;
+		}
+		void userCopy2()
+		{
+			PlayerDataExtraOne.reputation = (float[])PlayerDataExtraTwo.reputation.Clone();
+			PlayerDataExtraOne.lover = (int[])PlayerDataExtraTwo.lover.Clone();
+		}
+		// The player's money and day, and every character's reputation row and lover.
+		void copyChcc2user()
+		{
+			PlayerDataOne = new PlayerData();
+			PlayerDataExtraOne = new user2();
+			PlayerDataOne.money = Characters[2].money;
+			PlayerDataOne.day = day;
+			for (int i = 0; i < maxPlayer; i++)
+			{
+				if (Characters[i] == null || Characters[i].reputation == null) continue;
+				Array.Copy(Characters[i].reputation, 0, PlayerDataExtraOne.reputation, i * maxPlayer, maxPlayer);
+				PlayerDataExtraOne.lover[i] = Characters[i].lover;
+			}
+		}
+		void copyUser2chcc()
+		{
+			Characters[2].money = PlayerDataOne.money;
+			day = PlayerDataOne.day;
+			for (int i = 0; i < maxPlayer; i++)
+			{
+				if (Characters[i] == null || Characters[i].reputation == null) continue;
+				Array.Copy(PlayerDataExtraOne.reputation, i * maxPlayer, Characters[i].reputation, 0, maxPlayer);
+				Characters[i].lover = PlayerDataExtraOne.lover[i];
+			}
+		}
+		// A mission is done once; its reward waits at the principal's phone.
+		public void SetMissionComplete(int no)
+		{
+			if (mis1.state[no] != 0)
+			{
+				return;
+			}
+			mis1.state[no] = 1;
+			if (English)
+			{
+				Characters[2].showMessage("Mission complete!");
+			}
+			else
+			{
+				Characters[2].showMessage("ミッション達成！");
+			}
+		}
+		// Pays 1000 for each completed mission not yet paid.
+		public void GetMissionReward()
+		{
+			int reward = 0;
+			for (int i = 0; i < mis1.state.Length; i++)
+			{
+				if (mis1.state[i] == 1)
+				{
+					mis1.state[i] = 2;
+					reward += 1000;
+				}
+			}
+			Characters[2].money += reward;
+			playSound(SoundEffect11);
+			if (English)
+			{
+				Characters[2].showMessage("Mission reward $" + reward / 100);
+			}
+			else
+			{
+				Characters[2].showMessage("ミッション報酬 " + reward + "円");
+			}
+		}
+		// hatNo is 1 + the index in hats, 0 for no hat; nekoMimiNo is 1..3 for Neko01..Neko03.
+		public bool isHat(string name)
+		{
+			return hatNo(name) > 0;
+		}
+		public int hatNo(string name)
+		{
+			return Array.IndexOf(hats, name) + 1;
+		}
+		public bool isNekoMimi(string name)
+		{
+			return nekoMimiNo(name) > 0;
+		}
+		public int nekoMimiNo(string name)
+		{
+			return name == "Neko01" ? 1 : name == "Neko02" ? 2 : name == "Neko03" ? 3 : 0;
 		}
 	}
 }

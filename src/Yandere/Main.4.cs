@@ -902,6 +902,54 @@ namespace Yandere
 
 		}
 
+		// The server draws the slip (1..100): its fortune level (0 best .. 4 worst) and four ratings
+		// 1..5 (wish, love, study, money), the same whenever that slip is drawn, fill the window.
+		public void webGetKujiNumber()
+		{
+			kujiNumber = GameServer.GetKujiNumber();
+			kujiLevel = kujiNumber <= 10 ? 0 : kujiNumber <= 30 ? 1 : kujiNumber <= 60 ? 2 : kujiNumber <= 85 ? 3 : 4;
+			System.Random r = new System.Random(kujiNumber);
+			kujiNumber1 = r.Next(1, 6);
+			kujiNumber2 = r.Next(1, 6);
+			kujiNumber3 = r.Next(1, 6);
+			kujiNumber4 = r.Next(1, 6);
+			string[] lv = English ? new string[] { "Great luck", "Good luck", "Fair luck", "Small luck", "Bad luck" } : new string[] { "大吉", "吉", "中吉", "小吉", "凶" };
+			string[] sec = English ? new string[] { "Wish", "Love", "Study", "Money" } : new string[] { "願望", "恋愛", "学問", "金運" };
+			canvas.transform.Find("Kuji").GetComponentInChildren<UnityEngine.UI.Text>().text = "No." + kujiNumber + " " + lv[kujiLevel] + "\n" +
+				sec[0] + kujiNumber1 + " " + sec[1] + kujiNumber2 + " " + sec[2] + kujiNumber3 + " " + sec[3] + kujiNumber4;
+		}
+
+		public void webCmdSend(string from, string to, string cmd)
+		{
+			GameServer.SendCommand(from, to, cmd);
+		}
+
+		public void webPosSendNow(string name)
+		{
+			GameServer.SendPosition(name, CharacterObjects[2].transform.position);
+		}
+
+		// Phone camera: the shutter sounds, the panel flashes white and the shot is recorded.
+		public System.Collections.IEnumerator Capture()
+		{
+			captures.Add("capture" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".png");
+			playSound(SoundEffect);
+			Color c = PanelImage.color;
+			bool on = PanelImage.enabled;
+			PanelImage.color = Color.white;
+			PanelImage.enabled = true;
+			yield return new WaitForSeconds(0.1f);
+			PanelImage.color = c;
+			PanelImage.enabled = on;
+		}
+
+		// Capture, then post the shot to SNS (kept in posts; no outside service).
+		public System.Collections.IEnumerator Share()
+		{
+			yield return Capture();
+			posts.Add(captures[captures.Count - 1]);
+		}
+
 		/// <summary>
 		/// Only direct children are searched, and the first child with this name is changed.
 		/// Nothing is thrown when none matches; a warning is logged.

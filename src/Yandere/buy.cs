@@ -13,16 +13,16 @@ namespace Yandere
         /// <summary>
         /// Entries have to match object names exactly; capital letters and spelling count.
         /// </summary>
-        private string[] foods = new string[] {
+        public static string[] foods = new string[] {
             "Cola","water_bottle","Cake","Donuts","Hambuger","HamEgg","IceCream","Milk","Waffle","conserv","fish","Cauldron","Pumpkin","medicine"
         };
-        string[] weapons = new string[] {
+        public static string[] weapons = new string[] {
         "Sword","chair","Knife","Axe","Bat","tacticKnife","katana",
         "M4_Rifle","Pistol","Broom","Rock","Neko01","Neko02","lowball",
         "Lighter","Mine","BigMine","TimeBomb","BigTimeBomb","RocketLauncher","trashbox","syringe","Anbumask","shield",
          "cart"
         };
-        string[] items = new string[] { "vaulting horse", "item" };
+        public static string[] items = new string[] { "vaulting horse", "item" };
         // Use this for initialization
         void Start()
         {

@@ -70,6 +70,7 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
+        public Color color = Color.white;
     }
 
     public class Renderer : Component
@@ -81,7 +82,8 @@ namespace UnityEngine
             get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
             set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
         }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        /// <summary>Reading gives a copy of the array, as Unity's does.</summary>
+        public Material[] materials { get => (Material[])sharedMaterials.Clone(); set => sharedMaterials = value; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
     }
 

@@ -1,0 +1,10 @@
+using UnityEngine;
+namespace Yandere
+{
+    /// <summary>A medicine bottle: its number (as the vending machine's) and whether it is used up.</summary>
+    public class Medicine : MonoBehaviour
+    {
+        public int no;
+        public bool empty;
+    }
+}
