@@ -42,6 +42,7 @@ namespace Example
             main.PanelImage = game.Find("Panel").GetComponent<Image>();
             main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
             main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
+            main.SmartPhoneFrame.enabled = main.ScopeFrame.enabled = false;
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
             main._joypadB = Child(pads, "B").gameObject.AddComponent<Joypad>();
             main._joypadX = Child(pads, "X").gameObject.AddComponent<Joypad>();
@@ -74,7 +75,7 @@ namespace Example
             Child(Child(school, "TeacherRoom").gameObject, "Chair (6)").position = new Vector3(30, 0, -30);
             Child(school, "shop2").position = new Vector3(40, 0, -40);
             var all = new GameObject("SCHOOL_ALL");
-            Child(Child(all, "lockers"), "locker1").position = new Vector3(-40, 0, 10);
+            Child(Child(all, "lockers"), "locker3").position = new Vector3(-40, 0, 10);
             var restaurant = Child(all, "RESTAURANT");
             foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
             Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
@@ -129,7 +130,7 @@ namespace Example
             Child(root, "RIK"); Child(root, "LIK");
             var c = root.AddComponent<Character>();
             c.characterNo = no; c.type = type; c.sex = sex; c.model = model;
-            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 0;
+            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 2;
             return c;
         }
 
@@ -208,7 +209,7 @@ namespace Example
         public static string Hud()
         {
             var sb = new StringBuilder();
-            foreach (var n in new[] { "ActionText", "ActionText (1)", "ActionText (2)", "ActionStatic", "Message" })
+            foreach (var n in new[] { "ActionText", "ActionText (1)", "ActionText (2)", "ActionStatic", "Message", "Text" })
             {
                 var t = GameObject.Find("/Canvas/Game/" + n)?.GetComponent<Text>();
                 if (t != null && t.text != "") sb.AppendLine(n + ": " + t.text);
