@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace Example
 {
@@ -22,8 +24,23 @@ namespace Example
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
                 int n = int.TryParse(line, out var k) ? k : 1;
-                for (int i = 0; i < n; i++) Scene.Frame(n == 1 ? line : "");
+                for (int i = 0; i < n; i++) { Scene.Frame(n == 1 ? line : ""); Contacts(); }
                 Console.WriteLine(Scene.Hud());
+            }
+        }
+
+        static readonly HashSet<Collider> touching = new HashSet<Collider>();
+
+        /// <summary>The host's physics: the player touches the props within 1 unit and leaves them.</summary>
+        static void Contacts()
+        {
+            GameObject me = Yandere.Main.CharacterObjects[2];
+            foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                if (c.gameObject == me || c.transform.root.GetComponent<Yandere.Character>()) continue;
+                bool near = Vector3.Distance(c.transform.position, me.transform.position) < 1f;
+                if (near && touching.Add(c)) me.SendMessage("OnTriggerEnter", c);
+                else if (!near && touching.Remove(c)) me.SendMessage("OnTriggerExit", c);
             }
         }
     }

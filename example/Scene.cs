@@ -58,6 +58,7 @@ namespace Example
             main.liftStart = Child(points, "liftStart").gameObject;
             main.liftGoal = Child(points, "liftGoal").gameObject;
             main.liftStart.transform.position = new Vector3(-100, 0, 0);
+            main.liftGoal.transform.position = new Vector3(-100, 21, 0);
             main.SpawnZ3 = Child(points, "SpawnZ3").gameObject;
             main.SpawnZ3.transform.position = new Vector3(-100, 0, 50);
             new GameObject("Main2").AddComponent<Main2>();
@@ -66,8 +67,8 @@ namespace Example
 
             var way = new GameObject("WayPoint");
             for (int i = 0; i < 6; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
-            foreach (var n in new[] { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" })
-                Child(way, n).position = new Vector3(20, 0, n.Length);
+            string[] spots = { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" };
+            for (int i = 0; i < spots.Length; i++) Child(way, spots[i]).position = new Vector3(20, 0, i * 3);
             var school = new GameObject("School");
             var toilet = Child(school, "Toilet").gameObject;
             foreach (var n in new[] { "MirrorCamera", "Toilet01", "Toilet02", "Toilet03" }) Child(toilet, n).position = new Vector3(-30, 0, n.Length);
@@ -85,7 +86,27 @@ namespace Example
                 ball.AddComponent<Rigidbody>(); ball.AddComponent<SphereCollider>().radius = 0.1f;
             }
 
-            Player(0, 0);
+            // vehicles, the bus, seats and toilets (H1, H2); the bed and bath at home
+            main.shadow = new GameObject("shadow");
+            string[] rides = { "mountine_bike2", "Vespa", "yacht", "Jeep", "Heli", "Car" };
+            var mobiles = new GameObject("Mobiles");
+            for (int i = 0; i < rides.Length; i++) Child(mobiles, rides[i]).gameObject.AddComponent<CharacterController>().transform.position = new Vector3(i * 5 - 15, 0, -10);
+            Child(new GameObject("bus"), "seat").parent.position = new Vector3(30, 0, 30);
+            Prop(Child(Child(school, "Library").gameObject, "chair01"), -6, -16);
+            Prop(Child(Child(school, "Council").gameObject, "chair01"), -3, -16);
+            Prop(Child(GameObject.Find("Beach"), "Bench"), 3, -16);
+            Prop(Child(toilet, "wct"), 6, -16);
+            Prop(Child(toilet, "toilet02"), 9, -16);
+            var board = Prop(new GameObject("Ski").transform, 12, -16);
+            board.AddComponent<Rigidbody>(); Child(board, "SkiTrail").gameObject.AddComponent<TrailRenderer>();
+            var desk = Child(school, "Desk"); desk.position = new Vector3(0, 0, -20);
+            Prop(Child(desk, "Chair"), 0, -21).AddComponent<chair>();
+            var benches = Child(way, "FreeSeat").gameObject;
+            for (int i = 0; i < 2; i++) Child(benches, "seat" + i).position = new Vector3(-12 - i * 2, 0, -16);
+            main.points[3].transform.position = new Vector3(17, 0, 0);
+            main.points[5].transform.position = new Vector3(23, 0, 0);
+            var me = Player(0, 0);
+            me.myDesk = desk.gameObject; me.myChair = desk.Find("Chair").gameObject;
             for (int i = 0; i < students; i++) Student(3 + i, i % 2, new Vector3(i * 2 - 1, 0, 3));
             Host.Step();
             return main;
@@ -140,6 +161,9 @@ namespace Example
             Child(rain, "RainInner").gameObject.AddComponent<ParticleSystem>();
             Child(rain, "RainOuter").gameObject.AddComponent<ParticleSystem>();
             Host.RegisterPrefab("Rain Storm Parent Mobile", rain);
+            var shot = new GameObject("Bullet");
+            shot.AddComponent<bullet>(); shot.AddComponent<SphereCollider>().isTrigger = true;
+            Host.RegisterPrefab("Bullet", shot);
             for (int i = 1; i <= 30; i++)
             {
                 var hair = new GameObject("Hair00" + i);
@@ -177,6 +201,12 @@ namespace Example
             return t;
         }
         static Transform Child(Transform parent, string name) => Child(parent.gameObject, name);
+        static GameObject Prop(Transform t, float x, float z)
+        {
+            t.position = new Vector3(x, 0, z);
+            t.gameObject.AddComponent<BoxCollider>();
+            return t.gameObject;
+        }
 
         static readonly string held = "xr";
 

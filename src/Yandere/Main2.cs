@@ -7,7 +7,7 @@ namespace Yandere
     /// (a characterNo, -1 when free). Filled from the scene in Start:
     /// wayPoints[n] is /WayPoint/way{n}; mensToilets are the "wct" and "toilet02" under
     /// /School/Toilet; libChairs, CouncilChairs and SeaChairs are the objects named "*chair*"
-    /// under /School/Library, /School/Council and /Beach.
+    /// under /School/Library, /School/Council and /Beach (with the beach's "Bench").
     /// </summary>
     public class Main2 : MonoBehaviour
     {
@@ -64,7 +64,7 @@ namespace Yandere
 
         static GameObject[] Chairs(string path)
         {
-            return Under(path).Where(g => g.name.ToLower().Contains("chair")).ToArray();
+            return Under(path).Where(g => g.name.ToLower().Contains("chair") || g.name == "Bench").ToArray();
         }
 
         static int[] Free(GameObject[] seats)
