@@ -31,7 +31,8 @@ namespace Example
             foreach (var n in new[] { "crosshair", "crosshair2", "Panel" }) Child(game, n).gameObject.AddComponent<Image>();
             foreach (var n in new[] { "Text", "ActionText", "ActionText (1)", "ActionText (2)", "ActionStatic", "StatusText2", "Message" })
                 Child(game, n).gameObject.AddComponent<Text>();
-            Child(Child(canvas, "Kuji").gameObject, "KujiText").gameObject.AddComponent<Text>();
+            var kuji = Child(canvas, "Kuji").gameObject; kuji.SetActive(false); // the fortune window, shut until opened
+            Child(kuji, "KujiText").gameObject.AddComponent<Text>();
             foreach (var n in new[] { "SmartPhone", "SetupMenu", "Move", "Mission", "Kakunin", "Chat", "Ghost" }) Child(canvas, n);
             var pads = Child(canvas, "Pads").gameObject;
 
@@ -65,7 +66,7 @@ namespace Example
             new GameObject("GunTarget");
 
             var way = new GameObject("WayPoint");
-            for (int i = 0; i < 6; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
+            for (int i = 0; i < 7; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
             foreach (var n in new[] { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" })
                 Child(way, n).position = new Vector3(20, 0, n.Length);
             var school = new GameObject("School");

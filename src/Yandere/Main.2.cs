@@ -43,16 +43,16 @@ namespace Yandere
 
             int m = ((int)datetime - h * 60 * 60) / 60;
 
-            // Each character's log holds 20 entries (0..19). Once index 19 is reached, entries
+            // Each character's log holds 20 entries (0..19). Once index 20 is reached, entries
             // shift down one, dropping the oldest, and the new entry overwrites slot 19 while the
-            // index stays at 19.
-            if (timeLineIndex[no2] == 19)
+            // index stays at 20.
+            if (timeLineIndex[no2] == 20)
             {
                 for (int i = 1; i <= 19; i++)
                 {
                     timeLine[no2, i - 1] = timeLine[no2, i];
                 }
-                timeLine[no2, timeLineIndex[no2]] = text + " to:" + getName(no3) + " " + h.ToString("00") + ":" + m.ToString("00");
+                timeLine[no2, 19] = text + " to:" + getName(no3) + " " + h.ToString("00") + ":" + m.ToString("00");
             }
             else
             {

@@ -1119,6 +1119,7 @@ namespace Yandere
 				FreeSeats[i] = sittingSeat[i] = -1;
 			}
 			busStop = GameObject.Find("/WayPoint/busStop");
+			waypoint = null; // statics outlive the scene: the way points are found again
 			Toilet01Pos = GameObject.Find("/School/Toilet/Toilet01");
 			Toilet02Pos = GameObject.Find("/School/Toilet/Toilet02");
 			Toilet01 = Toilet02 = -1;
