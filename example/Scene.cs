@@ -62,10 +62,11 @@ namespace Example
             main.SpawnZ3.transform.position = new Vector3(-100, 0, 50);
             new GameObject("Main2").AddComponent<Main2>();
             new GameObject("Fence2");
-            new GameObject("GunTarget");
+            new GameObject("GunTarget").transform.position = new Vector3(0, 1, 30);
+            main.incinerator = Child(points, "incinerator").gameObject.AddComponent<incinerator>();
 
             var way = new GameObject("WayPoint");
-            for (int i = 0; i < 6; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
+            for (int i = 0; i < 7; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
             foreach (var n in new[] { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" })
                 Child(way, n).position = new Vector3(20, 0, n.Length);
             var school = new GameObject("School");
@@ -115,6 +116,7 @@ namespace Example
             var hips = Child(mec, "Hips"); hips.localPosition = new Vector3(0, 1, 0);
             hips.gameObject.AddComponent<Rigidbody>();
             var spine = Child(hips.gameObject, "Spine");
+            foreach (var b in new[] { spine, Child(hips.gameObject, "LeftFoot"), Child(hips.gameObject, "RightFoot") }) b.gameObject.AddComponent<Rigidbody>();
             var neck = Child(spine.gameObject, "Neck"); neck.localPosition = new Vector3(0, 0.4f, 0);
             var head = Child(neck.gameObject, "Head"); head.localPosition = new Vector3(0, 0.1f, 0);
             foreach (var n in new[] { "jaw", "eyebrow_b_Left", "eyebrow_b_Right", "eye_Right", "eye_Left" }) Child(head.gameObject, n);
@@ -128,7 +130,7 @@ namespace Example
             Child(ui, "HeartParticle").gameObject.AddComponent<ParticleSystem>();
             Child(root, "RIK"); Child(root, "LIK");
             var c = root.AddComponent<Character>();
-            c.characterNo = no; c.type = type; c.sex = sex; c.model = model;
+            c.characterNo = no; c.type = type; c.sex = sex; c.model = model; c.mecanim = mec;
             c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 0;
             return c;
         }

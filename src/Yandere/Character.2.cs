@@ -408,6 +408,8 @@ namespace Yandere
 				this.showActionText(string.Empty);
 				this.showActionText1(string.Empty);
 				this.showActionText2(string.Empty);
+				// Player2 acts on the nearest character.
+				this.lookableNearestNo = this.GetNearest();
 				this.Player2();
 			}
 			else if (!this.isDead && !this.freeze && !this.wait && this.agent && this.agent.enabled)

@@ -4414,7 +4414,7 @@ namespace Yandere
                         Main.Characters[nearest].pointText("Reload", Color.white);
                         Main.Characters[nearest].playSound(main.SoundEffect9);
                         Main.Characters[nearest].reload = wp.maxBullets;
-                        wp.bullets = reload;
+                        wp.bullets = Main.Characters[nearest].reload;
                         Main.Characters[nearest].magazine--;
                         wp.magazine--;
                         Main.Characters[nearest].showTalkText(string.Empty);

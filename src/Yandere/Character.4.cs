@@ -749,14 +749,14 @@ namespace Yandere
             return nearestNo(true);
         }
 
-        // Nearest other character (living humans only when human is set), -1 when none.
+        // Nearest other character in the scene (living humans only when human is set), -1 when none.
         int nearestNo(bool human)
         {
             int no2 = -1;
             float min = float.MaxValue;
             for (int i = 0; i < Main.CharacterObjects.Count; i++)
             {
-                if (i == characterNo || Main.CharacterObjects[i] == null)
+                if (i == characterNo || Main.CharacterObjects[i] == null || !Main.CharacterObjects[i].activeInHierarchy)
                 {
                     continue;
                 }
