@@ -53,6 +53,7 @@ namespace Example
             main._joystickL = Child(pads, "StickL").gameObject.AddComponent<Joystick>();
             main._joystickR = Child(pads, "StickR").gameObject.AddComponent<JoystickR>();
             Main.axis = 2;
+            main.leaders = Enumerable.Repeat(-1, 10).ToArray(); // club leaders by club 1..9: none
             // interaction points: 1 stall, 2 4 17 seats, 3 18 beds, 5 8 baths, 19 toilet, 22 incinerator
             var points = new GameObject("Points");
             main.points = Enumerable.Range(0, 23).Select(i => Child(points, "point" + i).gameObject).ToArray();
