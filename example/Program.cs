@@ -16,13 +16,17 @@ namespace Example
             Yandere.Main.Spanish = args.Length > 0 && args[0] == "es";
             Yandere.Main.Lang = Yandere.Main.English ? 1 : Yandere.Main.Spanish ? 2 : 0;
             Scene.Build();
-            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, quit.");
+            Scene.Props();
+            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, keys and a number: that many frames with the keys, quit.");
             Console.WriteLine(Scene.Hud());
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
-                int n = int.TryParse(line, out var k) ? k : 1;
-                for (int i = 0; i < n; i++) Scene.Frame(n == 1 ? line : "");
+                // "keys N" runs N frames with the keys
+                var w = line.Split(' ');
+                int n = int.TryParse(w[^1], out var k) ? k : 1;
+                string keys = w.Length > 1 ? w[0] : n == 1 ? line : "";
+                for (int i = 0; i < n; i++) { Scene.Contacts(); Scene.Frame(keys); }
                 Console.WriteLine(Scene.Hud());
             }
         }

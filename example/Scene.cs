@@ -74,7 +74,7 @@ namespace Example
             Child(Child(school, "TeacherRoom").gameObject, "Chair (6)").position = new Vector3(30, 0, -30);
             Child(school, "shop2").position = new Vector3(40, 0, -40);
             var all = new GameObject("SCHOOL_ALL");
-            Child(Child(all, "lockers"), "locker1").position = new Vector3(-40, 0, 10);
+            var locker = Child(Child(all, "lockers"), "locker3"); locker.position = new Vector3(-40, 0, 10); Child(locker, "door");
             var restaurant = Child(all, "RESTAURANT");
             foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
             Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
@@ -129,7 +129,7 @@ namespace Example
             Child(root, "RIK"); Child(root, "LIK");
             var c = root.AddComponent<Character>();
             c.characterNo = no; c.type = type; c.sex = sex; c.model = model;
-            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 0;
+            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 2;
             return c;
         }
 
@@ -202,6 +202,56 @@ namespace Example
             if (d.x != 0 || d.y != 0) stick.OnDrag(e); else stick.OnPointerUp(e);
             Host.Step(deltaTime);
             for (int i = 0; i < 6; i++) if (keys.Contains(names[i])) pads[i].OnPointerUp(e);
+        }
+
+        static readonly System.Collections.Generic.HashSet<Collider> touching = new System.Collections.Generic.HashSet<Collider>();
+
+        /// <summary>
+        /// The physics engine's trigger contacts for the player (the example's part): Enter when a
+        /// collider comes within 0.7 of it, Exit when it leaves. Tests send their own.
+        /// </summary>
+        public static void Contacts()
+        {
+            var p = Main.Characters[2];
+            touching.RemoveWhere(c => c == null);
+            foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                if (c.transform.root == p.transform) continue;
+                bool near = c.enabled && Vector3.Distance(c.transform.position, p.transform.position) < 0.7f;
+                if (near && touching.Add(c)) p.SendMessage("OnTriggerEnter", c);
+                else if (!near && touching.Remove(c)) p.SendMessage("OnTriggerExit", c);
+            }
+        }
+
+        /// <summary>Things to play with, 1.5 apart in a row 1.5 behind the start, and the prefabs their actions load.</summary>
+        public static void Props()
+        {
+            var bullet = new GameObject("Bullet"); bullet.AddComponent<bullet>();
+            Host.RegisterPrefab("Bullet", bullet);
+            Host.RegisterPrefab("ThrowingKnife", Prop("ThrowingKnife", Vector3.zero));
+            Host.RegisterPrefab("medicine", Prop("medicine", Vector3.zero));
+            string[] names = { "Bat", "Cola", "Cake", "medicine", "Mk98", "ThrowingKnife", "sball", "bball", "item", "vaulting horse", "cart" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                var g = Prop(names[i], new Vector3(i * 1.5f - 7.5f, 0, -1.5f));
+                if (names[i] == "medicine") { var m = g.GetComponent<Medicine>(); m.name = "Poison"; }
+                if (names[i] == "Mk98") { var w = g.AddComponent<weapon>(); w.bullets = w.maxBullets = 5; w.magazine = 1; }
+                if (g.GetComponent<ball2>()) g.GetComponent<ball2>().zansu = 5;
+                if (names[i] == "item") { var b = g.AddComponent<buy>(); b.itemName = "medicine"; b.price = 500; b.no = 1; }
+            }
+        }
+
+        static GameObject Prop(string name, Vector3 pos)
+        {
+            var g = new GameObject(name);
+            g.transform.position = pos;
+            bool ball = name.EndsWith("ball");
+            if (name != "item" && name != "vaulting horse") g.AddComponent<Rigidbody>();
+            if (ball) g.AddComponent<SphereCollider>(); else g.AddComponent<BoxCollider>();
+            if (ball || name == "ThrowingKnife") g.AddComponent<ball2>();
+            if (name == "medicine") g.AddComponent<Medicine>();
+            Child(g, "gunFire");
+            return g;
         }
 
         /// <summary>What the HUD shows: the action texts, the message and the talk bubbles.</summary>
