@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace Example
 {
@@ -18,29 +16,18 @@ namespace Example
             Yandere.Main.Spanish = args.Length > 0 && args[0] == "es";
             Yandere.Main.Lang = Yandere.Main.English ? 1 : Yandere.Main.Spanish ? 2 : 0;
             Scene.Build();
-            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, quit.");
+            Scene.Props();
+            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, keys and a number: that many frames with the keys, quit.");
             Console.WriteLine(Scene.Hud());
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
-                int n = int.TryParse(line, out var k) ? k : 1;
-                for (int i = 0; i < n; i++) { Scene.Frame(n == 1 ? line : ""); Contacts(); }
+                // "keys N" runs N frames with the keys
+                var w = line.Split(' ');
+                int n = int.TryParse(w[^1], out var k) ? k : 1;
+                string keys = w.Length > 1 ? w[0] : n == 1 ? line : "";
+                for (int i = 0; i < n; i++) { Scene.Contacts(); Scene.Frame(keys); }
                 Console.WriteLine(Scene.Hud());
-            }
-        }
-
-        static readonly HashSet<Collider> touching = new HashSet<Collider>();
-
-        /// <summary>The host's physics: the player touches the props within 1 unit and leaves them.</summary>
-        static void Contacts()
-        {
-            GameObject me = Yandere.Main.CharacterObjects[2];
-            foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>())
-            {
-                if (c.gameObject == me || c.transform.root.GetComponent<Yandere.Character>()) continue;
-                bool near = Vector3.Distance(c.transform.position, me.transform.position) < 1f;
-                if (near && touching.Add(c)) me.SendMessage("OnTriggerEnter", c);
-                else if (!near && touching.Remove(c)) me.SendMessage("OnTriggerExit", c);
             }
         }
     }
