@@ -550,6 +550,8 @@ namespace Yandere
                 if (hp <= 0f)
                 {
                     isDead = true;
+                    // The player's death is game over: Player2 stops.
+                    Main.isGameOver |= characterNo == 2;
                     DeadFace();
                     Main.Characters[no2].deadNo = characterNo;
                     StopAllCoroutines();

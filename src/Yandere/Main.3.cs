@@ -1102,6 +1102,7 @@ namespace Yandere
 				CharacterObjects[cc.characterNo] = cc.gameObject;
 			}
 			canvas = GameObject.Find("/Canvas");
+			isGameOver = false;
 			main2 = GameObject.Find("/Main2").GetComponent<Main2>();
 			environment = SaveData.GetClass<envData>("env", new envData());
 			mis1 = SaveData.GetClass<missionData>("mis", new missionData());

@@ -1,0 +1,191 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+using Yandere;
+
+namespace Tests
+{
+    /// <summary>Jobs B1 (character start, setupNPC), B5 (damage) and C1 (Main's start) in the example's scene.</summary>
+    public class CharacterTests
+    {
+        static Main Build(int students = 2)
+        {
+            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.Auto = false; Main.isTopMenu = false; Main.iOS = false; Main.waypoint = null;
+            return Scene.Build(students);
+        }
+        static Character C(int no) => Main.Characters[no];
+        static int Hairs(Character c) => c.playerHead.transform.Cast<Transform>().Count(t => t.name.ToLower().Contains("hair"));
+
+        [Fact]
+        public void PlayerStartsWithBonesHudAndDirectControl()
+        {
+            Build();
+            var p = C(2);
+            Assert.Equal("p_Sakura", p.name);
+            Assert.Same(p.GetComponent<Animator>(), p.anim);
+            Assert.Equal("Head", p.playerHead.name);
+            Assert.Equal("RightHand", p.playerRightHand.name);
+            Assert.True(p.playerRightHand.GetComponent<Rigidbody>().isKinematic);
+            Assert.NotNull(p.playerRightHand.GetComponent<FixedJoint>());
+            Assert.False(p.PenObject.activeSelf || p.ChalkObject.activeSelf);
+            Assert.True(p.controller.enabled);
+            Assert.False(p.agent.enabled);
+            Assert.True(p.rb.isKinematic);
+            Assert.Same(GameObject.Find("/SCHOOL_ALL/lockers/locker" + (p.playerNo + 1)), p.myLocker);
+            Assert.Same(GameObject.Find("/Canvas/Game/ActionStatic").GetComponent<UnityEngine.UI.Text>(), p.ActionStatic);
+            Assert.False(p.crosshair.enabled);
+            Assert.Equal(70, p.reputation.Length);
+            Assert.Equal("#3 " + p.getName(2), p.StatusText.text);
+            Assert.InRange(p.Baloon.transform.position.y, 1.74f, 1.76f);
+            Assert.Equal(-1, p.isItemHave);
+            Assert.Equal(-1, p.deadNo);
+            Scene.Frame("");
+            Assert.Contains("(X)Kick", Scene.Hud());
+            // a message stays 5 s
+            p.showMessage("Hello");
+            Scene.Frame("", 4.9f);
+            Assert.Contains("Message: Hello", Scene.Hud());
+            Scene.Frame("", 0.2f);
+            Assert.DoesNotContain("Hello", Scene.Hud());
+        }
+
+        [Fact]
+        public void StudentIsSetUpOnItsFirstFrameAndWalksFromWayPointToWayPoint()
+        {
+            Build();
+            var s = C(3);
+            Assert.Equal(1, s.useLOD);
+            Assert.Equal("f02_h_noRag", s.mecanim.name);
+            Assert.Same(s.mecanim.GetComponent<Animator>(), s.anim);
+            Assert.True(s.anim.enabled && s.agent.enabled);
+            Assert.Equal("Head", s.playerHead.name);
+            Assert.Same(s.playerHipmaster.GetComponent<Rigidbody>(), s.GetComponent<FixedJoint>().connectedBody);
+            Assert.Equal(1, Hairs(s));
+            Assert.False(s.PenObject.activeSelf);
+            Assert.Equal("#4 " + s.getName(3), s.StatusText.text);
+            Assert.False(s.Fukidasi.activeSelf);
+            Assert.Equal(0, s.state);
+            Assert.True(s.goal && s.goal.name.StartsWith("way"));
+            Assert.Equal(s.goal.transform.position, s.agent.destination);
+            Assert.InRange(s.timer3, 4.9f, 5f);
+            // what it says shows for 3 s
+            s.showTalkText("Hi");
+            Scene.Frame("", 2.9f);
+            Assert.Contains("#3 says: Hi", Scene.Hud());
+            Scene.Frame("", 0.2f);
+            Assert.DoesNotContain("Hi", Scene.Hud());
+            // once there it heads for another way point
+            var first = s.goal;
+            for (int i = 0; i < 900 && s.goal == first; i++) Scene.Frame("");
+            Assert.NotSame(first, s.goal);
+            Assert.Equal(s.goal.transform.position, s.agent.destination);
+        }
+
+        [Fact]
+        public void SetupNpcOffStopsTheStudentAndOnAgainKeepsItsBones()
+        {
+            Build();
+            var s = C(4);
+            var head = s.playerHead;
+            s.setupNPC(4, false);
+            Assert.False(s.anim.enabled || s.agent.enabled);
+            var pos = s.transform.position;
+            for (int i = 0; i < 30; i++) Scene.Frame("");
+            Assert.Equal(pos, s.transform.position);
+            s.anim.SetBool("SitDown", true);
+            s.state = 19;
+            s.setupNPC(4, true);
+            Assert.True(s.anim.enabled && s.agent.enabled);
+            Assert.False(s.anim.GetBool("SitDown"));
+            Assert.Equal(0, s.state);
+            Assert.Same(head, s.playerHead);
+            Assert.Equal(1, Hairs(s));
+            // the player is never set up as an NPC
+            s.setupNPC(2, false);
+            Assert.True(C(2).controller.enabled);
+        }
+
+        [Fact]
+        public void SpawnedZombieStartsChasingThePlayer()
+        {
+            var m = Build();
+            var z = new GameObject("ZomOyaji");
+            z.AddComponent<Rigidbody>().isKinematic = true;
+            z.AddComponent<UnityEngine.AI.NavMeshAgent>(); z.AddComponent<FixedJoint>(); z.AddComponent<AudioSource>();
+            var rig = Scene.Child(z, "ZomOyaji_noRag").gameObject;
+            rig.AddComponent<Animator>();
+            var hip = Scene.Child(rig, "joint_HipMaster").gameObject;
+            hip.AddComponent<Rigidbody>();
+            foreach (var n in new[] { "joint_Torso", "joint_Neck", "joint_Head", "RightHand", "LeftHand" }) Scene.Child(hip, n);
+            Scene.Child(rig, "U_Char").gameObject.AddComponent<SkinnedMeshRenderer>();
+            z.AddComponent<Character>().mecanim = rig;
+            Host.RegisterPrefab("ZomOyaji", z);
+            m.spawnZombies(1, new Vector3(10, 0, 10));
+            Scene.Frame("");
+            var c = C(69);
+            Assert.Equal(50, c.type);
+            Assert.Equal(22, c.state);
+            Assert.True(c.anim.GetBool("Zombie"));
+            Assert.True(c.anim.enabled && c.agent.enabled);
+            Assert.Equal("joint_Head", c.playerHead.name);
+            Assert.Equal(C(2).transform.position, c.agent.destination);
+        }
+
+        [Fact]
+        public void DamageLowersHpAndAKillRecordsVictimAndMurderer()
+        {
+            Build(3);
+            var s = C(3);
+            s.getDamage(2, "Spine", s.transform.position, Vector3.forward, 30f, 5f);
+            Assert.Equal(70f, s.hp);
+            Assert.False(s.isDead);
+            Assert.True(s.anim.enabled);
+            s.getDamage2(2, "Spine", s.transform.position, Vector3.forward, 70f, 5f);
+            Assert.True(s.isDead);
+            Assert.Equal(2, s.murderNo);
+            Assert.Equal(3, C(2).deadNo);
+            Assert.False(s.anim.enabled || s.agent.enabled);
+            Assert.False(s.playerHipmaster.GetComponent<Rigidbody>().isKinematic);
+            // the dead take no more damage and keep their murderer; the limp part hit is pushed
+            s.getDamage2(4, "Hips", s.transform.position, Vector3.forward, 10f, 5f);
+            Assert.Equal(0f, s.hp);
+            Assert.Equal(2, s.murderNo);
+            Assert.Equal(-1, C(4).deadNo);
+            Assert.Equal(new Vector3(0, 0, 5), s.playerHipmaster.GetComponent<Rigidbody>().velocity);
+            // an unseen kill (a shot from afar): dead, but no murderer on record
+            var t = C(5);
+            t.getDamage2b(2, "Spine", t.transform.position, Vector3.forward, 100f, 100f);
+            Assert.True(t.isDead);
+            Assert.Equal(-1, t.murderNo);
+            Assert.Equal(5, C(2).deadNo);
+        }
+
+        [Fact]
+        public void MainStartFillsSlotsSettingsAndStartsTheSchool()
+        {
+            var m = Build();
+            Assert.Equal(70, Main.Characters.Count);
+            Assert.Equal(70, Main.CharacterObjects.Count);
+            Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 70).Where(i => Main.Characters[i] != null).ToArray());
+            Assert.Same(C(3).gameObject, Main.CharacterObjects[3]);
+            Assert.Same(GameObject.Find("/Canvas"), Main.canvas);
+            Assert.NotNull(m.environment);
+            Assert.Equal(20, m.fnamesE.Length);
+            // the timeline takes what a student says
+            C(3).talkingNo = 4;
+            C(3).showTalkText("Hi");
+            Assert.Equal(166, GameObject.Find("/Fence2").transform.childCount);
+            Assert.False(GameObject.Find("/Canvas/SmartPhone"));
+            Assert.Equal(m.environment.outline ? "Toony Colors Free/Outline" : "Toony Colors Free/Regular", m.hairMaterials[0].shader.name);
+            Assert.InRange(m.weatherTimer, 170f, 600f);
+            Assert.Equal(0, m.whether);
+            // the uniforms follow the settings one frame later (students are set up by then)
+            m.environment.uniform = 2;
+            Scene.Frame("");
+            Assert.Equal(30, C(3).cosNo);
+            Assert.Equal(0, C(2).cosNo);
+        }
+    }
+}
