@@ -169,7 +169,7 @@ namespace Tests
                 Assert.False(p.isSitdown); Assert.Equal(-1, own[0]);
             }
             var bench = GameObject.Find("/Beach/Bench").transform;
-            Character c = Lover(bench.position + Vector3.right);
+            Character c = Lover(bench.position + Vector3.right * 2.5f);
             At("/Beach/Bench", 0.5f);
             Frame("A");
             Assert.True(c.isSitdown); Assert.True(c.wait);
