@@ -41,6 +41,7 @@ namespace Example
             main.audioSource2 = main.gameObject.AddComponent<AudioSource>();
             main.PanelImage = game.Find("Panel").GetComponent<Image>();
             main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
+            main.SmartPhoneFrame.enabled = false; // the camera frame shows only while the phone camera is on
             main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
             main._joypadB = Child(pads, "B").gameObject.AddComponent<Joypad>();
@@ -51,6 +52,7 @@ namespace Example
             main._joystickL = Child(pads, "StickL").gameObject.AddComponent<Joystick>();
             main._joystickR = Child(pads, "StickR").gameObject.AddComponent<JoystickR>();
             Main.axis = 2;
+            main.leaders = Enumerable.Repeat(-1, 10).ToArray(); // club leaders 1..9 by characterNo, none here
             // interaction points: 1 stall, 2 4 17 seats, 3 18 beds, 5 8 baths, 19 toilet, 22 incinerator
             var points = new GameObject("Points");
             main.points = Enumerable.Range(0, 23).Select(i => Child(points, "point" + i).gameObject).ToArray();
@@ -68,13 +70,21 @@ namespace Example
             for (int i = 0; i < 6; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
             foreach (var n in new[] { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" })
                 Child(way, n).position = new Vector3(20, 0, n.Length);
+            way.transform.Find("nurse2").position = new Vector3(22, 0, 6);
+            // the social studies room's posters, a chair by each: bad rumor (way15) and good rumor (way16)
+            foreach (var i in new[] { 15, 16 })
+            {
+                var w = Child(way, "way" + i); w.position = new Vector3(-20, 0, -i);
+                var seat = Child(w, "Chair").gameObject;
+                seat.AddComponent<chair>(); seat.AddComponent<BoxCollider>();
+            }
             var school = new GameObject("School");
             var toilet = Child(school, "Toilet").gameObject;
             foreach (var n in new[] { "MirrorCamera", "Toilet01", "Toilet02", "Toilet03" }) Child(toilet, n).position = new Vector3(-30, 0, n.Length);
             Child(Child(school, "TeacherRoom").gameObject, "Chair (6)").position = new Vector3(30, 0, -30);
             Child(school, "shop2").position = new Vector3(40, 0, -40);
             var all = new GameObject("SCHOOL_ALL");
-            Child(Child(all, "lockers"), "locker1").position = new Vector3(-40, 0, 10);
+            var locker = Child(Child(all, "lockers"), "locker3"); locker.position = new Vector3(-40, 0, 10); Child(locker, "door");
             var restaurant = Child(all, "RESTAURANT");
             foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
             Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
@@ -87,6 +97,8 @@ namespace Example
 
             Player(0, 0);
             for (int i = 0; i < students; i++) Student(3 + i, i % 2, new Vector3(i * 2 - 1, 0, 3));
+            // the principal (a teacher, type 1) stays by the desk phone
+            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, 0, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
             Host.Step();
             return main;
         }
@@ -129,7 +141,7 @@ namespace Example
             Child(root, "RIK"); Child(root, "LIK");
             var c = root.AddComponent<Character>();
             c.characterNo = no; c.type = type; c.sex = sex; c.model = model;
-            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 0;
+            c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 2;
             return c;
         }
 

@@ -402,12 +402,27 @@ namespace Yandere
 			{
 				this.showTalkText(string.Empty);
 			}
+			// In a talk a character stands still; the talk ends on its side once the partner left it.
+			if (this.isCommunicate && this.talkingNo >= 0)
+			{
+				Character c = Main.Characters[this.talkingNo];
+				if (c.isCommunicate && c.talkingNo == this.characterNo)
+				{
+					this.personalSpace();
+				}
+				else
+				{
+					this.isCommunicate = false;
+					this.talkingNo = -1;
+				}
+			}
 			if (this.characterNo == 2 && !Main.Auto)
 			{
 				// The player's prompts last one frame: its frame shows this frame's.
 				this.showActionText(string.Empty);
 				this.showActionText1(string.Empty);
 				this.showActionText2(string.Empty);
+				this.lookableNearestNo = this.lookableNearest();
 				this.Player2();
 			}
 			else if (!this.isDead && !this.freeze && !this.wait && this.agent && this.agent.enabled)

@@ -2288,7 +2288,7 @@ namespace Yandere
                         for (int i2 = 0; i2 < 300; i2++)
                         {
                             from = UnityEngine.Random.Range(0, Main.CharacterObjects.Count);
-                            if (from != playerNo && Main.Characters[from].type == 0 && !Main.Characters[from].isDead && Main.Characters[from].badRumorNo == -1)
+                            if (from != playerNo && Main.Characters[from] != null && Main.Characters[from].type == 0 && !Main.Characters[from].isDead && Main.Characters[from].badRumorNo == -1)
                             {
                                 break;
                             }
@@ -2304,7 +2304,7 @@ namespace Yandere
                         for (int i3 = 0; i3 < 300; i3++)
                         {
                             rumorTarget = UnityEngine.Random.Range(0, Main.CharacterObjects.Count);
-                            if (rumorTarget != from && Main.Characters[rumorTarget].type == 0 && !Main.Characters[rumorTarget].isDead)
+                            if (rumorTarget != from && Main.Characters[rumorTarget] != null && Main.Characters[rumorTarget].type == 0 && !Main.Characters[rumorTarget].isDead)
                             {
                                 break;
                             }
@@ -2350,7 +2350,7 @@ namespace Yandere
                         for (int i4 = 0; i4 < 300; i4++)
                         {
                             from2 = UnityEngine.Random.Range(0, Main.CharacterObjects.Count);
-                            if (from2 != playerNo && Main.Characters[from2].type == 0 && !Main.Characters[from2].isDead && Main.Characters[from2].goodRumorNo == -1)
+                            if (from2 != playerNo && Main.Characters[from2] != null && Main.Characters[from2].type == 0 && !Main.Characters[from2].isDead && Main.Characters[from2].goodRumorNo == -1)
                             {
                                 break;
                             }
@@ -2366,7 +2366,7 @@ namespace Yandere
                         for (int i5 = 0; i5 < 300; i5++)
                         {
                             rumorTarget2 = UnityEngine.Random.Range(0, Main.CharacterObjects.Count);
-                            if (rumorTarget2 != from2 && Main.Characters[rumorTarget2].type == 0 && !Main.Characters[rumorTarget2].isDead)
+                            if (rumorTarget2 != from2 && Main.Characters[rumorTarget2] != null && Main.Characters[rumorTarget2].type == 0 && !Main.Characters[rumorTarget2].isDead)
                             {
                                 break;
                             }

@@ -774,6 +774,20 @@ namespace Yandere
             return no2;
         }
 
+        // The nearest other character in sight within 2 (see lookable), -1 when none.
+        int lookableNearest()
+        {
+            int no2 = -1;
+            for (int i = 0; i < Main.CharacterObjects.Count; i++)
+            {
+                if (i != characterNo && Main.CharacterObjects[i] != null && lookable(i, no2 < 0 ? 2.0f : getDistance(no2)))
+                {
+                    no2 = i;
+                }
+            }
+            return no2;
+        }
+
         // Sees no2: awake, within dist and in front (120 degree field of view).
         public bool lookable(int no2, float dist)
         {
