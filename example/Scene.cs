@@ -42,6 +42,7 @@ namespace Example
             main.audioSource2 = main.gameObject.AddComponent<AudioSource>();
             main.PanelImage = game.Find("Panel").GetComponent<Image>();
             main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
+            main.SmartPhoneFrame.enabled = false; // the camera frame shows only while the phone camera is on
             main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
             main.SmartPhoneFrame.enabled = main.ScopeFrame.enabled = false;
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
@@ -53,7 +54,7 @@ namespace Example
             main._joystickL = Child(pads, "StickL").gameObject.AddComponent<Joystick>();
             main._joystickR = Child(pads, "StickR").gameObject.AddComponent<JoystickR>();
             Main.axis = 2;
-            main.leaders = Enumerable.Repeat(-1, 10).ToArray(); // club leaders by club 1..9: none
+            main.leaders = Enumerable.Repeat(-1, 10).ToArray(); // club leaders 1..9 by characterNo, none here
             // interaction points: 1 stall, 2 4 17 seats, 3 18 beds, 5 8 baths, 19 toilet, 22 incinerator
             var points = new GameObject("Points");
             main.points = Enumerable.Range(0, 23).Select(i => Child(points, "point" + i).gameObject).ToArray();
@@ -73,6 +74,13 @@ namespace Example
             for (int i = 0; i < 7; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
             string[] spots = { "home", "SpawnP", "myDress", "nurse", "nurse2", "nurse3", "nurse4", "busStop" };
             for (int i = 0; i < spots.Length; i++) Child(way, spots[i]).position = new Vector3(20, 0, i * 3);
+            // the social studies room's posters, a chair by each: bad rumor (way15) and good rumor (way16)
+            foreach (var i in new[] { 15, 16 })
+            {
+                var w = Child(way, "way" + i); w.position = new Vector3(-20, 0, -i);
+                var seat = Child(w, "Chair").gameObject;
+                seat.AddComponent<chair>(); seat.AddComponent<BoxCollider>();
+            }
             var school = new GameObject("School");
             var toilet = Child(school, "Toilet").gameObject;
             foreach (var n in new[] { "MirrorCamera", "Toilet01", "Toilet02", "Toilet03" }) Child(toilet, n).position = new Vector3(-30, 0, n.Length);
@@ -112,6 +120,8 @@ namespace Example
             var me = Player(0, 0);
             me.myDesk = desk.gameObject; me.myChair = desk.Find("Chair").gameObject;
             for (int i = 0; i < students; i++) Student(3 + i, i % 2, new Vector3(i * 2 - 1, 0, 3));
+            // the principal (a teacher, type 1) stays by the desk phone
+            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, 0, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
             Host.Step();
             return main;
         }
