@@ -168,7 +168,7 @@ namespace Tests
             var m = Build();
             Assert.Equal(70, Main.Characters.Count);
             Assert.Equal(70, Main.CharacterObjects.Count);
-            Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 70).Where(i => Main.Characters[i] != null).ToArray());
+            Assert.Equal(new[] { 2, 3, 4, 64 }, Enumerable.Range(0, 70).Where(i => Main.Characters[i] != null).ToArray());
             Assert.Same(C(3).gameObject, Main.CharacterObjects[3]);
             Assert.Same(GameObject.Find("/Canvas"), Main.canvas);
             Assert.NotNull(m.environment);

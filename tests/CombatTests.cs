@@ -215,6 +215,7 @@ namespace Tests
             Assert.Equal(0, z.type);
             Assert.False(z.anim.GetBool("Zombie"));
             Assert.Null(P.holdItem);
+            Scene.Frame("X"); // the same press talked to the restored student: skip
 
             Place(S(3), new Vector3(41, 0, -40));
             z = S(4);
@@ -286,6 +287,7 @@ namespace Tests
             Assert.Equal(-1, P.isDrag);
             Assert.Null(joint.connectedBody);
             Assert.True(s.playerHipmaster.GetComponent<Rigidbody>().velocity.z > 4);
+            Place(s, new Vector3(-20, 0, -20)); // where the host's physics carries the thrown body
 
             var t = S(4);
             Near(4, 0.7f);

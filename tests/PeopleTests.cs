@@ -278,7 +278,7 @@ namespace Tests
                 var from = Main.Characters.Find(c => c != null && (bad ? c.badRumorNo : c.goodRumorNo) >= 0);
                 int target = bad ? from.badRumorNo : from.goodRumorNo;
                 Assert.InRange(from.characterNo, 3, 5);
-                Assert.InRange(target, 3, 5);
+                Assert.InRange(target, 2, 5); // the player can be the one talked about
                 Assert.NotEqual(from.characterNo, target);
                 Assert.InRange(bad ? from.badRumorPower : from.goodRumorPower, 30, 69);
                 Assert.Contains((bad ? "bad" : "good") + " rumor", Hud);
