@@ -284,6 +284,16 @@ namespace Example
                 if (g.GetComponent<ball2>()) g.GetComponent<ball2>().zansu = 5;
                 if (names[i] == "item") { var b = g.AddComponent<buy>(); b.itemName = "medicine"; b.price = 500; b.no = 1; }
             }
+            // a second row 3 behind the start (s 30): weapons, the anti-zombie pot, a grave's gravel, the basement door
+            string[] names2 = { "Knife", "Pistol", "syringe", "Shovel", "Cauldron", "Lighter", "gravel", "basement" };
+            for (int i = 0; i < names2.Length; i++)
+            {
+                var g = Prop(names2[i], new Vector3(i * 1.5f - 7.5f, 0, -3f));
+                if (names2[i] == "Pistol") { var w = g.AddComponent<weapon>(); w.bullets = w.maxBullets = 6; w.magazine = 2; }
+                if (names2[i] == "syringe") { g.AddComponent<Syringe>(); g.AddComponent<MeshRenderer>(); }
+                if (i >= 6) g.GetComponent<Collider>().isTrigger = true;
+                if (names2[i] == "gravel") g.AddComponent<suna>();
+            }
         }
 
         static GameObject Prop(string name, Vector3 pos)

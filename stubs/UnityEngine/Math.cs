@@ -177,8 +177,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
+        public static void Log(object message) => Console.Error.WriteLine(message);
+        public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
