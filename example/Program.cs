@@ -17,6 +17,7 @@ namespace Example
             Yandere.Main.Lang = Yandere.Main.English ? 1 : Yandere.Main.Spanish ? 2 : 0;
             Scene.Build();
             Scene.Props();
+            Yandere.Main.Characters[2].money = 3000; // the player's purse, as a saved game would hold it
             Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, keys and a number: that many frames with the keys, quit.");
             Console.WriteLine(Scene.Hud());
             string line;
