@@ -422,7 +422,7 @@ namespace Yandere
 				this.showActionText(string.Empty);
 				this.showActionText1(string.Empty);
 				this.showActionText2(string.Empty);
-				this.lookableNearestNo = this.lookableNearest();
+				this.lookableNearestNo = this.nearestNo(false, true);
 				this.Player2();
 			}
 			else if (!this.isDead && !this.freeze && !this.wait && this.agent && this.agent.enabled)

@@ -743,19 +743,20 @@ namespace Yandere
 
         int GetNearest()
         {
-            return nearestNo(false);
+            return nearestNo(false, false);
         }
 
         int GetNearestHuman()
         {
-            return nearestNo(true);
+            return nearestNo(true, false);
         }
 
-        // Nearest other character in the scene (living humans only when human is set), -1 when none.
-        int nearestNo(bool human)
+        // Nearest other character in the scene, -1 when none: with human living humans only, with
+        // sight only one in sight within 2 (see lookable).
+        int nearestNo(bool human, bool sight)
         {
             int no2 = -1;
-            float min = float.MaxValue;
+            float min = sight ? 2.0f : float.MaxValue;
             for (int i = 0; i < Main.CharacterObjects.Count; i++)
             {
                 if (i == characterNo || Main.CharacterObjects[i] == null || !Main.CharacterObjects[i].activeInHierarchy)
@@ -767,23 +768,9 @@ namespace Yandere
                     continue;
                 }
                 float d = getDistance(i);
-                if (d < min)
+                if (d < min && (!sight || lookable(i, min)))
                 {
                     min = d;
-                    no2 = i;
-                }
-            }
-            return no2;
-        }
-
-        // The nearest other character in sight within 2 (see lookable), -1 when none.
-        int lookableNearest()
-        {
-            int no2 = -1;
-            for (int i = 0; i < Main.CharacterObjects.Count; i++)
-            {
-                if (i != characterNo && Main.CharacterObjects[i] != null && Main.CharacterObjects[i].activeInHierarchy && lookable(i, no2 < 0 ? 2.0f : getDistance(no2)))
-                {
                     no2 = i;
                 }
             }
