@@ -1674,7 +1674,7 @@ namespace Yandere
             anim.SetFloat("speed", 0.0f);
             anim.SetBool("SitDown", true);
             isMobile = true;
-            if (lover >= 0 && !Main.Characters[lover].isDead && Vector3.Distance(transform.position, Main.CharacterObjects[lover].transform.position) <= 3.0f)
+            if (main.getLover(characterNo) >= 0)
             {
                 ridingLover = lover;
                 Main.Characters[lover].wait = true;
