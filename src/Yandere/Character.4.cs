@@ -947,10 +947,7 @@ namespace Yandere
                 c.lover = characterNo;
                 kissTimer = 0;
                 c.kissTimer = 0;
-                c.state = (int)CharacterState.FollowMe;
-                c.goal = null;
-                c.goalNo = characterNo;
-                c.newGoal();
+                callOver(c, (int)CharacterState.FollowMe);
                 emotion += 30;
                 pointText("+30emotion", new Color(1, 0.5f, 0.5f));
                 c.emotion += 30;
@@ -1023,12 +1020,18 @@ namespace Yandere
                 {
                     continue;
                 }
-                c.state = st;
-                c.goal = null;
-                c.goalNo = st == (int)CharacterState.FollowMe ? characterNo : -1;
-                c.goalPos = transform.position;
-                c.newGoal();
+                callOver(c, st);
             }
+        }
+
+        // c takes state st: FollowMe follows this character, the others start from where it is now.
+        void callOver(Character c, int st)
+        {
+            c.state = st;
+            c.goal = null;
+            c.goalNo = st == (int)CharacterState.FollowMe ? characterNo : -1;
+            c.goalPos = transform.position;
+            c.newGoal();
         }
 
         // The info window (HUD Text) on no2.
@@ -1775,11 +1778,7 @@ namespace Yandere
             {
                 return;
             }
-            Main.Characters[lover].state = (int)CharacterState.Call;
-            Main.Characters[lover].goal = null;
-            Main.Characters[lover].goalNo = -1;
-            Main.Characters[lover].goalPos = transform.position;
-            Main.Characters[lover].newGoal();
+            callOver(Main.Characters[lover], (int)CharacterState.Call);
             Main.Characters[lover].showTalkText(Main.English ? "Coming!" : "今行くね");
         }
 
@@ -1794,10 +1793,7 @@ namespace Yandere
             main.setupHair(no2, c.hairNo, c.HairReversed, c.hairColor, c.eyeColor, c.megane, c.cosNo);
             c.anim.SetBool("Bath", false);
             c.freeze = false;
-            c.state = (int)CharacterState.FollowMe;
-            c.goal = null;
-            c.goalNo = characterNo;
-            c.newGoal();
+            callOver(c, (int)CharacterState.FollowMe);
         }
     }
 }
