@@ -606,19 +606,6 @@ namespace Yandere
                     break;
                 default:
                     goalNo = -1;
-                    if (Main.waypoint == null)
-                    {
-                        // Filled once with the "way" objects under /WayPoint.
-                        System.Collections.Generic.List<GameObject> ws = new System.Collections.Generic.List<GameObject>();
-                        foreach (Transform t in GameObject.Find("/WayPoint").transform)
-                        {
-                            if (t.name.StartsWith("way"))
-                            {
-                                ws.Add(t.gameObject);
-                            }
-                        }
-                        Main.waypoint = ws.ToArray();
-                    }
                     if ((isGoal || goal == null) && Main.waypoint.Length > 0)
                     {
                         goal = Main.waypoint[UnityEngine.Random.Range(0, Main.waypoint.Length)];

@@ -1120,7 +1120,16 @@ namespace Yandere
 				FreeSeats[i] = sittingSeat[i] = -1;
 			}
 			busStop = GameObject.Find("/WayPoint/busStop");
-			waypoint = null; // statics outlive the scene: the way points are found again
+			// Random goals: the "way" objects under /WayPoint.
+			List<GameObject> ws = new List<GameObject>();
+			foreach (Transform t in GameObject.Find("/WayPoint").transform)
+			{
+				if (t.name.StartsWith("way"))
+				{
+					ws.Add(t.gameObject);
+				}
+			}
+			waypoint = ws.ToArray();
 			Toilet01Pos = GameObject.Find("/School/Toilet/Toilet01");
 			Toilet02Pos = GameObject.Find("/School/Toilet/Toilet02");
 			Toilet01 = Toilet02 = -1;
