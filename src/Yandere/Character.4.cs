@@ -493,7 +493,7 @@ namespace Yandere
         /// The player's drop, or throw: the throw swings (Swing3) and lets go 0.3 s into it,
         /// flying forward at 10 like the other throws.
         /// </summary>
-        public System.Collections.IEnumerator ItemDrop(bool isThrow)
+        public IEnumerator ItemDrop(bool isThrow)
         {
             GameObject ob = holdItem;
             holdItem = null;
@@ -904,7 +904,7 @@ namespace Yandere
             return c;
         }
 
-        System.Collections.IEnumerator kiss(int no2)
+        IEnumerator kiss(int no2)
         {
             Character c = faceEachOther(no2);
             GameObject eff = Instantiate(HeartEffect, (playerHead.transform.position + c.playerHead.transform.position) * 0.5f, Quaternion.identity);
@@ -920,7 +920,7 @@ namespace Yandere
 
         // Asking no2 out: yes when no2's reputation of this character is 50 or more and no2 has no
         // lover, then as when a confession is accepted; no otherwise, as when one is refused.
-        System.Collections.IEnumerator LoveYou(int no2)
+        IEnumerator LoveYou(int no2)
         {
             Character c = faceEachOther(no2);
             anim.SetTrigger("Greet");
@@ -960,7 +960,7 @@ namespace Yandere
         }
 
         // Exchanging SNS addresses with no2, kept in the settings.
-        System.Collections.IEnumerator GetEmail(int no2)
+        IEnumerator GetEmail(int no2)
         {
             Character c = faceEachOther(no2);
             anim.SetTrigger("Greet2");
@@ -1138,7 +1138,7 @@ namespace Yandere
             StartCoroutine(endNowFlags());
         }
 
-        System.Collections.IEnumerator endNowFlags()
+        IEnumerator endNowFlags()
         {
             yield return new WaitForSeconds(1.5f);
             nowSwing = false;
@@ -1146,7 +1146,7 @@ namespace Yandere
         }
 
         //刺す: the stab lands 0.5 s into Stabbing
-        public System.Collections.IEnumerator KnifeAttack(int no)
+        public IEnumerator KnifeAttack(int no)
         {
             yield return new WaitForSeconds(0.5f);
             main.getBloodFlush(Main.Characters[no].playerTorso.transform.position, Main.CharacterObjects[no]);
@@ -1165,7 +1165,7 @@ namespace Yandere
         /// kills, 1 survive liquid revives the dead, 2 sleeping liquid, 3 zombie liquid, 4 diuretic,
         /// 5 anti-zombie restores. The syringe is empty afterwards.
         /// </summary>
-        public System.Collections.IEnumerator SyringeAttack(int no)
+        public IEnumerator SyringeAttack(int no)
         {
             Syringe s = syr;
             yield return new WaitForSeconds(0.5f);
@@ -1226,7 +1226,7 @@ namespace Yandere
         public void shake0()
         {
             shakeCount = 0;
-            System.Collections.IEnumerator twitch()
+            IEnumerator twitch()
             {
                 while (shakeCount < 10)
                 {
@@ -1260,7 +1260,7 @@ namespace Yandere
         }
 
         //噛みつく: the bite hurts 0.5 s into ZomAttack
-        public System.Collections.IEnumerator ZombieAttack(int no)
+        public IEnumerator ZombieAttack(int no)
         {
             LookAtNow(no);
             anim.SetTrigger("ZomAttack");
@@ -1288,7 +1288,7 @@ namespace Yandere
         }
 
         // Throws the dragged body: Swing3, let go 0.3 s in, flung forward.
-        public System.Collections.IEnumerator BodyThrow()
+        public IEnumerator BodyThrow()
         {
             int no = isDrag != -1 ? isDrag : isDrag2;
             isDrag = isDrag2 = -1;
@@ -1304,7 +1304,7 @@ namespace Yandere
         }
 
         // Digs a hole in the gravel, or fills it, burying the dead lying in it.
-        public System.Collections.IEnumerator DigFill()
+        public IEnumerator DigFill()
         {
             suna s = sunaObj;
             freeze = true;
@@ -1348,7 +1348,7 @@ namespace Yandere
         }
 
         // A served cafe customer is smitten: a heart over the head and affection for the server.
-        public System.Collections.IEnumerator stateHeartAttack(int no)
+        public IEnumerator stateHeartAttack(int no)
         {
             Main.Characters[no].LookAtNow(characterNo);
             yield return new WaitForSeconds(1.0f);
