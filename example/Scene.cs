@@ -42,9 +42,8 @@ namespace Example
             main.audioSource2 = main.gameObject.AddComponent<AudioSource>();
             main.PanelImage = game.Find("Panel").GetComponent<Image>();
             main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
-            main.SmartPhoneFrame.enabled = false; // the camera frame shows only while the phone camera is on
             main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
-            main.SmartPhoneFrame.enabled = main.ScopeFrame.enabled = false;
+            main.SmartPhoneFrame.enabled = main.ScopeFrame.enabled = false; // shown only while the phone camera or scope is on
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
             main._joypadB = Child(pads, "B").gameObject.AddComponent<Joypad>();
             main._joypadX = Child(pads, "X").gameObject.AddComponent<Joypad>();
@@ -271,8 +270,6 @@ namespace Example
         /// <summary>Things to play with, 1.5 apart in a row 1.5 behind the start, and the prefabs their actions load.</summary>
         public static void Props()
         {
-            var bullet = new GameObject("Bullet"); bullet.AddComponent<bullet>();
-            Host.RegisterPrefab("Bullet", bullet);
             Host.RegisterPrefab("ThrowingKnife", Prop("ThrowingKnife", Vector3.zero));
             Host.RegisterPrefab("medicine", Prop("medicine", Vector3.zero));
             string[] names = { "Bat", "Cola", "Cake", "medicine", "Mk98", "ThrowingKnife", "sball", "bball", "item", "vaulting horse", "cart" };
