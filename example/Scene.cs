@@ -116,23 +116,17 @@ namespace Example
             for (int i = 0; i < 2; i++) Child(benches, "seat" + i).position = new Vector3(-12 - i * 2, 0, -16);
             main.points[3].transform.position = new Vector3(17, 0, 0);
             main.points[5].transform.position = new Vector3(23, 0, 0);
-            var me = Player(0, 0);
+            var me = Body("p_Sakura", 2, 0, 0, Vector3.zero, true);
             me.myDesk = desk.gameObject; me.myChair = desk.Find("Chair").gameObject;
-            for (int i = 0; i < students; i++) Student(3 + i, i % 2, new Vector3(i * 2 - 1, 0, 3));
+            for (int i = 0; i < students; i++) Body("npc", 3 + i, 0, i % 2, new Vector3(i * 2 - 1, 0, 3), false);
             // the principal (a teacher, type 1) stays by the desk phone
-            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, 0, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
+            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
             Host.Step();
             return main;
         }
 
-        /// <summary>The player root p_Sakura: Character number 2, with its bones and UI children.</summary>
-        public static Character Player(int sex, int model) =>
-            Body("p_Sakura", 2, 0, sex, model, Vector3.zero, true);
-
-        public static Character Student(int no, int sex, Vector3 pos) =>
-            Body("npc", no, 0, sex, 0, pos, false);
-
-        static Character Body(string name, int no, int type, int sex, int model, Vector3 pos, bool player)
+        /// <summary>A character root (the player p_Sakura is number 2) with its bones and UI children.</summary>
+        static Character Body(string name, int no, int type, int sex, Vector3 pos, bool player)
         {
             var root = new GameObject(name);
             root.transform.position = pos;
@@ -142,7 +136,7 @@ namespace Example
             root.AddComponent<NavMeshAgent>();
             root.AddComponent<FixedJoint>();
             root.AddComponent<LineRenderer>();
-            var mec = Child(root, sex == 1 ? "m01_h_noRag" : model == 1 ? "f05_h_noRag" : "f02_h_noRag").gameObject;
+            var mec = Child(root, sex == 1 ? "m01_h_noRag" : "f02_h_noRag").gameObject;
             (player ? root : mec).AddComponent<Animator>();
             var skin = Child(mec, sex == 1 ? "m01_schoolwear_000_h" : "f02_h_Merged").gameObject.AddComponent<SkinnedMeshRenderer>();
             skin.sharedMaterials = new[] { new Material(), new Material(), new Material() };
@@ -163,7 +157,7 @@ namespace Example
             Child(ui, "HeartParticle").gameObject.AddComponent<ParticleSystem>();
             Child(root, "RIK"); Child(root, "LIK");
             var c = root.AddComponent<Character>();
-            c.characterNo = no; c.type = type; c.sex = sex; c.model = model; c.mecanim = mec;
+            c.characterNo = no; c.type = type; c.sex = sex; c.mecanim = mec;
             c.fname = no % 20; c.lname = (no * 7) % 20; c.hairNo = 1; c.playerNo = 2;
             return c;
         }
