@@ -11,7 +11,7 @@ namespace iRobi
 {
     public static class SaveData
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, IgnoreReadOnlyProperties = true, WriteIndented = true };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         static Dictionary<string, JsonElement> data;
         static string loadedFrom;
 

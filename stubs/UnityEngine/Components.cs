@@ -14,8 +14,7 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
     public class Mesh : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
+    public class Texture2D : Object { }
     public class Sprite : Object { }
 
     public class Shader : Object
@@ -36,9 +35,7 @@ namespace UnityEngine
         public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
     }
 
-    public class AudioBehaviour : Behaviour { }
-
-    public class AudioSource : AudioBehaviour
+    public class AudioSource : Behaviour
     {
         public float volume = 1;
         public bool loop;
@@ -125,11 +122,10 @@ namespace UnityEngine
         };
     }
 
-    public class Joint : Component
+    public class FixedJoint : Component
     {
         public Rigidbody connectedBody;
     }
-    public class FixedJoint : Joint { }
 
     public class Collider : Component
     {
@@ -192,21 +188,18 @@ namespace UnityEngine
         }
     }
 
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
     /// <summary>Moves its object as told; the floor is y 0, the only contact it knows.</summary>
     public class CharacterController : Collider
     {
         public Vector3 center;
         public float height = 2, radius = 0.5f;
         public bool isGrounded { get; private set; }
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             Vector3 p = transform.position + motion;
             isGrounded = p.y <= 0 && motion.y <= 0;
             if (isGrounded) p.y = 0;
             transform.position = p;
-            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
         internal override float? Cast(Vector3 origin, Vector3 dir) =>
             CastBox(origin, dir, center, new Vector3(radius, Math.Max(height / 2, radius), radius));

@@ -4,8 +4,6 @@ using System;
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour { }
-
     /// <summary>What the host's input reports to a pointer handler.</summary>
     public class PointerEventData
     {
@@ -19,21 +17,16 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public class Graphic : EventSystems.UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
     }
-    public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
     }
-    public class Image : MaskableGraphic
-    {
-        public Sprite sprite;
-    }
-    public class Selectable : EventSystems.UIBehaviour { }
-    public class InputField : Selectable
+    public class Image : Graphic { }
+    public class InputField : MonoBehaviour
     {
         public string text = "";
     }
@@ -46,7 +39,7 @@ namespace UnityEngine.AI
     /// <summary>Walks straight to its destination at its speed while enabled.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance;
+        public float speed = 3.5f;
         public bool updatePosition = true, updateRotation = true, isStopped;
         public Vector3 destination;
         bool hasDestination;
