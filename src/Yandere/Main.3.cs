@@ -1111,7 +1111,7 @@ namespace Yandere
 			startStudy = new bool[maxPlayer];
 			// Benches are the children of /WayPoint/FreeSeat; -1 marks a free seat.
 			GameObject seats = GameObject.Find("/WayPoint/FreeSeat");
-			freeSeat = new GameObject[seats ? seats.transform.childCount : 0];
+			freeSeat = new GameObject[seats.transform.childCount];
 			FreeSeats = new int[freeSeat.Length];
 			sittingSeat = new int[freeSeat.Length];
 			for (int i = 0; i < freeSeat.Length; i++)

@@ -58,8 +58,7 @@ namespace Yandere
 
         static GameObject[] Under(string path)
         {
-            GameObject root = GameObject.Find(path);
-            return root == null ? new GameObject[0] : root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray();
+            return GameObject.Find(path).GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray();
         }
 
         static GameObject[] Chairs(string path)
