@@ -418,7 +418,7 @@ namespace Yandere
 			}
 			if (this.characterNo == 2 && !Main.Auto)
 			{
-				// The player's prompts last one frame: its frame shows this frame's.
+				// Player2 sets the prompts afresh each frame.
 				this.showActionText(string.Empty);
 				this.showActionText1(string.Empty);
 				this.showActionText2(string.Empty);
