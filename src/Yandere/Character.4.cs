@@ -1541,11 +1541,7 @@ namespace Yandere
         IEnumerator ItemRolling()
         {
             GameObject ob = holdItem;
-            holdItem = null;
-            isItemHave = -1;
-            anim.SetTrigger("Swing3");
-            yield return new WaitForSeconds(0.3f);
-            releaseItem(ob);
+            yield return ItemDrop(true);
             ob.transform.position = transform.position + transform.forward * 0.5f + Vector3.up * 0.2f;
             ob.GetComponent<Rigidbody>().velocity = transform.forward * 5.0f;
         }
