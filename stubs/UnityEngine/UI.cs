@@ -43,9 +43,9 @@ namespace UnityEngine.AI
         public bool updatePosition = true, updateRotation = true, isStopped;
         public Vector3 destination;
         bool hasDestination;
-        public bool SetDestination(Vector3 target) { destination = target; hasDestination = true; return true; }
+        public void SetDestination(Vector3 target) { destination = target; hasDestination = true; }
         public float remainingDistance => hasDestination ? Vector3.Distance(transform.position, destination) : 0;
-        public bool Warp(Vector3 position) { transform.position = position; hasDestination = false; return true; }
+        public void Warp(Vector3 position) { transform.position = position; hasDestination = false; }
         void Update()
         {
             if (!hasDestination || isStopped || !updatePosition) return;
