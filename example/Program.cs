@@ -18,7 +18,7 @@ namespace Example
             Scene.Build();
             Scene.Props();
             Yandere.Main.Characters[2].money = 3000; // the player's purse, as a saved game would hold it
-            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, a number: that many frames, keys and a number: that many frames with the keys, quit.");
+            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, O: the fortune window's button, G: the Ghost window's, a number: that many frames, keys and a number: that many frames with the keys, ghost NAME: another player comes, quit.");
             Console.WriteLine(Scene.Hud());
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
@@ -27,6 +27,13 @@ namespace Example
                 var w = line.Split(' ');
                 int n = int.TryParse(w[^1], out var k) ? k : 1;
                 string keys = w.Length > 1 ? w[0] : n == 1 ? line : "";
+                // "ghost NAME": another player's client sends the server its position, in front of the player
+                if (w[0] == "ghost" && w.Length == 2)
+                {
+                    var p = Yandere.Main.Characters[2].transform;
+                    GameServer.SendPosition(w[1], p.position + p.forward * 0.5f);
+                    keys = "";
+                }
                 for (int i = 0; i < n; i++) { Scene.Contacts(); Scene.Frame(keys); }
                 Console.WriteLine(Scene.Hud());
             }

@@ -22,7 +22,8 @@ namespace Example
         public static Main Build(int students = 2)
         {
             Host.Reset();
-            Environment.SetEnvironmentVariable("YANDERE_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "yandere-example"));
+            if (Environment.GetEnvironmentVariable("YANDERE_DATA") == null)
+                Environment.SetEnvironmentVariable("YANDERE_DATA", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "yandere-example"));
             new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 2, -4);
             Prefabs();
 
@@ -44,6 +45,12 @@ namespace Example
             main.SmartPhoneFrame = Child(game.gameObject, "SmartPhoneFrame").gameObject.AddComponent<Image>();
             main.ScopeFrame = Child(game.gameObject, "ScopeFrame").gameObject.AddComponent<Image>();
             main.SmartPhoneFrame.enabled = main.ScopeFrame.enabled = false; // shown only while the phone camera or scope is on
+            // the Ghost window's name field, and three network ghosts with their name texts
+            main.GhostNameField = Child(canvas.transform.Find("Ghost").gameObject, "Name").gameObject.AddComponent<InputField>();
+            main.GhostNameField.text = "Me";
+            main.netGhost = Enumerable.Range(0, 3).Select(i => new GameObject("ghost" + i)).ToArray();
+            main.netGhostName = main.netGhost.Select(g => Child(g, "name").gameObject.AddComponent<TextMesh>()).ToArray();
+            main.netGhostIsItemHave = new[] { -1, -1, -1 };
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
             main._joypadB = Child(pads, "B").gameObject.AddComponent<Joypad>();
             main._joypadX = Child(pads, "X").gameObject.AddComponent<Joypad>();
@@ -63,11 +70,11 @@ namespace Example
             main.liftStart.transform.position = new Vector3(-100, 0, 0);
             main.liftGoal.transform.position = new Vector3(-100, 21, 0);
             main.SpawnZ3 = Child(points, "SpawnZ3").gameObject;
-            main.SpawnZ3.transform.position = new Vector3(-100, 0, 50);
             new GameObject("Main2").AddComponent<Main2>();
             new GameObject("Fence2");
             new GameObject("GunTarget").transform.position = new Vector3(0, 1, 30);
-            main.incinerator = Child(points, "incinerator").gameObject.AddComponent<incinerator>();
+            main.incinerator = main.points[22].AddComponent<incinerator>();
+            main.points[22].AddComponent<BoxCollider>().isTrigger = true;
 
             var way = new GameObject("WayPoint");
             for (int i = 0; i < 7; i++) Child(way, "way" + i).position = new Vector3(i * 4 - 10, 0, 10);
@@ -84,18 +91,25 @@ namespace Example
             var toilet = Child(school, "Toilet").gameObject;
             foreach (var n in new[] { "MirrorCamera", "Toilet01", "Toilet02", "Toilet03" }) Child(toilet, n).position = new Vector3(-30, 0, n.Length);
             Child(Child(school, "TeacherRoom").gameObject, "Chair (6)").position = new Vector3(30, 0, -30);
-            Child(school, "shop2").position = new Vector3(40, 0, -40);
+            var shop = Child(school, "shop2");
             var all = new GameObject("SCHOOL_ALL");
             var locker = Child(Child(all, "lockers"), "locker3"); locker.position = new Vector3(-40, 0, 10); Child(locker, "door");
             var restaurant = Child(all, "RESTAURANT");
             foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
             Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
-            foreach (var n in new[] { "ball", "ball2", "ball3" })
+            for (int i = 0; i < 3; i++)
             {
-                var ball = new GameObject(n);
-                ball.transform.position = new Vector3(60, 0, n.Length * 3);
+                var ball = new GameObject(i == 0 ? "ball" : "ball" + (i + 1));
+                ball.transform.position = new Vector3(60, 0, 12 + i * 3);
                 ball.AddComponent<Rigidbody>(); ball.AddComponent<SphereCollider>().radius = 0.1f;
             }
+            // a row 6 behind the start (s 60): the shop, the food stall, the cafe's food and chair,
+            // the incinerator, the shrine maiden (below) and the zombie spawn zone
+            var cafeFood = Child(restaurant, "Cake"); cafeFood.tag = "CafeFood";
+            var cafeChair = Child(restaurant, "Chair"); cafeChair.tag = "CafeChair"; cafeChair.gameObject.AddComponent<chair>();
+            var row = new[] { shop, main.points[1].transform, cafeFood, cafeChair, main.points[22].transform, null, main.SpawnZ3.transform };
+            for (int i = 0; i < row.Length; i++) if (row[i]) row[i].position = new Vector3(i * 3 - 7.5f, 0, -6);
+            cafeFood.gameObject.AddComponent<BoxCollider>(); cafeChair.gameObject.AddComponent<BoxCollider>();
 
             // vehicles, the bus, seats and toilets (H1, H2); the bed and bath at home
             main.shadow = new GameObject("shadow");
@@ -119,13 +133,21 @@ namespace Example
             var me = Body("p_Sakura", 2, 0, 0, Vector3.zero, true);
             me.myDesk = desk.gameObject; me.myChair = desk.Find("Chair").gameObject;
             for (int i = 0; i < students; i++) Body("npc", 3 + i, 0, i % 2, new Vector3(i * 2 - 1, 0, 3), false);
-            // the principal (a teacher, type 1) stays by the desk phone
+            // the principal (a teacher, type 1) stays by the desk phone, the clerk (0) by the shop,
+            // the stall keeper (a teacher) by the stall, the shrine maiden (type 49) who sells
+            // fortune slips in the row
             Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
+            Body("npc", 0, 0, 0, shop.position + new Vector3(0, 0, -1.5f), false).GetComponent<NavMeshAgent>().speed = 0;
+            Body("npc", Main.TeacherStartNo + Main.classMax + 4, 1, 1, main.points[1].transform.position + new Vector3(0, 0, -1.5f), false).GetComponent<NavMeshAgent>().speed = 0;
+            Body("npc", 49, 49, 0, new Vector3(7.5f, 0, -6), false).GetComponent<NavMeshAgent>().speed = 0;
             Host.Step();
             return main;
         }
 
-        /// <summary>A character root (the player p_Sakura is number 2) with its bones and UI children.</summary>
+        /// <summary>
+        /// A character root (the player p_Sakura is number 2) with its bones and UI children; its
+        /// agent stops 0.7 short of where it goes. The zombie (ZomOyaji) has a rig of its own names.
+        /// </summary>
         static Character Body(string name, int no, int type, int sex, Vector3 pos, bool player)
         {
             var root = new GameObject(name);
@@ -133,19 +155,22 @@ namespace Example
             root.AddComponent<AudioSource>();
             root.AddComponent<Rigidbody>().isKinematic = true;
             root.AddComponent<CharacterController>();
-            root.AddComponent<NavMeshAgent>();
+            root.AddComponent<NavMeshAgent>().stoppingDistance = 0.7f;
             root.AddComponent<FixedJoint>();
             root.AddComponent<LineRenderer>();
-            var mec = Child(root, sex == 1 ? "m01_h_noRag" : "f02_h_noRag").gameObject;
+            string[] rig = name == "ZomOyaji" ? new[] { "ZomOyaji_noRag", "U_Char", "joint_HipMaster", "joint_Torso", "joint_Neck", "joint_Head" }
+                : sex == 1 ? new[] { "m01_h_noRag", "m01_schoolwear_000_h", "Hips", "Spine", "Neck", "Head" }
+                : new[] { "f02_h_noRag", "f02_h_Merged", "Hips", "Spine", "Neck", "Head" };
+            var mec = Child(root, rig[0]).gameObject;
             (player ? root : mec).AddComponent<Animator>();
-            var skin = Child(mec, sex == 1 ? "m01_schoolwear_000_h" : "f02_h_Merged").gameObject.AddComponent<SkinnedMeshRenderer>();
+            var skin = Child(mec, rig[1]).gameObject.AddComponent<SkinnedMeshRenderer>();
             skin.sharedMaterials = new[] { new Material(), new Material(), new Material() };
-            var hips = Child(mec, "Hips"); hips.localPosition = new Vector3(0, 1, 0);
+            var hips = Child(mec, rig[2]); hips.localPosition = new Vector3(0, 1, 0);
             hips.gameObject.AddComponent<Rigidbody>();
-            var spine = Child(hips.gameObject, "Spine");
+            var spine = Child(hips.gameObject, rig[3]);
             foreach (var b in new[] { spine, Child(hips.gameObject, "LeftFoot"), Child(hips.gameObject, "RightFoot") }) b.gameObject.AddComponent<Rigidbody>();
-            var neck = Child(spine.gameObject, "Neck"); neck.localPosition = new Vector3(0, 0.4f, 0);
-            var head = Child(neck.gameObject, "Head"); head.localPosition = new Vector3(0, 0.1f, 0);
+            var neck = Child(spine.gameObject, rig[4]); neck.localPosition = new Vector3(0, 0.4f, 0);
+            var head = Child(neck.gameObject, rig[5]); head.localPosition = new Vector3(0, 0.1f, 0);
             foreach (var n in new[] { "jaw", "eyebrow_b_Left", "eyebrow_b_Right", "eye_Right", "eye_Left" }) Child(head.gameObject, n);
             var rh = Child(spine.gameObject, "RightHand"); rh.localPosition = new Vector3(0.3f, 0, 0.2f);
             Child(spine.gameObject, "LeftHand").localPosition = new Vector3(-0.3f, 0, 0.2f);
@@ -169,6 +194,7 @@ namespace Example
             Child(rain, "RainInner").gameObject.AddComponent<ParticleSystem>();
             Child(rain, "RainOuter").gameObject.AddComponent<ParticleSystem>();
             Host.RegisterPrefab("Rain Storm Parent Mobile", rain);
+            Host.RegisterPrefab("ZomOyaji", Body("ZomOyaji", 0, 50, 1, Vector3.zero, false).gameObject);
             var shot = new GameObject("Bullet");
             shot.AddComponent<bullet>(); shot.AddComponent<SphereCollider>().isTrigger = true;
             Host.RegisterPrefab("Bullet", shot);
@@ -220,7 +246,9 @@ namespace Example
 
         /// <summary>
         /// One frame of typed keys: A B X Y L R tap a pad, x and r hold X and R while they are typed
-        /// on following lines, w a s d push the left stick. Then the frame runs.
+        /// on following lines, w a s d push the left stick, O presses the fortune window's button, G
+        /// the Ghost window's (open / shut).
+        /// Then the frame runs.
         /// </summary>
         public static void Frame(string keys, float deltaTime = 1f / 30)
         {
@@ -238,26 +266,39 @@ namespace Example
             var at = stick.transform.position;
             e.position = new Vector2(at.x + d.x * 100, at.y + d.y * 100);
             if (d.x != 0 || d.y != 0) stick.OnDrag(e); else stick.OnPointerUp(e);
+            // O: the open fortune window's button; G: the Ghost window's button
+            if (keys.Contains('O') && Main.canvas.transform.Find("Kuji").gameObject.activeSelf) main.kujiWindow(false);
+            if (keys.Contains('G')) main.ghostWindow(!Main.canvas.transform.Find("Ghost").gameObject.activeSelf);
             Host.Step(deltaTime);
             for (int i = 0; i < 6; i++) if (keys.Contains(names[i])) pads[i].OnPointerUp(e);
         }
 
-        static readonly System.Collections.Generic.HashSet<Collider> touching = new System.Collections.Generic.HashSet<Collider>();
+        static readonly System.Collections.Generic.Dictionary<Component, System.Collections.Generic.HashSet<Collider>> touching =
+            new System.Collections.Generic.Dictionary<Component, System.Collections.Generic.HashSet<Collider>>();
 
         /// <summary>
-        /// The physics engine's trigger contacts for the player (the example's part): Enter when a
-        /// collider comes within 0.7 of it, Exit when it leaves. Tests send their own.
+        /// The physics engine's trigger contacts (the example's part) for the player and the
+        /// incinerator: Enter when a collider comes within 0.7 of it on the ground plane, Exit when
+        /// it leaves. A character never touches its own colliders. Tests send their own.
         /// </summary>
         public static void Contacts()
         {
-            var p = Main.Characters[2];
-            touching.RemoveWhere(c => c == null);
+            Touch(Main.Characters[2]);
+            Touch(main.incinerator);
+        }
+
+        static void Touch(Component by)
+        {
+            if (!touching.TryGetValue(by, out var set)) touching[by] = set = new System.Collections.Generic.HashSet<Collider>();
+            set.RemoveWhere(c => c == null);
+            var own = by.GetComponentInParent<Character>();
             foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>())
             {
-                if (c.transform.root == p.transform) continue;
-                bool near = c.enabled && Vector3.Distance(c.transform.position, p.transform.position) < 0.7f;
-                if (near && touching.Add(c)) p.SendMessage("OnTriggerEnter", c);
-                else if (!near && touching.Remove(c)) p.SendMessage("OnTriggerExit", c);
+                if (c.gameObject == by.gameObject || (own != null && c.GetComponentInParent<Character>() == own)) continue;
+                var d = c.transform.position - by.transform.position;
+                bool near = c.enabled && new Vector3(d.x, 0, d.z).magnitude < 0.7f;
+                if (near && set.Add(c)) by.SendMessage("OnTriggerEnter", c);
+                else if (!near && set.Remove(c)) by.SendMessage("OnTriggerExit", c);
             }
         }
 
@@ -300,7 +341,7 @@ namespace Example
             return g;
         }
 
-        /// <summary>What the HUD shows: the action texts, the message and the talk bubbles.</summary>
+        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts and the talk bubbles.</summary>
         public static string Hud()
         {
             var sb = new StringBuilder();
@@ -309,6 +350,12 @@ namespace Example
                 var t = GameObject.Find("/Canvas/Game/" + n)?.GetComponent<Text>();
                 if (t != null && t.text != "") sb.AppendLine(n + ": " + t.text);
             }
+            var kuji = GameObject.Find("/Canvas/Kuji/KujiText");
+            if (kuji) sb.AppendLine("Fortune window (O closes it): " + kuji.GetComponent<Text>().text);
+            for (int i = 0; i < main.netGhost.Length; i++)
+                if (main.netGhost[i].activeSelf)
+                    sb.AppendLine("ghost " + main.netGhostName[i].text + " at " + main.netGhost[i].transform.position +
+                        (main.netGhostIsItemHave[i] >= 0 ? " holding " + buy.foods[main.netGhostIsItemHave[i]] : ""));
             foreach (var c in Main.Characters.Where(c => c != null && c.Fukidasi && c.Fukidasi.activeSelf && c.fukidasi))
                 sb.AppendLine(c.name + " #" + c.characterNo + " says: " + c.fukidasi.text);
             return sb.ToString().TrimEnd();

@@ -1,6 +1,6 @@
 // Stand-in for iRobi's SaveData (the game's save store, outside code): objects are kept as JSON
-// under their keys and Save writes them all to savedata.json in the folder named by the
-// environment variable YANDERE_DATA, else in Application.persistentDataPath.
+// under their keys and Save writes them all to savedata.json in Application.persistentDataPath
+// (the folder named by the environment variable YANDERE_DATA, else the app's data folder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ namespace iRobi
         static Dictionary<string, JsonElement> data;
         static string loadedFrom;
 
-        static string FilePath => Path.Combine(Environment.GetEnvironmentVariable("YANDERE_DATA") ?? Application.persistentDataPath, "savedata.json");
+        static string FilePath => Path.Combine(Application.persistentDataPath, "savedata.json");
 
         /// <summary>The store, read from the file on first use (again if the folder changed).</summary>
         static Dictionary<string, JsonElement> Data

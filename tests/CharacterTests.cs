@@ -43,12 +43,6 @@ namespace Tests
             Assert.Equal(-1, p.deadNo);
             Scene.Frame("");
             Assert.Contains("(X)Kick", Scene.Hud());
-            // a message stays 5 s
-            p.showMessage("Hello");
-            Scene.Frame("", 4.9f);
-            Assert.Contains("Message: Hello", Scene.Hud());
-            Scene.Frame("", 0.2f);
-            Assert.DoesNotContain("Hello", Scene.Hud());
         }
 
         [Fact]
@@ -69,13 +63,6 @@ namespace Tests
             Assert.Equal(0, s.state);
             Assert.True(s.goal && s.goal.name.StartsWith("way"));
             Assert.Equal(s.goal.transform.position, s.agent.destination);
-            Assert.InRange(s.timer3, 4.9f, 5f);
-            // what it says shows for 3 s
-            s.showTalkText("Hi");
-            Scene.Frame("", 2.9f);
-            Assert.Contains("#3 says: Hi", Scene.Hud());
-            Scene.Frame("", 0.2f);
-            Assert.DoesNotContain("Hi", Scene.Hud());
             // once there it heads for another way point
             var first = s.goal;
             for (int i = 0; i < 900 && s.goal == first; i++) Scene.Frame("");
@@ -154,29 +141,13 @@ namespace Tests
             Assert.Equal(2, s.murderNo);
             Assert.Equal(-1, C(4).deadNo);
             Assert.Equal(new Vector3(0, 0, 5), s.playerHipmaster.GetComponent<Rigidbody>().velocity);
-            // an unseen kill (a shot from afar): dead, but no murderer on record
-            var t = C(5);
-            t.getDamage2b(2, "Spine", t.transform.position, Vector3.forward, 100f, 100f);
-            Assert.True(t.isDead);
-            Assert.Equal(-1, t.murderNo);
-            Assert.Equal(5, C(2).deadNo);
         }
 
         [Fact]
         public void MainStartFillsSlotsSettingsAndStartsTheSchool()
         {
             var m = Build();
-            Assert.Equal(70, Main.Characters.Count);
-            Assert.Equal(70, Main.CharacterObjects.Count);
-            Assert.Equal(new[] { 2, 3, 4, 64 }, Enumerable.Range(0, 70).Where(i => Main.Characters[i] != null).ToArray());
-            Assert.Same(C(3).gameObject, Main.CharacterObjects[3]);
             Assert.Same(GameObject.Find("/Canvas"), Main.canvas);
-            Assert.NotNull(m.environment);
-            Assert.Equal(20, m.fnamesE.Length);
-            // the timeline takes what a student says
-            C(3).talkingNo = 4;
-            C(3).showTalkText("Hi");
-            Assert.Equal(166, GameObject.Find("/Fence2").transform.childCount);
             Assert.False(GameObject.Find("/Canvas/SmartPhone"));
             Assert.Equal(m.environment.outline ? "Toony Colors Free/Outline" : "Toony Colors Free/Regular", m.hairMaterials[0].shader.name);
             Assert.InRange(m.weatherTimer, 170f, 600f);

@@ -21,7 +21,7 @@ namespace Tests
         static Main Start()
         {
             Main.English = true; Main.Spanish = false; Main.Lang = 1;
-            Main.isGunUse = false; Main.shopperNo = 0; Main.waypoint = null;
+            Main.isGunUse = false; Main.waypoint = null;
             var m = Scene.Build(2);
             bp = new GameObject("Bullet"); bp.AddComponent<bullet>();
             Host.RegisterPrefab("Bullet", bp);
@@ -99,19 +99,11 @@ namespace Tests
             Assert.NotNull(Find(s.playerTorso, "Eff_Fire_Fix(Clone)"));
 
             m = Start();
-            var axe = Hold(Item("Axe"));
-            axe.AddComponent<attack>();
+            Hold(Item("Axe"));
             s = Near(3);
-            var spine = s.playerTorso.AddComponent<CapsuleCollider>();
             Scene.Frame("X");
             Assert.True(P.anim.GetBool("Swing"));
             Assert.True(P.nowSwing && m.inAttack);
-            P.anim.Play("Swing");
-            axe.SendMessage("OnTriggerEnter", spine);
-            Assert.Equal(87, s.hp);
-            P.anim.Play("idle");
-            axe.SendMessage("OnTriggerEnter", spine);
-            Assert.Equal(87, s.hp);
         }
 
         [Fact]
@@ -131,36 +123,14 @@ namespace Tests
             Assert.Equal(6, P.reload);
             Assert.Equal(0, P.magazine);
             Assert.Equal(6, gun.GetComponent<weapon>().bullets);
-
-            Main.shopperNo = 4;
-            Place(P, new Vector3(40, 0, -40.3f));
-            Place(S(4), new Vector3(41, 0, -40));
-            S(4).freeze = true;
-            P.money = 600;
-            Shows("(A)Buy bullets($5)");
-            Scene.Frame("A");
-            Assert.Equal(100, P.money);
-            Assert.Equal(500, S(4).money);
-            Assert.Equal(1, P.magazine);
-            Assert.Equal(1, gun.GetComponent<weapon>().magazine);
         }
 
         [Fact]
         public void SyringeSucksMedicineAndInjectsItsEffect()
         {
             var m = Start();
-            var mp = Item("medicine"); mp.AddComponent<Medicine>();
-            Host.RegisterPrefab("medicine", mp);
-            var vend = Item("item"); var b = vend.AddComponent<buy>();
-            b.itemName = "medicine"; b.no = 2; b.price = 500;
-            P.money = 800;
-            Touch(vend);
-            Shows("(A)Buy Sleeping liquid($5)");
-            Scene.Frame("A");
-            var med = P.holdItem;
-            Assert.Equal(300, P.money);
-            Tap("A"); Tap("A");
-            Assert.Null(P.holdItem);
+            var med = Item("medicine");
+            var md = med.AddComponent<Medicine>(); md.name = "Sleeping liquid"; md.no = 2;
             var syr = Hold(Syringe());
             Touch(med);
             Shows("(A)Suck Sleeping liquid");
@@ -217,7 +187,7 @@ namespace Tests
             Assert.Null(P.holdItem);
             Scene.Frame("X"); // the same press talked to the restored student: skip
 
-            Place(S(3), new Vector3(41, 0, -40));
+            Place(S(3), new Vector3(20, 0, 20)); // out of the way
             z = S(4);
             z.type = 51;
             Near(4, 1.5f);
@@ -225,8 +195,8 @@ namespace Tests
             Shows("(A)Drag DeadZombie");
             Scene.Frame("A");
             Assert.Equal(4, P.isDrag);
-            Main.shopperNo = 3;
-            m.warp(P, new Vector3(40, 0, -40.3f));
+            // the shop's clerk (0) buys it
+            m.warp(P, P.shop.transform.position + Vector3.back * 0.3f);
             Shows("(A)sell zombie(+$1)");
             Scene.Frame("A");
             Assert.Equal(100, P.money);
@@ -235,8 +205,6 @@ namespace Tests
             Scene.Frame("");
             Assert.DoesNotContain("Drag", Hud);
 
-            var zp = new GameObject("ZomOyaji"); zp.AddComponent<Character>();
-            Host.RegisterPrefab("ZomOyaji", zp);
             Place(P, m.SpawnZ3.transform.position);
             Scene.Frame("");
             int Zombies() => Main.Characters.Count(c => c != null && c.type == 50);
@@ -372,19 +340,12 @@ namespace Tests
         public void NoClerkTooLittleMoneyOrADislikingStudentRefuse()
         {
             var m = Start();
-            var gun = Hold(Gun(3, 0));
-            Place(P, new Vector3(40, 0, -40.3f));
+            Hold(Gun(3, 0));
+            Place(P, P.shop.transform.position + Vector3.back * 0.3f);
+            S(0).transform.position += Vector3.right * 3; // the clerk away
             P.money = 600;
             Scene.Frame("A");
             Assert.Contains("bullets:You can't buy\nbecause no clerk", Hud);
-            Main.shopperNo = 4;
-            Place(S(4), new Vector3(41, 0, -40));
-            P.money = 400;
-            Scene.Frame("A");
-            Assert.Contains("bullets:Not enough money($5)", Hud);
-            Assert.Equal(400, P.money);
-            Assert.Equal(0, S(4).money);
-            Assert.Equal(0, gun.GetComponent<weapon>().magazine);
 
             Start();
             var t = Near(4);

@@ -14,7 +14,7 @@ namespace Tests
 
         static void Start()
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1; Main.shopperNo = 0;
+            Main.English = true; Main.Spanish = false; Main.Lang = 1;
             Scene.Build();
         }
 
@@ -235,8 +235,6 @@ namespace Tests
             Assert.DoesNotContain("Cake", Key("A"));
             Away(food);
             P.transform.position = P.shop.transform.position;
-            Main.Characters[3].transform.position = P.shop.transform.position;
-            Main.shopperNo = 3;
             Assert.Contains("Not enough money($1.2)", Key("A"));
             Assert.Equal((110, (GameObject)null), (P.money, P.holdItem));
         }
@@ -247,12 +245,13 @@ namespace Tests
             Start();
             P.money = 1000;
             P.transform.position = P.shop.transform.position;
+            // the clerk (0) away from the shop
+            var clerk = Main.Characters[0];
+            var place = clerk.transform.position;
+            clerk.transform.position += Vector3.right * 3;
             Assert.Contains("You can't buy\nbecause no clerk", Key("A"));
             Assert.Equal((1000, (GameObject)null), (P.money, P.holdItem));
-            var clerk = Main.Characters[3];
-            clerk.transform.position = P.shop.transform.position + Vector3.right;
-            clerk.agent.enabled = false;
-            Main.shopperNo = 3;
+            clerk.transform.position = place;
             int till = clerk.money;
             Assert.Contains("(A)Buy food($1.2)", Key("A"));
             Assert.Equal((880, till + 120), (P.money, clerk.money));

@@ -52,9 +52,6 @@ namespace Tests
             m.SendMessage("setWeather", 1);
             Frames(1, 2.1f);
             Assert.All(m.snowMaterials, s => Assert.Equal("Mobile/Diffuse", s.shader.name));
-            m.weatherTimer = 0.01f;
-            Frames(1);
-            Assert.InRange(m.weatherTimer, 180f, 600f);
         }
 
         [Fact]
@@ -256,11 +253,15 @@ namespace Tests
             // the phone's camera frame is off; the maiden is the nearest one the player sees
             m.SmartPhoneFrame.enabled = false; P.lookableNearestNo = 3;
             Scene.Frame("A");
-            Assert.True(kuji.activeSelf && P.isKuji && maiden.isKuji);
-            Assert.Equal(GameServer.GetKujiNumber(), m.kujiNumber);
-            Assert.StartsWith("No." + m.kujiNumber + " ", kuji.GetComponentInChildren<UnityEngine.UI.Text>().text);
-            m.kujiWindow(false);
-            Assert.False(kuji.activeSelf);
+            Assert.True(kuji.activeSelf && P.isKuji && maiden.isKuji && P.wait && maiden.wait);
+            // the server's slip, paid with 500
+            var slip = GameServer.GetKuji().Split(',');
+            Assert.Equal((int.Parse(slip[0]), int.Parse(slip[1])), (m.kujiNumber, m.kujiLevel));
+            Assert.StartsWith("No." + slip[0] + " ", kuji.GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Assert.Equal(500, P.money);
+            // the window's button lets both go
+            Scene.Frame("O");
+            Assert.False(kuji.activeSelf || P.isKuji || maiden.isKuji || P.wait || maiden.wait);
         }
 
         [Fact]

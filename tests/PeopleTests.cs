@@ -1,3 +1,4 @@
+using System.IO;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -223,11 +224,15 @@ namespace Tests
 
             Scene.Frame("Y"); Scene.Frame("R");
             Assert.True(main.SmartPhoneFrame.enabled);
+            // a shot is saved as a picture; a shared one is handed to the share sheet
+            ShareSheet.Shared.Clear();
+            Directory.CreateDirectory(Application.persistentDataPath);
+            int shots = Directory.GetFiles(Application.persistentDataPath, "capture*.png").Length;
             Scene.Frame("L"); Frames(5);
-            Assert.Single(main.captures);
+            Assert.Equal(shots + 1, Directory.GetFiles(Application.persistentDataPath, "capture*.png").Length);
+            Assert.Empty(ShareSheet.Shared);
             Scene.Frame("R"); Frames(5);
-            Assert.Equal(2, main.captures.Count);
-            Assert.Equal(main.captures[1], Assert.Single(main.posts));
+            Assert.True(File.Exists(Assert.Single(ShareSheet.Shared)));
             Scene.Frame("Y");
             Assert.False(main.SmartPhoneFrame.enabled);
         }
@@ -277,8 +282,8 @@ namespace Tests
                 Assert.Equal(500, P.money);
                 var from = Main.Characters.Find(c => c != null && (bad ? c.badRumorNo : c.goodRumorNo) >= 0);
                 int target = bad ? from.badRumorNo : from.goodRumorNo;
-                Assert.InRange(from.characterNo, 3, 5);
-                Assert.InRange(target, 2, 5); // the player can be the one talked about
+                Assert.True(from.characterNo != 2 && from.type == 0);
+                Assert.Equal(0, Main.Characters[target].type); // a student; the player can be the one talked about
                 Assert.NotEqual(from.characterNo, target);
                 Assert.InRange(bad ? from.badRumorPower : from.goodRumorPower, 30, 69);
                 Assert.Contains((bad ? "bad" : "good") + " rumor", Hud);

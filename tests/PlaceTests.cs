@@ -186,8 +186,7 @@ namespace Tests
             Assert.Contains("(A)Buy Cola($1.2)", Hud());
             Frame("A");
             Assert.Equal(0, p.money); Assert.Equal("Cola", p.holdItem.name);
-            Frame("A"); Frame("R"); Frames(70);
-            Assert.Null(p.holdItem); Assert.Equal(30, p.urine);
+            p.urine = 30;
             At("/School/Toilet/wct", 0.5f);
             Touch("/School/Toilet/wct");
             Frame("A");

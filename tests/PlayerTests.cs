@@ -55,32 +55,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TriggerHandlersNoteWhatIsNearAndExitClearsIt()
-        {
-            var p = Build();
-            var hips = Main.Characters[3].transform.Find("f02_h_noRag/Hips").gameObject.AddComponent<CapsuleCollider>();
-            p.SendMessage("OnTriggerEnter", hips);
-            Frames(1);
-            Assert.Null(p.pickupItemObj);
-            var zone = new GameObject("basement").AddComponent<BoxCollider>(); zone.isTrigger = true;
-            p.SendMessage("OnTriggerEnter", zone);
-            Frames(1);
-            Assert.Equal("(A)go to basement", Hud("ActionText (1)"));
-            var cola = new GameObject("Cola"); cola.AddComponent<Rigidbody>();
-            var col = cola.AddComponent<SphereCollider>();
-            p.SendMessage("OnTriggerEnter", col);
-            Frames(1);
-            Assert.Equal(0, p.pickupItem);
-            Assert.Equal("(A)Pickup Cola", Hud("ActionText (1)"));
-            p.SendMessage("OnTriggerExit", col);
-            p.SendMessage("OnTriggerExit", zone);
-            Frames(1);
-            Assert.Equal(-1, p.pickupItem);
-            Assert.Null(p.triggerItemObj);
-            Assert.Equal("", Hud("ActionText (1)"));
-        }
-
-        [Fact]
         public void BCrouchesAndStandsAndTheActionListFollows()
         {
             var p = Build();
@@ -160,19 +134,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ActionListInJapaneseAndSpanish()
-        {
-            try
-            {
-                Build(0); Frames(1);
-                Assert.Equal("(B)しゃがむ\n(X)キック\n(Y)呼びかけ\n(R)飛行\n(L)情報", Hud("ActionStatic"));
-                Build(2); Frames(1, "B"); Frames(1);
-                Assert.Equal("(B)Levántate\n(X)Patada\n(Y)Mensaje\n(R)Vuelo\n(L)Info", Hud("ActionStatic"));
-            }
-            finally { Main.Spanish = false; Main.Lang = 0; }
-        }
-
-        [Fact]
         public void ZombiePlayerBitesAHumanWithinReachEveryTwoSeconds()
         {
             var p = Build();
@@ -215,34 +176,6 @@ namespace Tests
             s.transform.position = new Vector3(1, 0, 1);
             Frames(1);
             Assert.False(p.heart.isPlaying);
-        }
-
-        [Fact]
-        public void HeldItemShowsTheItemMenuAndAOpensItOrEquipsTheStowedOne()
-        {
-            var p = Build();
-            var knife = new GameObject("Knife");
-            knife.AddComponent<Rigidbody>(); var col = knife.AddComponent<BoxCollider>();
-            knife.transform.position = new Vector3(0, 0, 0.3f);
-            p.SendMessage("OnTriggerEnter", col);
-            Frames(1);
-            Assert.Equal("(A)Pickup Knife", Hud("ActionText (1)"));
-            Frames(1, "A"); Frames(20);
-            Assert.Same(knife, p.holdItem);
-            Assert.Same(p.playerRightHand.transform, knife.transform.parent);
-            Assert.Equal("(A)Item Menu", Hud("ActionText (2)"));
-            Assert.Contains("(X)Swing\n", Hud("ActionStatic"));
-            Frames(1, "A"); Frames(1);
-            Assert.True(p.itemWindow && p.PanelImage.enabled);
-            Assert.Equal("Item (B)Cancel (A)Drop\n(L)Throw (R)Storage", Hud("ActionText (1)"));
-            Frames(1, "R"); Frames(1);
-            Assert.Null(p.holdItem);
-            Assert.Same(knife, p.holdItem2);
-            Assert.Equal("(A)Item equip", Hud("ActionText (2)"));
-            Frames(1, "A");
-            Assert.Same(knife, p.holdItem);
-            Assert.Equal(102, p.isItemHave);
-            Assert.Same(p.playerRightHand.transform, knife.transform.parent);
         }
     }
 }

@@ -376,41 +376,58 @@ namespace Yandere
 		private void Update()
 		{
 			// An NPC is set up (bones, HUD bubble, looks, animation and agent on) on its first frame;
-			// useLOD 1 marks it done. Sounds are heard within 20 of the camera.
+			// useLOD 1 marks it done. The state Start chose by type stays. Sounds are heard within
+			// 20 of the camera.
 			if (this.characterNo != 2 && this.useLOD == 0)
 			{
 				this.useLOD = 1;
+				int startState = this.state;
 				this.setupNPC(this.characterNo, true);
+				this.state = startState;
+				this.newGoal();
 			}
 			this.distCamera = Vector3.Distance(this.cameraTransform.position, base.transform.position);
 			// Timers count down while above zero.
 			float dt = Time.deltaTime;
-			this.timer -= this.timer > 0f ? dt : 0f;
-			this.timer2 -= this.timer2 > 0f ? dt : 0f;
-			this.timer3 -= this.timer3 > 0f ? dt : 0f;
-			this.timer4 -= this.timer4 > 0f ? dt : 0f;
-			this.ztimer -= this.ztimer > 0f ? dt : 0f;
-			this.talkTimer -= this.talkTimer > 0f ? dt : 0f;
-			this.kissTimer -= this.kissTimer > 0f ? dt : 0f;
-			this.pointTimer -= this.pointTimer > 0f ? dt : 0f;
-			// The message and the speech bubble go away when their time is up.
-			if (this.mesTimer > 0f && (this.mesTimer -= dt) <= 0f)
+			if (this.timer4 > 0f)
 			{
-				this.showMessage(string.Empty);
+				this.timer4 -= dt;
 			}
-			if (this.ballonTalkTimer > 0f && (this.ballonTalkTimer -= dt) <= 0f)
+			if (this.kissTimer > 0f)
 			{
-				this.showTalkText(string.Empty);
+				this.kissTimer -= dt;
 			}
-			// In a talk a character stands still; the talk ends on its side once the partner left it.
+			// The point text, the message and the speech bubble go away when their time is up;
+			// the status name comes back.
+			if (this.pointTimer > 0f)
+			{
+				this.pointTimer -= dt;
+				if (this.pointTimer <= 0f)
+				{
+					this.UpdateStatusName();
+				}
+			}
+			if (this.mesTimer > 0f)
+			{
+				this.mesTimer -= dt;
+				if (this.mesTimer <= 0f)
+				{
+					this.showMessage(string.Empty);
+				}
+			}
+			if (this.ballonTalkTimer > 0f)
+			{
+				this.ballonTalkTimer -= dt;
+				if (this.ballonTalkTimer <= 0f)
+				{
+					this.showTalkText(string.Empty);
+				}
+			}
+			// The talk ends on this side once the partner left it.
 			if (this.isCommunicate && this.talkingNo >= 0)
 			{
 				Character c = Main.Characters[this.talkingNo];
-				if (c.isCommunicate && c.talkingNo == this.characterNo)
-				{
-					this.personalSpace();
-				}
-				else
+				if (!c.isCommunicate || c.talkingNo != this.characterNo)
 				{
 					this.isCommunicate = false;
 					this.talkingNo = -1;
@@ -425,7 +442,12 @@ namespace Yandere
 				this.lookableNearestNo = this.nearestNo(false, true);
 				this.Player2();
 			}
-			else if (!this.isDead && !this.freeze && !this.wait && this.agent && this.agent.enabled)
+			else if (this.freeze || this.wait || this.isCommunicate)
+			{
+				// Waiting, frozen or in a talk, a character stands where it is.
+				this.personalSpace();
+			}
+			else if (!this.isDead && this.agent && this.agent.enabled)
 			{
 				// NPCs (and the player in auto mode) look at their goal on the fast tick, every
 				// 0.4 s, and ask for the next one once they are there.

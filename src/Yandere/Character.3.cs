@@ -318,7 +318,6 @@ namespace Yandere
                         }
 
                         isMobile = false;
-                        mobileNo = -1;
                         anim.SetBool("SitDown", false);
 
                         // A passenger is only released if it is still waiting. It is placed 1.5
@@ -348,6 +347,7 @@ namespace Yandere
                             ridingLover = -1;
                         }
 
+                        mobileNo = -1;
                         stopSound();
                     }
                     // While riding, no other prompt is handled.

@@ -1090,7 +1090,8 @@ namespace Yandere
             holdItem.GetComponent<weapon>().bullets = reload;
         }
 
-        // Heli weapons: 0 gun (uses reload) and 1 rocket fire ahead, 2 bomb drops; 1 and 2 use magazine.
+        // Heli weapons: 0 gun (uses reload) and 1 rocket fire ahead, 2 bomb drops; 1 and 2 use magazine
+        // (the held gun's rounds and magazines).
         public void heliFire()
         {
             Vector3 fw = weaponNo == 2 ? Vector3.down : Mobile.transform.forward;
@@ -1102,6 +1103,12 @@ namespace Yandere
             else
             {
                 magazine--;
+            }
+            // The held gun keeps the counts, as with fire().
+            if (isAimWeapon())
+            {
+                holdItem.GetComponent<weapon>().bullets = reload;
+                holdItem.GetComponent<weapon>().magazine = magazine;
             }
         }
 
@@ -1484,7 +1491,7 @@ namespace Yandere
             {
                 return;
             }
-            Character owner = other.transform.root.GetComponent<Character>();
+            Character owner = other.GetComponentInParent<Character>();
             if (owner == this || (owner != null && other.gameObject != owner.holdItem && other.gameObject != owner.holdItem2))
             {
                 return;

@@ -10,7 +10,7 @@ public partial class Character : MonoBehaviour {
 	public int sex;	//0:female 1:male
 	public int model;
 	public int playerNo;
-	public int fname, lname;	//index of the first and last name
+	public int fname, lname;	//index of the family and the given name
 	public int hairNo, hairColor, eyeColor, megane, cosNo;
 	public bool HairReversed;
 	public float height = 1.0f;	//body scale, 1:standard

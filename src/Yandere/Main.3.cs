@@ -1105,6 +1105,11 @@ namespace Yandere
 			isGameOver = false;
 			main2 = GameObject.Find("/Main2").GetComponent<Main2>();
 			environment = SaveData.GetClass<envData>("env", new envData());
+			// No more ghosts than the scene has for them.
+			if (environment.ghostMax > netGhost.Length)
+			{
+				environment.ghostMax = netGhost.Length;
+			}
 			mis1 = SaveData.GetClass<missionData>("mis", new missionData());
 			timeLine = new string[maxPlayer, 20];
 			timeLineIndex = new int[maxPlayer];
@@ -1134,9 +1139,11 @@ namespace Yandere
 			Toilet02Pos = GameObject.Find("/School/Toilet/Toilet02");
 			Toilet01 = Toilet02 = -1;
 		}
-		// The uniforms wait one frame, for the students to be set up on their first frame.
+		// The day starts at 7:00. The uniforms wait one frame, for the students to be set up on
+		// their first frame.
 		System.Collections.IEnumerator Start()
 		{
+			datetime = 25200f;
 			setFence();
 			setOutline();
 			allWindowFalse();
@@ -1146,6 +1153,17 @@ namespace Yandere
 		}
 		void Update()
 		{
+			// The clock runs with the game's time.
+			datetime += Time.deltaTime;
+			// An attack (kick, swing, shot) lasts 5 seconds at most.
+			if (inAttack)
+			{
+				attackTimer += Time.deltaTime;
+				if (attackTimer >= 5f)
+				{
+					inAttack = false;
+				}
+			}
 			// weatherTimer counts down to the next, random, weather.
 			weatherTimer -= Time.deltaTime;
 			if (weatherTimer <= 0f)

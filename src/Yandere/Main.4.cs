@@ -899,22 +899,37 @@ namespace Yandere
 		{
 			SetActive(canvas, "Kuji", sw);
 			if (sw) webGetKujiNumber();
-
+			// The window's button closes it (sw false): the player and the seller go on.
+			for (int i = 0; i < Characters.Count; i++)
+			{
+				if (!sw && Characters[i] != null && Characters[i].isKuji)
+				{
+					Characters[i].isKuji = false;
+					Characters[i].wait = false;
+				}
+			}
 		}
 
-		// The server draws the slip (1..100): its fortune level (0 best .. 4 worst) and four ratings
-		// 1..5 (wish, love, study, money), the same whenever that slip is drawn, fill the window.
+		// The slip is bought for 500 from the game's server, which answers
+		// "number,level,wish,love,study,money": the slip 1..100, its fortune level (0 best .. 4
+		// worst) and four ratings 1..5. The window shows it.
 		public void webGetKujiNumber()
 		{
-			kujiNumber = GameServer.GetKujiNumber();
-			kujiLevel = kujiNumber <= 10 ? 0 : kujiNumber <= 30 ? 1 : kujiNumber <= 60 ? 2 : kujiNumber <= 85 ? 3 : 4;
-			System.Random r = new System.Random(kujiNumber);
-			kujiNumber1 = r.Next(1, 6);
-			kujiNumber2 = r.Next(1, 6);
-			kujiNumber3 = r.Next(1, 6);
-			kujiNumber4 = r.Next(1, 6);
-			string[] lv = English ? new string[] { "Great luck", "Good luck", "Fair luck", "Small luck", "Bad luck" } : new string[] { "大吉", "吉", "中吉", "小吉", "凶" };
-			string[] sec = English ? new string[] { "Wish", "Love", "Study", "Money" } : new string[] { "願望", "恋愛", "学問", "金運" };
+			string[] slip = GameServer.GetKuji().Split(',');
+			kujiNumber = int.Parse(slip[0]);
+			kujiLevel = int.Parse(slip[1]);
+			kujiNumber1 = int.Parse(slip[2]);
+			kujiNumber2 = int.Parse(slip[3]);
+			kujiNumber3 = int.Parse(slip[4]);
+			kujiNumber4 = int.Parse(slip[5]);
+			Characters[2].money -= 500;
+			string[] lv = new string[] { "大吉", "吉", "中吉", "小吉", "凶" };
+			string[] sec = new string[] { "願望", "恋愛", "学問", "金運" };
+			if (English)
+			{
+				lv = new string[] { "Great luck", "Good luck", "Fair luck", "Small luck", "Bad luck" };
+				sec = new string[] { "Wish", "Love", "Study", "Money" };
+			}
 			canvas.transform.Find("Kuji").GetComponentInChildren<UnityEngine.UI.Text>().text = "No." + kujiNumber + " " + lv[kujiLevel] + "\n" +
 				sec[0] + kujiNumber1 + " " + sec[1] + kujiNumber2 + " " + sec[2] + kujiNumber3 + " " + sec[3] + kujiNumber4;
 		}
@@ -929,10 +944,63 @@ namespace Yandere
 			GameServer.SendPosition(name, CharacterObjects[2].transform.position);
 		}
 
-		// Phone camera: the shutter sounds, the panel flashes white and the shot is recorded.
+		// The Ghost window's button: open (sw true) or shut it. While it is open the other players
+		// are met as network ghosts; shut, the ghosts are cleared.
+		public void ghostWindow(bool sw)
+		{
+			SetActive(canvas, "Ghost", sw);
+			if (ghostRoutine != null)
+			{
+				StopCoroutine(ghostRoutine);
+				ghostRoutine = null;
+			}
+			for (int i = 0; i < netGhost.Length; i++)
+			{
+				netGhost[i].SetActive(false);
+				netGhostName[i].text = string.Empty;
+				netGhostIsItemHave[i] = -1;
+			}
+			if (sw)
+			{
+				ghostRoutine = ghostUpdate();
+				StartCoroutine(ghostRoutine);
+			}
+		}
+
+		// Once a second while the window is open: the player's position goes to the server under
+		// the window's name, and the server's other players ("name,x,y,z,item" lines, item empty
+		// when it holds nothing) come back as the ghosts, ghostMax at most.
+		System.Collections.IEnumerator ghostUpdate()
+		{
+			System.IFormatProvider ic = System.Globalization.CultureInfo.InvariantCulture;
+			while (true)
+			{
+				webPosSendNow(GhostNameField.text);
+				string[] others = GameServer.GetGhosts(GhostNameField.text).Split('\n');
+				for (int i = 0; i < environment.ghostMax; i++)
+				{
+					// A slot with no other player for it is cleared.
+					string[] g = (i < others.Length ? others[i] : string.Empty).Split(',');
+					netGhost[i].SetActive(g.Length == 5);
+					netGhostName[i].text = string.Empty;
+					netGhostIsItemHave[i] = -1;
+					if (g.Length == 5)
+					{
+						netGhost[i].transform.position = new Vector3(float.Parse(g[1], ic), float.Parse(g[2], ic), float.Parse(g[3], ic));
+						netGhostName[i].text = g[0];
+						netGhostIsItemHave[i] = System.Array.IndexOf(buy.foods, g[4]);
+					}
+				}
+				yield return new WaitForSeconds(1f);
+			}
+		}
+
+		// Phone camera: the screen is saved as a picture, the shutter sounds and the panel flashes
+		// white.
 		public System.Collections.IEnumerator Capture()
 		{
-			captures.Add("capture" + System.DateTime.Now.ToString("yyyyMMddHHmmss") + ".png");
+			lastCapture = "capture" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png";
+			ScreenCapture.CaptureScreenshot(lastCapture);
 			playSound(SoundEffect);
 			Color c = PanelImage.color;
 			bool on = PanelImage.enabled;
@@ -943,11 +1011,11 @@ namespace Yandere
 			PanelImage.enabled = on;
 		}
 
-		// Capture, then post the shot to SNS (kept in posts; no outside service).
+		// Capture, then hand the picture to the phone's share sheet to post it to SNS.
 		public System.Collections.IEnumerator Share()
 		{
 			yield return Capture();
-			posts.Add(captures[captures.Count - 1]);
+			ShareSheet.Share(System.IO.Path.Combine(Application.persistentDataPath, lastCapture));
 		}
 
 		/// <summary>

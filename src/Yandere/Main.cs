@@ -416,18 +416,17 @@ public partial class Main : MonoBehaviour {
 	public static int classMax = 3;//classes; their teachers start at TeacherStartNo
 	public static int TeacherStartNo = 60;//+classMax+1:principal +classMax+4:stall
 
-	//---name tables (Character.fname/lname index them)---
-	public string[] fnames = new string[] { "さくら", "ゆい", "あおい", "ひな", "めい", "りこ", "みお", "ことね", "ゆな", "かのん", "はるか", "みさき", "あかり", "ななみ", "まい", "えみ", "ちひろ", "さき", "りな", "あや" };
-	public string[] fnamesE = new string[] { "Sakura", "Yui", "Aoi", "Hina", "Mei", "Riko", "Mio", "Kotone", "Yuna", "Kanon", "Haruka", "Misaki", "Akari", "Nanami", "Mai", "Emi", "Chihiro", "Saki", "Rina", "Aya" };
-	public string[] lnames = new string[] { "佐藤", "鈴木", "高橋", "田中", "伊藤", "渡辺", "山本", "中村", "小林", "加藤", "吉田", "山田", "佐々木", "山口", "松本", "井上", "木村", "林", "清水", "山崎" };
-	public string[] lnamesE = new string[] { "Sato", "Suzuki", "Takahashi", "Tanaka", "Ito", "Watanabe", "Yamamoto", "Nakamura", "Kobayashi", "Kato", "Yoshida", "Yamada", "Sasaki", "Yamaguchi", "Matsumoto", "Inoue", "Kimura", "Hayashi", "Shimizu", "Yamazaki" };
+	//---name tables (Character.fname indexes the family names, lname the given names)---
+	public string[] fnames = new string[] { "佐藤", "鈴木", "高橋", "田中", "伊藤", "渡辺", "山本", "中村", "小林", "加藤", "吉田", "山田", "佐々木", "山口", "松本", "井上", "木村", "林", "清水", "山崎" };
+	public string[] fnamesE = new string[] { "Sato", "Suzuki", "Takahashi", "Tanaka", "Ito", "Watanabe", "Yamamoto", "Nakamura", "Kobayashi", "Kato", "Yoshida", "Yamada", "Sasaki", "Yamaguchi", "Matsumoto", "Inoue", "Kimura", "Hayashi", "Shimizu", "Yamazaki" };
+	public string[] lnames = new string[] { "さくら", "ゆい", "あおい", "ひな", "めい", "りこ", "みお", "ことね", "ゆな", "かのん", "はるか", "みさき", "あかり", "ななみ", "まい", "えみ", "ちひろ", "さき", "りな", "あや" };
+	public string[] lnamesE = new string[] { "Sakura", "Yui", "Aoi", "Hina", "Mei", "Riko", "Mio", "Kotone", "Yuna", "Kanon", "Haruka", "Misaki", "Akari", "Nanami", "Mai", "Emi", "Chihiro", "Saki", "Rina", "Aya" };
 
 	//---hat prefabs under Resources/hats/---
 	public string[] hats = new string[] { "XmasHat", "PoliceCap" };
 
-	//---phone camera: captured shots and SNS posts---
-	public List<string> captures = new List<string>();
-	public List<string> posts = new List<string>();
+	//---phone camera: the last shot's file---
+	private string lastCapture;
 
 	private Coroutine snowRoutine;
 }

@@ -12,7 +12,7 @@ namespace Yandere
         public float vol2 = 1f;                   // sound effect volume
         public string userName = string.Empty;    // the player's own name; empty uses the name tables
         public int playCount;
-        public int ghostMax;                      // network ghosts shown, 0 none
+        public int ghostMax = 3;                  // network ghosts shown, 0 none
         public int[] email = new int[70];         // 1 once SNS contacts are exchanged with that character
         public long kujiTimer2;                   // seconds since 1970 when the next lottery can be bought
     }

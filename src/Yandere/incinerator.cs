@@ -5,7 +5,8 @@ namespace Yandere
     /// <summary>
     /// state: 0 closed, 1 open, 2 burning. sw is a command carried out on the next frame:
     /// 1 close, 2 open, 3 burn. Burning shows fire for burnTime seconds and burns what lies
-    /// inside (the things in its trigger, not characters), then the incinerator is closed.
+    /// inside (the things in its trigger; of characters only the dead, who are gone as a buried
+    /// body is), then the incinerator is closed.
     /// </summary>
     public class incinerator : MonoBehaviour
     {
@@ -13,7 +14,7 @@ namespace Yandere
         public int sw;
         public float burnTime = 15f;
         private float timer;
-        private List<GameObject> inside = new List<GameObject>();
+        private List<Collider> inside = new List<Collider>();
 
         void Update()
         {
@@ -31,9 +32,22 @@ namespace Yandere
                 timer = burnTime;
                 GameObject eff = (GameObject)Instantiate(Resources.Load("Eff_Fire_Fix"), transform.position, Quaternion.identity);
                 Destroy(eff, burnTime);
-                foreach (GameObject obj in inside)
+                foreach (Collider col in inside)
                 {
-                    Destroy(obj);
+                    if (!col)
+                    {
+                        continue;
+                    }
+                    // What a character holds or is made of belongs to it.
+                    Character owner = col.GetComponentInParent<Character>();
+                    if (owner == null)
+                    {
+                        Destroy(col.gameObject);
+                    }
+                    else if (owner.isDead && !owner.isExit)
+                    {
+                        Main.Characters[2].makeDeadbodyToExit(owner.characterNo);
+                    }
                 }
                 inside.Clear();
             }
@@ -51,16 +65,15 @@ namespace Yandere
 
         void OnTriggerEnter(Collider other)
         {
-            GameObject obj = other.transform.root.gameObject;
-            if (obj.GetComponent<Character>() == null && !inside.Contains(obj))
+            if (!inside.Contains(other))
             {
-                inside.Add(obj);
+                inside.Add(other);
             }
         }
 
         void OnTriggerExit(Collider other)
         {
-            inside.Remove(other.transform.root.gameObject);
+            inside.Remove(other);
         }
     }
 }

@@ -40,11 +40,10 @@ namespace UnityEngine
         public float volume = 1;
         public bool loop;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
         /// <summary>The clips played with PlayOneShot, in order.</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
     }
 
@@ -216,12 +215,14 @@ namespace UnityEngine
     {
         public Vector3 point;
         public float distance;
-        public Collider collider;
     }
 
     public static class Physics
     {
-        /// <summary>The nearest enabled collider of the scene along the ray, by plain geometry.</summary>
+        /// <summary>
+    /// The nearest enabled collider of the scene along the ray, by plain geometry; as in Unity, a
+    /// collider the ray starts inside is not hit.
+    /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -234,10 +235,10 @@ namespace UnityEngine
                 {
                     if (!c.enabled) continue;
                     float? t = c.Cast(origin, dir);
-                    if (t.HasValue && t.Value <= maxDistance && t.Value < best)
+                    if (t.HasValue && t.Value > 0 && t.Value <= maxDistance && t.Value < best)
                     {
                         best = t.Value;
-                        hitInfo = new RaycastHit { point = origin + dir * t.Value, distance = t.Value, collider = c };
+                        hitInfo = new RaycastHit { point = origin + dir * t.Value, distance = t.Value };
                     }
                 }
             }

@@ -184,7 +184,22 @@ namespace UnityEngine
     {
         /// <summary>The host reports the network; the game's server stand-in is in this process.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string persistentDataPath =>
+        /// <summary>The folder named by the environment variable YANDERE_DATA, else the user's app data folder.</summary>
+        public static string persistentDataPath => Environment.GetEnvironmentVariable("YANDERE_DATA") ??
             System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Yandere");
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>The renderer is not rebuilt: a shot is a blank 1x1 picture, written under persistentDataPath.</summary>
+    public static class ScreenCapture
+    {
+        public static void CaptureScreenshot(string filename)
+        {
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, filename),
+                Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGP4DwABAQEAsTj2FAAAAABJRU5ErkJggg=="));
+        }
     }
 }

@@ -36,10 +36,10 @@ namespace UnityEngine.AI
 {
     public class NavMeshPath { }
 
-    /// <summary>Walks straight to its destination at its speed while enabled.</summary>
+    /// <summary>Walks straight to its destination at its speed while enabled, stopping stoppingDistance short of it.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
+        public float speed = 3.5f, stoppingDistance;
         public bool updatePosition = true, updateRotation = true, isStopped;
         public Vector3 destination;
         bool hasDestination;
@@ -48,7 +48,7 @@ namespace UnityEngine.AI
         public void Warp(Vector3 position) { transform.position = position; hasDestination = false; }
         void Update()
         {
-            if (!hasDestination || isStopped || !updatePosition) return;
+            if (!hasDestination || isStopped || !updatePosition || remainingDistance <= stoppingDistance) return;
             Vector3 from = transform.position;
             Vector3 to = Vector3.MoveTowards(from, destination, speed * Time.deltaTime);
             if (updateRotation && new Vector3(to.x - from.x, 0, to.z - from.z).sqrMagnitude > 1e-8f)
