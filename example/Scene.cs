@@ -49,6 +49,7 @@ namespace Example
             main.GhostNameField = Child(canvas.transform.Find("Ghost").gameObject, "Name").gameObject.AddComponent<InputField>();
             main.GhostNameField.text = "Me";
             main.netGhost = Enumerable.Range(0, 3).Select(i => new GameObject("ghost" + i)).ToArray();
+            foreach (var g in main.netGhost) g.SetActive(false); // shown once the game fills them
             main.netGhostName = main.netGhost.Select(g => Child(g, "name").gameObject.AddComponent<TextMesh>()).ToArray();
             main.netGhostIsItemHave = new[] { -1, -1, -1 };
             main._joypadA = Child(pads, "A").gameObject.AddComponent<Joypad>();
@@ -95,7 +96,7 @@ namespace Example
             var all = new GameObject("SCHOOL_ALL");
             var locker = Child(Child(all, "lockers"), "locker3"); locker.position = new Vector3(-40, 0, 10); Child(locker, "door");
             var restaurant = Child(all, "RESTAURANT");
-            foreach (var n in new[] { "cold", "cold2", "cold3" }) Child(restaurant, n).position = new Vector3(-50, 0, n.Length * 3);
+            for (int i = 0; i < 3; i++) Child(restaurant, i == 0 ? "cold" : "cold" + (i + 1)).position = new Vector3(-50, 0, 12 + i * 3);
             Child(new GameObject("Beach"), "cold").position = new Vector3(0, 0, -200);
             for (int i = 0; i < 3; i++)
             {
@@ -294,7 +295,7 @@ namespace Example
             var own = by.GetComponentInParent<Character>();
             foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>())
             {
-                if (c.gameObject == by.gameObject || (own != null && c.GetComponentInParent<Character>() == own)) continue;
+                if (c.gameObject == by.gameObject || (own != null && c.GetComponentInParent<Character>() == own)) { set.Remove(c); continue; }
                 var d = c.transform.position - by.transform.position;
                 bool near = c.enabled && new Vector3(d.x, 0, d.z).magnitude < 0.7f;
                 if (near && set.Add(c)) by.SendMessage("OnTriggerEnter", c);
@@ -341,7 +342,7 @@ namespace Example
             return g;
         }
 
-        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts and the talk bubbles.</summary>
+        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts, the talk bubbles and point texts.</summary>
         public static string Hud()
         {
             var sb = new StringBuilder();
@@ -358,6 +359,8 @@ namespace Example
                         (main.netGhostIsItemHave[i] >= 0 ? " holding " + buy.foods[main.netGhostIsItemHave[i]] : ""));
             foreach (var c in Main.Characters.Where(c => c != null && c.Fukidasi && c.Fukidasi.activeSelf && c.fukidasi))
                 sb.AppendLine(c.name + " #" + c.characterNo + " says: " + c.fukidasi.text);
+            foreach (var c in Main.Characters.Where(c => c != null && c.pointTimer > 0))
+                sb.AppendLine(c.name + " #" + c.characterNo + " shows: " + c.StatusText.text);
             return sb.ToString().TrimEnd();
         }
     }

@@ -59,6 +59,9 @@ namespace Tests
             Assert.Equal(1, Hairs(s));
             Assert.False(s.PenObject.activeSelf);
             Assert.Equal("#4 " + s.getName(3), s.StatusText.text);
+            s.pointText("+10eval", Color.white);
+            for (int i = 0; i < 61; i++) Scene.Frame(""); // a point text shows for 2 s, then the name is back
+            Assert.Equal("#4 " + s.getName(3), s.StatusText.text);
             Assert.False(s.Fukidasi.activeSelf);
             Assert.Equal(0, s.state);
             Assert.True(s.goal && s.goal.name.StartsWith("way"));
@@ -68,6 +71,10 @@ namespace Tests
             for (int i = 0; i < 900 && s.goal == first; i++) Scene.Frame("");
             Assert.NotSame(first, s.goal);
             Assert.Equal(s.goal.transform.position, s.agent.destination);
+            // the state Start chose by type stays through the first-frame setup: a zombie student chases
+            s.type = 51; s.state = 22; s.useLOD = 0;
+            Scene.Frame("");
+            Assert.Equal((22, 2), (s.state, s.goalNo));
         }
 
         [Fact]
@@ -98,18 +105,7 @@ namespace Tests
         public void SpawnedZombieStartsChasingThePlayer()
         {
             var m = Build();
-            var z = new GameObject("ZomOyaji");
-            z.AddComponent<Rigidbody>().isKinematic = true;
-            z.AddComponent<UnityEngine.AI.NavMeshAgent>(); z.AddComponent<FixedJoint>(); z.AddComponent<AudioSource>();
-            var rig = Scene.Child(z, "ZomOyaji_noRag").gameObject;
-            rig.AddComponent<Animator>();
-            var hip = Scene.Child(rig, "joint_HipMaster").gameObject;
-            hip.AddComponent<Rigidbody>();
-            foreach (var n in new[] { "joint_Torso", "joint_Neck", "joint_Head", "RightHand", "LeftHand" }) Scene.Child(hip, n);
-            Scene.Child(rig, "U_Char").gameObject.AddComponent<SkinnedMeshRenderer>();
-            z.AddComponent<Character>().mecanim = rig;
-            Host.RegisterPrefab("ZomOyaji", z);
-            m.spawnZombies(1, new Vector3(10, 0, 10));
+            m.spawnZombies(1, new Vector3(10, 0, 10)); // the scene's ZomOyaji prefab
             Scene.Frame("");
             var c = C(69);
             Assert.Equal(50, c.type);

@@ -164,9 +164,14 @@ namespace Tests
             Tap("A");
             var trash = Item("bag");
             inc.SendMessage("OnTriggerEnter", trash.GetComponent<Collider>());
+            // a dead body in it burns (it is gone as a buried one is), a living student does not
+            Kill(S(3));
+            foreach (var c in new[] { S(3), S(4) }) inc.SendMessage("OnTriggerEnter", c.GetComponent<Collider>());
             Tap("X");
             Assert.Equal(2, inc.state);
             Assert.True(trash == null);
+            Assert.True(S(3).isExit && !S(3).gameObject.activeSelf);
+            Assert.True(!S(4).isExit && S(4).gameObject.activeSelf);
             Assert.NotNull(GameObject.Find("Eff_Fire_Fix(Clone)"));
             Frames(460);
             Assert.Equal(0, inc.state);

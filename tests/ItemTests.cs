@@ -265,6 +265,12 @@ namespace Tests
             Assert.Equal((380, 2, 2), (P.money, P.magazine, gun.GetComponent<weapon>().magazine));
             Assert.Contains("bullets:Not enough money($5)", Key("A"));
             Assert.Equal(2, P.magazine);
+            // the stall, with its keeper
+            P.holdItem = null;
+            P.transform.position = M.points[1].transform.position;
+            Assert.Contains("(A)Buy food($1.2)", Key("A"));
+            Assert.Equal(260, P.money);
+            Assert.Same(P.playerRightHand.transform, P.holdItem.transform.parent);
         }
 
         static GameObject Knives(int zansu)

@@ -180,7 +180,11 @@ namespace Tests
             var m = Build(5);
             var log = (string[,])typeof(Main).GetField("timeLine", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m);
             string name4 = m.getName(4);
-            Assert.Equal(m.fnames[4] + m.lnames[8], name4);
+            Assert.Equal("伊藤ゆな", name4); // family name first
+            // the day starts at 7:00 and the clock runs with the game's time
+            Frames(2, 30f);
+            m.addTimeline(6, 4, "Hi");
+            Assert.Equal("Hi to:" + name4 + " 07:01", log[6, 0]);
             // what a character says to its partner goes into its timeline
             P.talkingNo = 4; m.datetime = 30600;
             P.showTalkText("Hello");
@@ -192,13 +196,13 @@ namespace Tests
                 m.addTimeline(a, b, t);
             Assert.Equal("n20 to:" + name4 + " 08:20", log[3, 19]);
             Assert.Null(log[5, 0]);
-            Assert.Equal("そら", m.getName(7).Substring(m.fnames[7].Length));
+            Assert.Equal("中村そら", m.getName(7));
             m.environment.userName = "Kira";
             Assert.Equal("Kira", m.getName(2));
             m.environment.userName = "";
             Main.English = true;
-            Assert.Equal(m.lnamesE[8] + " " + m.fnamesE[4], m.getName(4));
-            Assert.Equal("Sora " + m.fnamesE[7], m.getName(7));
+            Assert.Equal("Yuna Ito", m.getName(4));
+            Assert.Equal("Sora Nakamura", m.getName(7));
             Assert.Equal(m.lnamesE[14] + " " + m.fnamesE[2], m.getName(2));
         }
 
@@ -269,6 +273,7 @@ namespace Tests
         {
             var m = Build();
             var ob = new GameObject("spot");
+            ob.AddComponent<BoxCollider>(); // its own collider is not in the way
             ob.transform.position = new Vector3(500, 0, 500);
             for (int i = 0; i < 5; i++)
             {

@@ -102,6 +102,12 @@ namespace Tests
             Scene.Frame("B");
             Assert.Equal(20, s.state);
             Assert.Equal(2, s.goalNo);
+            // the follower stops short of the player, where it can be talked to
+            s.agent.isStopped = false;
+            P.transform.position = new Vector3(0, 0, -5);
+            Frames(90);
+            Assert.InRange(Vector3.Distance(s.transform.position, P.transform.position), 0.6f, 0.75f);
+            Assert.Contains("(A)Talk", Hud);
         }
 
         [Fact]
@@ -241,28 +247,23 @@ namespace Tests
         public void FoodGoesToANetworkGhostWithinReach()
         {
             Start(0);
-            var ghost = new GameObject("ghost");
-            ghost.transform.position = new Vector3(0, 0, 0.5f);
-            var name = Scene.Child(ghost, "name").gameObject.AddComponent<TextMesh>();
-            name.text = "Rin";
-            main.netGhost = new[] { ghost };
-            main.netGhostName = new[] { name };
-            main.netGhostIsItemHave = new[] { -1 };
-            var window = Main.canvas.transform.Find("Ghost").gameObject;
-            main.GhostNameField = Scene.Child(window, "Name").gameObject.AddComponent<UnityEngine.UI.InputField>();
-            main.GhostNameField.text = "Me";
-            main.environment.ghostMax = 1;
+            // another player's client has sent the server its position, in front of the player
+            GameServer.SendPosition("Rin", new Vector3(0, 0, 0.5f));
             var cake = Hold("Cake");
+            Assert.DoesNotContain("Give", Hud); // the Ghost window shut: nobody met
+            main.ghostWindow(true);
+            Scene.Frame("");
             Assert.Contains("(A)Give Cake", Hud);
-            // not online (the ghost window closed): nothing is sent, the food stays
-            Scene.Frame("A");
-            Assert.Equal(cake, P.holdItem);
-            Assert.Empty(GameServer.Commands);
-            window.SetActive(true);
             Scene.Frame("A");
             Assert.Null(P.holdItem);
             Assert.False(cake);
             Assert.Equal("Me,Rin,give,Cake", Assert.Single(GameServer.Commands));
+            // the next answer shows Rin holding it; the player's own name is no ghost
+            for (int i = 0; i < 35; i++) Scene.Frame("");
+            Assert.Equal(("Rin", System.Array.IndexOf(buy.foods, "Cake")), (main.netGhostName[0].text, main.netGhostIsItemHave[0]));
+            Assert.False(main.netGhost[1].activeSelf);
+            main.ghostWindow(false);
+            Assert.False(main.netGhost[0].activeSelf || main.netGhostName[0].text != "");
         }
 
         [Fact]

@@ -26,8 +26,7 @@ namespace Tests
         {
             Character c = Main.Characters[3];
             p.lover = 3; c.lover = 2;
-            c.agent.enabled = false;
-            c.transform.position = pos;
+            c.agent.Warp(pos);
             return c;
         }
 
@@ -35,23 +34,25 @@ namespace Tests
         public void RidesAVehicleAndGetsOffBesideItReleasingThePassenger()
         {
             Begin(1);
-            At("/Mobiles/Jeep", 1.5f);
+            At("/Mobiles/yacht", 1.5f);
             Character c = Lover(p.transform.position + Vector3.right);
             Frame("");
-            Assert.Contains("(A)Ride Jeep", Hud());
+            Assert.Contains("(A)Ride yacht", Hud());
             Frame("A");
-            var jeep = GameObject.Find("/Mobiles/Jeep").transform;
-            Assert.True(p.isMobile); Assert.Equal(3, p.mobileNo); Assert.Same(jeep, p.transform.parent);
-            Assert.True(c.wait); Assert.Same(jeep, c.transform.parent);
-            Vector3 before = jeep.position;
-            Frames(5, "w");
-            Assert.True(jeep.position.z > before.z + 1);
+            var yacht = GameObject.Find("/Mobiles/yacht").transform;
+            Assert.True(p.isMobile); Assert.Equal(2, p.mobileNo); Assert.Same(yacht, p.transform.parent);
+            Assert.True(c.wait); Assert.Same(yacht, c.transform.parent);
+            Vector3 before = yacht.position;
+            Frames(20, "w");
+            Assert.True(yacht.position.z > before.z + 1);
+            Assert.Equal(Vector3.back * 0.5f, c.transform.localPosition); // the passenger stays in its seat
             Assert.Contains("(A)Get Off", Hud());
             Frame("A");
             Assert.False(p.isMobile); Assert.Null(p.transform.parent);
-            Assert.Equal(jeep.position, p.transform.position);
+            Assert.Equal(yacht.position + Vector3.up * 1.5f, p.transform.position);
             Assert.False(c.wait); Assert.Null(c.transform.parent);
-            Assert.Equal(jeep.position - jeep.forward * 1.5f, c.transform.position);
+            // set down 1 up and 1 behind (its agent has taken one step since)
+            Assert.InRange(Vector3.Distance(yacht.position - yacht.forward * 1.0f + Vector3.up, c.transform.position), 0, 0.2f);
             Assert.Equal("I really feel joy", c.fukidasi.text);
         }
 
@@ -61,7 +62,8 @@ namespace Tests
             Begin();
             At("/Mobiles/Heli", 1.5f);
             Frame("A");
-            p.reload = 5; p.magazine = 2; // a held gun's rounds and magazines
+            var gun = new GameObject("Pistol").AddComponent<weapon>();
+            p.holdItem = gun.gameObject; p.reload = 5; p.magazine = 2; // the held gun's rounds and magazines
             Frame("");
             Assert.Contains("(B)Gun", Hud());
             Frame("x");
@@ -74,6 +76,7 @@ namespace Tests
             Assert.Contains("(B)Bomb", Hud());
             Frame("X");
             Assert.Equal(0, p.magazine);
+            Assert.Equal((4, 0), (gun.bullets, gun.magazine)); // the gun keeps its counts
             Frames(50); Frame("X");
             Assert.Equal(3, Count("Bullet"));
             Frame("B"); Frame("");
@@ -111,6 +114,8 @@ namespace Tests
             Assert.True(p.isBus); Assert.Same(bus.Find("seat"), p.transform.parent);
             Frames(3, "w");
             Assert.Equal(bus.position, p.transform.position);
+            p.SendMessage("OnTriggerEnter", p.controller); // the player never picks up itself
+            Assert.Null(p.pickupItemObj);
             Assert.Contains("(A)Get off bus", Hud());
             Frame("A");
             Assert.False(p.isBus); Assert.Null(p.transform.parent);

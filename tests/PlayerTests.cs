@@ -96,6 +96,8 @@ namespace Tests
             Frames(50); Frames(1, "X");
             Assert.True(Set(p, "Kick2"));
             Assert.Equal(0, p.kickCombo);
+            Frames(151); // an attack lasts 5 s at most
+            Assert.False(p.main.inAttack);
         }
 
         [Fact]

@@ -1393,7 +1393,15 @@ namespace Yandere
             }
             CharacterController cc = isMobile ? MobileCC : controller;
             Transform body = isMobile ? Mobile.transform : transform;
-            float speed = isMobile ? 8.0f : isCrouch ? 1.0f : 3.0f;
+            float speed = 3.0f;
+            if (isMobile)
+            {
+                speed = 8.0f;
+            }
+            else if (isCrouch)
+            {
+                speed = 1.0f;
+            }
             if (dir != Vector3.zero)
             {
                 body.rotation = Quaternion.LookRotation(dir);

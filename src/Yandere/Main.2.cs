@@ -134,14 +134,38 @@ namespace Yandere
         }
 
         // On-screen pads: buttonX() is true on the frame the pad went down, buttonXdown() while held.
-        public bool buttonA() { return _joypadA.isPressed; }
-        public bool buttonB() { return _joypadB.isPressed; }
-        public bool buttonX() { return _joypadX.isPressed; }
-        public bool buttonY() { return _joypadY.isPressed; }
-        public bool buttonL() { return _joypadL.isPressed; }
-        public bool buttonR() { return _joypadR.isPressed; }
-        public bool buttonRdown() { return _joypadR.isDown; }
-        public bool buttonXdown() { return _joypadX.isDown; }
+        public bool buttonA()
+        {
+            return _joypadA.isPressed;
+        }
+        public bool buttonB()
+        {
+            return _joypadB.isPressed;
+        }
+        public bool buttonX()
+        {
+            return _joypadX.isPressed;
+        }
+        public bool buttonY()
+        {
+            return _joypadY.isPressed;
+        }
+        public bool buttonL()
+        {
+            return _joypadL.isPressed;
+        }
+        public bool buttonR()
+        {
+            return _joypadR.isPressed;
+        }
+        public bool buttonRdown()
+        {
+            return _joypadR.isDown;
+        }
+        public bool buttonXdown()
+        {
+            return _joypadX.isDown;
+        }
 
         public void playSound(AudioClip au)
         {

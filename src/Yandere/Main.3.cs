@@ -1303,7 +1303,7 @@ namespace Yandere
 		}
 		public int nekoMimiNo(string name)
 		{
-			return name == "Neko01" ? 1 : name == "Neko02" ? 2 : name == "Neko03" ? 3 : 0;
+			return Array.IndexOf(new string[] { "Neko01", "Neko02", "Neko03" }, name) + 1;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 namespace Yandere
 {
@@ -37,7 +37,15 @@ namespace Yandere
                 }
             }
 
-            mensToilets = Under("/School/Toilet").Where(g => g.name == "wct" || g.name == "toilet02").ToArray();
+            List<GameObject> toilets = new List<GameObject>();
+            foreach (GameObject g in Under("/School/Toilet"))
+            {
+                if (g.name == "wct" || g.name == "toilet02")
+                {
+                    toilets.Add(g);
+                }
+            }
+            mensToilets = toilets.ToArray();
             libChairs = Chairs("/School/Library");
             CouncilChairs = Chairs("/School/Council");
             SeaChairs = Chairs("/Beach");
@@ -58,17 +66,36 @@ namespace Yandere
 
         static GameObject[] Under(string path)
         {
-            return GameObject.Find(path).GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToArray();
+            Transform[] ts = GameObject.Find(path).GetComponentsInChildren<Transform>(true);
+            GameObject[] obs = new GameObject[ts.Length];
+            for (int i = 0; i < ts.Length; i++)
+            {
+                obs[i] = ts[i].gameObject;
+            }
+            return obs;
         }
 
         static GameObject[] Chairs(string path)
         {
-            return Under(path).Where(g => g.name.ToLower().Contains("chair") || g.name == "Bench").ToArray();
+            List<GameObject> chairs = new List<GameObject>();
+            foreach (GameObject g in Under(path))
+            {
+                if (g.name.ToLower().Contains("chair") || g.name == "Bench")
+                {
+                    chairs.Add(g);
+                }
+            }
+            return chairs.ToArray();
         }
 
         static int[] Free(GameObject[] seats)
         {
-            return Enumerable.Repeat(-1, seats.Length).ToArray();
+            int[] own = new int[seats.Length];
+            for (int i = 0; i < own.Length; i++)
+            {
+                own[i] = -1;
+            }
+            return own;
         }
 
         static void Release(int[] own)

@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Yandere
 {
     /// <summary>
@@ -10,6 +8,14 @@ namespace Yandere
     public class user2
     {
         public float[] reputation = new float[70 * 70];
-        public int[] lover = Enumerable.Repeat(-1, 70).ToArray();
+        public int[] lover = new int[70];
+
+        public user2()
+        {
+            for (int i = 0; i < lover.Length; i++)
+            {
+                lover[i] = -1;
+            }
+        }
     }
 }
