@@ -134,13 +134,13 @@ namespace Example
             var me = Body("p_Sakura", 2, 0, 0, Vector3.zero, true);
             me.myDesk = desk.gameObject; me.myChair = desk.Find("Chair").gameObject;
             for (int i = 0; i < students; i++) Body("npc", 3 + i, 0, i % 2, new Vector3(i * 2 - 1, 0, 3), false);
-            // the principal (a teacher, type 1) stays by the desk phone, the clerk (0) by the shop,
-            // the stall keeper (a teacher) by the stall, the shrine maiden (type 49) who sells
-            // fortune slips in the row
-            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, new Vector3(31, 0, -30), false).GetComponent<NavMeshAgent>().speed = 0;
-            Body("npc", 0, 0, 0, shop.position + new Vector3(0, 0, -1.5f), false).GetComponent<NavMeshAgent>().speed = 0;
-            Body("npc", Main.TeacherStartNo + Main.classMax + 4, 1, 1, main.points[1].transform.position + new Vector3(0, 0, -1.5f), false).GetComponent<NavMeshAgent>().speed = 0;
-            Body("npc", 49, 49, 0, new Vector3(7.5f, 0, -6), false).GetComponent<NavMeshAgent>().speed = 0;
+            // standing where the scene puts them (state idle, 99): the principal (a teacher, type 1) by
+            // the desk phone, the clerk (0) by the shop, the stall keeper (a teacher) by the stall,
+            // the shrine maiden (type 49) who sells fortune slips in the row
+            Body("npc", Main.TeacherStartNo + Main.classMax + 1, 1, 1, new Vector3(31, 0, -30), false).state = 99;
+            Body("npc", 0, 0, 0, shop.position + new Vector3(0, 0, -1.5f), false).state = 99;
+            Body("npc", Main.TeacherStartNo + Main.classMax + 4, 1, 1, main.points[1].transform.position + new Vector3(0, 0, -1.5f), false).state = 99;
+            Body("npc", 49, 49, 0, new Vector3(7.5f, 0, -6), false).state = 99;
             Host.Step();
             return main;
         }
