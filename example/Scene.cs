@@ -342,7 +342,7 @@ namespace Example
             return g;
         }
 
-        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts, the talk bubbles and point texts.</summary>
+        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts, the talk bubbles and point texts, and who is near.</summary>
         public static string Hud()
         {
             var sb = new StringBuilder();
@@ -361,6 +361,9 @@ namespace Example
                 sb.AppendLine(c.name + " #" + c.characterNo + " says: " + c.fukidasi.text);
             foreach (var c in Main.Characters.Where(c => c != null && c.pointTimer > 0))
                 sb.AppendLine(c.name + " #" + c.characterNo + " shows: " + c.StatusText.text);
+            // what the camera would show: who is within 3 of the player
+            var near = Main.Characters.Where(c => c != null && c.characterNo != 2 && c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, Main.CharacterObjects[2].transform.position) < 3);
+            if (near.Any()) sb.AppendLine("near: " + string.Join(", ", near.Select(c => c.name + " #" + c.characterNo + (c.isDead ? " (dead)" : ""))));
             return sb.ToString().TrimEnd();
         }
     }

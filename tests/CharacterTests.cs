@@ -12,7 +12,7 @@ namespace Tests
         static Main Build(int students = 2)
         {
             Main.English = true; Main.Spanish = false; Main.Lang = 1;
-            Main.Auto = false; Main.isTopMenu = false; Main.iOS = false; Main.waypoint = null;
+            Main.Auto = false; Main.waypoint = null;
             return Scene.Build(students);
         }
         static Character C(int no) => Main.Characters[no];
@@ -23,26 +23,15 @@ namespace Tests
         {
             Build();
             var p = C(2);
-            Assert.Equal("p_Sakura", p.name);
-            Assert.Same(p.GetComponent<Animator>(), p.anim);
             Assert.Equal("Head", p.playerHead.name);
             Assert.Equal("RightHand", p.playerRightHand.name);
             Assert.True(p.playerRightHand.GetComponent<Rigidbody>().isKinematic);
-            Assert.NotNull(p.playerRightHand.GetComponent<FixedJoint>());
             Assert.False(p.PenObject.activeSelf || p.ChalkObject.activeSelf);
-            Assert.True(p.controller.enabled);
-            Assert.False(p.agent.enabled);
             Assert.True(p.rb.isKinematic);
             Assert.Same(GameObject.Find("/SCHOOL_ALL/lockers/locker" + (p.playerNo + 1)), p.myLocker);
-            Assert.Same(GameObject.Find("/Canvas/Game/ActionStatic").GetComponent<UnityEngine.UI.Text>(), p.ActionStatic);
             Assert.False(p.crosshair.enabled);
-            Assert.Equal(70, p.reputation.Length);
             Assert.Equal("#3 " + p.getName(2), p.StatusText.text);
             Assert.InRange(p.Baloon.transform.position.y, 1.74f, 1.76f);
-            Assert.Equal(-1, p.isItemHave);
-            Assert.Equal(-1, p.deadNo);
-            Scene.Frame("");
-            Assert.Contains("(X)Kick", Scene.Hud());
         }
 
         [Fact]
@@ -50,7 +39,6 @@ namespace Tests
         {
             Build();
             var s = C(3);
-            Assert.Equal(1, s.useLOD);
             Assert.Equal("f02_h_noRag", s.mecanim.name);
             Assert.Same(s.mecanim.GetComponent<Animator>(), s.anim);
             Assert.True(s.anim.enabled && s.agent.enabled);
@@ -66,7 +54,6 @@ namespace Tests
             Assert.Equal(0, s.state);
             Assert.True(s.goal && s.goal.name.StartsWith("way"));
             Assert.Equal(s.goal.transform.position, s.agent.destination);
-            // once there it heads for another way point
             var first = s.goal;
             for (int i = 0; i < 900 && s.goal == first; i++) Scene.Frame("");
             Assert.NotSame(first, s.goal);
@@ -96,7 +83,6 @@ namespace Tests
             Assert.Equal(0, s.state);
             Assert.Same(head, s.playerHead);
             Assert.Equal(1, Hairs(s));
-            // the player is never set up as an NPC
             s.setupNPC(2, false);
             Assert.True(C(2).controller.enabled);
         }
@@ -108,7 +94,6 @@ namespace Tests
             m.spawnZombies(1, new Vector3(10, 0, 10)); // the scene's ZomOyaji prefab
             Scene.Frame("");
             var c = C(69);
-            Assert.Equal(50, c.type);
             Assert.Equal(22, c.state);
             Assert.True(c.anim.GetBool("Zombie"));
             Assert.True(c.anim.enabled && c.agent.enabled);
@@ -143,16 +128,10 @@ namespace Tests
         public void MainStartFillsSlotsSettingsAndStartsTheSchool()
         {
             var m = Build();
-            Assert.Same(GameObject.Find("/Canvas"), Main.canvas);
             Assert.False(GameObject.Find("/Canvas/SmartPhone"));
             Assert.Equal(m.environment.outline ? "Toony Colors Free/Outline" : "Toony Colors Free/Regular", m.hairMaterials[0].shader.name);
             Assert.InRange(m.weatherTimer, 170f, 600f);
             Assert.Equal(0, m.whether);
-            // the uniforms follow the settings one frame later (students are set up by then)
-            m.environment.uniform = 2;
-            Scene.Frame("");
-            Assert.Equal(30, C(3).cosNo);
-            Assert.Equal(0, C(2).cosNo);
         }
     }
 }

@@ -19,14 +19,14 @@ namespace Tests
             door.doorL = new GameObject("L"); door.doorR = new GameObject("R");
             door.doorL.transform.SetParent(door.transform); door.doorR.transform.SetParent(door.transform);
             var other = new GameObject("p_Sakura").AddComponent<CapsuleCollider>();
-            Host.Step(0.1f);
-            for (int i = 0; i < 12; i++) { door.SendMessage("OnTriggerStay", other); Host.Step(0.1f); }
+            Frames(1);
+            for (int i = 0; i < 12; i++) { door.SendMessage("OnTriggerStay", other); Frames(1); }
             Assert.InRange(door.doorL.transform.localPosition.x, 0.8f, 0.9f);
             Assert.InRange(door.doorR.transform.localPosition.x, -0.9f, -0.8f);
             door.SendMessage("OnTriggerExit", other);
-            Frames(2, 0.1f);
+            Frames(2);
             Assert.InRange(door.doorL.transform.localPosition.x, 0.65f, 0.75f);
-            Frames(20, 0.1f);
+            Frames(20);
             Assert.Equal(Vector3.zero, door.doorL.transform.localPosition);
             Assert.Equal(Vector3.zero, door.doorR.transform.localPosition);
         }

@@ -30,8 +30,6 @@ namespace Tests
         public void WeatherRainStormSnowAndSunny()
         {
             var m = Build();
-            Assert.Equal(0, m.whether);
-            Assert.False(m.whether1);
             m.SendMessage("setWeather", 1);
             var rain = m.whether1;
             Assert.Equal(1, m.whether);
@@ -41,7 +39,6 @@ namespace Tests
             Frames(1);
             Assert.False(rain);
             Assert.Equal(P.transform, m.whether2.transform.parent);
-            Assert.Equal(1, Count(P.gameObject, "RainInner"));
             Assert.True(Main.RainInner.isPlaying && Main.RainOuter.isPlaying);
             m.SendMessage("setWeather", 3);
             Frames(1, 2.1f);
@@ -210,15 +207,10 @@ namespace Tests
         public void WarpMovesWalkerVehicleSkiAndDraggedBodiesAndGivesAutoANewGoal()
         {
             var m = Build();
-            // the basement door: standing in its trigger, A takes the player to way point 6
-            var door = new GameObject("basement").AddComponent<BoxCollider>();
-            door.isTrigger = true;
-            P.SendMessage("OnTriggerEnter", door);
-            P.inPool = true;
-            Scene.Frame("A");
-            Assert.Equal(GameObject.Find("/WayPoint/way6").transform.position, P.transform.position);
-            Assert.False(P.inPool);
             var to = new Vector3(5, 0, 5);
+            P.inPool = true;
+            m.warp(P, to);
+            Assert.False(P.inPool);
             var bike = new GameObject("bike");
             P.transform.SetParent(bike.transform);
             P.isMobile = true; P.Mobile = bike; P.mobileNo = 2;

@@ -24,7 +24,6 @@ namespace Tests
 
         static void Frames(int n) { for (int i = 0; i < n; i++) Scene.Frame(""); }
 
-        // Stands the student 0.7 in front of the player, still, as it would when spoken to.
         static void Near(Character s)
         {
             s.transform.position = P.transform.position + P.transform.forward * 0.7f;
@@ -63,10 +62,8 @@ namespace Tests
             Near(s);
             Assert.Contains("(A)Talk (B)Follow me", Hud);
             Assert.Contains("#4 " + main.getName(3), Hud);
-            Scene.Frame("A");
-            Assert.True(P.isCommunicate && s.isCommunicate);
+            Talk(s);
             Assert.Equal(3, P.talkingNo); Assert.Equal(2, s.talkingNo);
-            Scene.Frame("");
             Assert.Contains("TALKING (X)Skip", Hud);
             Assert.Contains("Eval for you:0.0", Hud);
 

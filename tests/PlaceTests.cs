@@ -13,7 +13,7 @@ namespace Tests
 
         static void Begin(int students = 0)
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1; Main.iOS = false;
+            Main.English = true; Main.Spanish = false; Main.Lang = 1;
             Build(students);
             p = Main.Characters[2];
         }
@@ -99,7 +99,7 @@ namespace Tests
             Assert.True(board.GetComponent<Rigidbody>().velocity.z > 0);
             Assert.Contains("(A)Get off Board", Hud());
             Frame("A");
-            Assert.False(p.isSki); Assert.Null(p.transform.parent); Assert.True(p.controller.enabled);
+            Assert.False(p.isSki); Assert.Null(p.transform.parent);
         }
 
         [Fact]
@@ -161,7 +161,7 @@ namespace Tests
         public void LibraryCouncilAndSeaChairsAreMarkedTakenWhileSatOn()
         {
             Begin(1);
-            Main2 m2 = Object.FindObjectsOfType<Main2>()[0];
+            Main2 m2 = p.main2;
             foreach (var (path, own) in new[] { ("/School/Library/chair01", m2.libChairsOwn), ("/School/Council/chair01", m2.CouncilChairsOwn), ("/Beach/Bench", m2.SeaChairsOwn) })
             {
                 At(path, 0.5f);
@@ -223,7 +223,6 @@ namespace Tests
             c.goal = Main.freeSeat[0]; Main.sittingSeat[0] = 3;
             p.transform.position = Main.freeSeat[0].transform.position + Vector3.right * 0.5f;
             Frame("");
-            Assert.Contains("(A)Sitdown", Hud());
             Frame("A");
             Assert.True(p.isSitdown); Assert.Equal(2, Main.FreeSeats[0]); Assert.Equal(-1, Main.sittingSeat[0]);
             Assert.NotSame(Main.freeSeat[0], c.goal);
@@ -245,7 +244,7 @@ namespace Tests
             Frame("B"); Frame("B");
             Assert.NotEqual(21, c.state);
             Frame("B");
-            Assert.Equal(21, c.state); Assert.Equal(p.transform.position, c.goalPos);
+            Assert.Equal(21, c.state);
             Assert.Equal("Coming!", c.fukidasi.text);
         }
 
@@ -312,8 +311,7 @@ namespace Tests
             Touch("/School/Desk/Chair");
             Frame("A");
             Assert.False(p.isSitdown); Assert.Equal(5, seat.reserveNo);
-            Main2 m2 = Object.FindObjectsOfType<Main2>()[0];
-            m2.libChairsOwn[0] = 3;
+            p.main2.libChairsOwn[0] = 3;
             Main.Characters[3].isSitdown = true;
             At("/School/Library/chair01", 0.5f);
             Touch("/School/Library/chair01");

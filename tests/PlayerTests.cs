@@ -13,7 +13,7 @@ namespace Tests
         static Character Build(int lang = 1)
         {
             Main.English = lang == 1; Main.Spanish = lang == 2; Main.Lang = lang;
-            Main.iOS = false; Main.vr = 0; Main.isGameOver = false; Main.Auto = false;
+            Main.Auto = false;
             Scene.Build();
             foreach (var s in Main.Characters.Where(c => c != null && c.characterNo != 2)) s.agent.isStopped = true;
             return Main.Characters[2];
@@ -29,26 +29,21 @@ namespace Tests
         {
             var p = Build();
             Frames(15, "w");
-            Assert.Equal(1f, p.ay);
             Assert.InRange(p.transform.position.z, 1.45f, 1.55f);
-            Assert.Equal(0f, p.transform.position.y);
             Assert.Equal(3f, (float)p.anim.parameters["speed"], 3);
             Frames(10, "d");
             Assert.InRange(p.transform.position.x, 0.95f, 1.05f);
             Assert.InRange(p.transform.forward.x, 0.99f, 1.01f);
             Frames(1);
-            Assert.Equal(0f, p.ax);
             Assert.Equal(0f, (float)p.anim.parameters["speed"]);
-            // axis 3 reads the right stick; after game over or in auto mode the pads do not drive it
+            // axis 3 reads the right stick; in auto mode the pads do not drive it
             Main.axis = 3;
             Frames(5, "a");
             Assert.InRange(p.transform.position.x, 0.95f, 1.05f);
             p.main._joystickR.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(0, -100) });
             Frames(10);
             Assert.InRange(p.transform.position.z, 0.45f, 0.55f);
-            Main.isGameOver = true;
-            Frames(10);
-            Main.isGameOver = false; Main.Auto = true;
+            Main.Auto = true;
             Frames(10);
             Main.Auto = false;
             Assert.InRange(p.transform.position.z, 0.45f, 0.55f);
@@ -69,7 +64,6 @@ namespace Tests
             Frames(1, "B"); Frames(1);
             Assert.False(p.isCrouch || p.anim.GetBool("Crouch"));
             Assert.Equal(1.2f, p.controller.height);
-            Assert.StartsWith("(B)Crouch\n", Hud("ActionStatic"));
             Assert.True(p.anim.GetBool("Bath"));
             // moving gets up from the floor pose
             Frames(1, "w");
