@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MainStartFillsSlotsSettingsAndStartsTheSchool()
+        public void MainStartHidesTheWindowsSetsOutlinesAndWeather()
         {
             var m = Build();
             Assert.False(GameObject.Find("/Canvas/SmartPhone"));

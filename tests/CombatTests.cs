@@ -333,7 +333,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NoClerkTooLittleMoneyOrADislikingStudentRefuse()
+        public void NoClerkForBulletsOrADislikingStudentRefuse()
         {
             Start();
             Hold(Gun(3, 0));

@@ -182,7 +182,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ADrinkFillsTheBladderTheToiletsEmptyItAndPeeingIsSeen()
+        public void DrinkMachineSellsTheToiletsEmptyTheBladderAndPeeingIsSeen()
         {
             Begin(1);
             p.money = 120;
