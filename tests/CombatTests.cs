@@ -105,7 +105,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GunAimsShootsReloadsAndBuysBullets()
+        public void GunAimsShootsAndReloads()
         {
             Start();
             var gun = Hold(Gun(1, 1));
@@ -173,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ZombiesRestoreSellSpawnOnceAndStudentsPistolReloads()
+        public void ZombiesRestoreSellAndSpawnOnce()
         {
             var m = Start();
             var z = S(3);
