@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): the vector, rotation and colour math, as Unity defines it.
+// Stand-in for the Unity engine (UnityEngine): the vector, rotation and colour math, as Unity defines it;
+// Random, Time, Debug, Application and ScreenCapture.
 using System;
 
 namespace UnityEngine
@@ -188,10 +189,7 @@ namespace UnityEngine
         public static string persistentDataPath => Environment.GetEnvironmentVariable("YANDERE_DATA") ??
             System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Yandere");
     }
-}
 
-namespace UnityEngine
-{
     /// <summary>The renderer is not rebuilt: a shot is a blank 1x1 picture, written under persistentDataPath.</summary>
     public static class ScreenCapture
     {
