@@ -18,7 +18,7 @@ namespace Example
             Scene.Build();
             Scene.Props();
             Yandere.Main.Characters[2].money = 3000; // the player's purse, as a saved game would hold it
-            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, O: the fortune window's button, G: the Ghost window's, a number: that many frames, keys and a number: that many frames with the keys, ghost NAME: another player comes, quit.");
+            Console.WriteLine("Pads: A B X Y L R (x, r held), stick: w a s d, O: the fortune window's button, G: the Ghost window's, a number: that many frames, keys and a number: that many frames with the keys, ghost NAME: another player comes, item N: the lock-item button N, quit.");
             Console.WriteLine(Scene.Hud());
             string line;
             while ((line = Console.ReadLine()) != null && line != "quit")
@@ -33,6 +33,13 @@ namespace Example
                     var p = Yandere.Main.Characters[2].transform;
                     GameServer.SendPosition(w[1], p.position + p.forward * 0.5f);
                     keys = "";
+                }
+                // "item N": the setup menu's lock-item button N (accessories, hair, outfits)
+                if (w[0] == "item" && w.Length == 2)
+                {
+                    Scene.main.setLockItems(n);
+                    keys = "";
+                    n = 1;
                 }
                 for (int i = 0; i < n; i++) { Scene.Contacts(); Scene.Frame(keys); }
                 Console.WriteLine(Scene.Hud());

@@ -147,7 +147,8 @@ namespace Example
 
         /// <summary>
         /// A character root (the player p_Sakura is number 2) with its bones and UI children; its
-        /// agent stops 0.7 short of where it goes. The zombie (ZomOyaji) has a rig of its own names.
+        /// agent stops 0.5 short of where it goes, within the lover's hand reach (0.6). The zombie
+        /// (ZomOyaji) and the shrine maiden (type 49, Reimu) have rigs of their own names.
         /// </summary>
         static Character Body(string name, int no, int type, int sex, Vector3 pos, bool player)
         {
@@ -156,10 +157,11 @@ namespace Example
             root.AddComponent<AudioSource>();
             root.AddComponent<Rigidbody>().isKinematic = true;
             root.AddComponent<CharacterController>();
-            root.AddComponent<NavMeshAgent>().stoppingDistance = 0.7f;
+            root.AddComponent<NavMeshAgent>().stoppingDistance = 0.5f;
             root.AddComponent<FixedJoint>();
             root.AddComponent<LineRenderer>();
             string[] rig = name == "ZomOyaji" ? new[] { "ZomOyaji_noRag", "U_Char", "joint_HipMaster", "joint_Torso", "joint_Neck", "joint_Head" }
+                : type == 49 ? new[] { "Reimu_norag", "U_Char", "joint_HipMaster", "joint_Torso", "joint_Neck", "joint_Head" }
                 : sex == 1 ? new[] { "m01_h_noRag", "m01_schoolwear_000_h", "Hips", "Spine", "Neck", "Head" }
                 : new[] { "f02_h_noRag", "f02_h_Merged", "Hips", "Spine", "Neck", "Head" };
             var mec = Child(root, rig[0]).gameObject;
@@ -170,6 +172,11 @@ namespace Example
             hips.gameObject.AddComponent<Rigidbody>();
             var spine = Child(hips.gameObject, rig[3]);
             foreach (var b in new[] { spine, Child(hips.gameObject, "LeftFoot"), Child(hips.gameObject, "RightFoot") }) b.gameObject.AddComponent<Rigidbody>();
+            if (type == 49)
+            {
+                Child(mec, "U_Char_0").gameObject.AddComponent<SkinnedMeshRenderer>();
+                Child(hips.gameObject, "RightKnee").gameObject.AddComponent<Rigidbody>();
+            }
             var neck = Child(spine.gameObject, rig[4]); neck.localPosition = new Vector3(0, 0.4f, 0);
             var head = Child(neck.gameObject, rig[5]); head.localPosition = new Vector3(0, 0.1f, 0);
             foreach (var n in new[] { "jaw", "eyebrow_b_Left", "eyebrow_b_Right", "eye_Right", "eye_Left" }) Child(head.gameObject, n);
@@ -361,6 +368,11 @@ namespace Example
                 sb.AppendLine(c.name + " #" + c.characterNo + " says: " + c.fukidasi.text);
             foreach (var c in Main.Characters.Where(c => c != null && c.pointTimer > 0))
                 sb.AppendLine(c.name + " #" + c.characterNo + " shows: " + c.StatusText.text);
+            // what the player wears on the head and neck (the rig's face bones aside)
+            var face = new[] { "Head", "jaw", "eyebrow_b_Left", "eyebrow_b_Right", "eye_Right", "eye_Left" };
+            var player = Main.Characters[2];
+            var worn = new[] { player.playerHead, player.playerNeck }.SelectMany(b => b.transform.Cast<Transform>()).Where(t => !face.Contains(t.name));
+            if (worn.Any()) sb.AppendLine("player wears: " + string.Join(", ", worn.Select(t => t.name)));
             // what the camera would show: who is within 3 of the player
             var near = Main.Characters.Where(c => c != null && c.characterNo != 2 && c.gameObject.activeInHierarchy && Vector3.Distance(c.transform.position, Main.CharacterObjects[2].transform.position) < 3);
             if (near.Any()) sb.AppendLine("near: " + string.Join(", ", near.Select(c => c.name + " #" + c.characterNo + (c.isDead ? " (dead)" : ""))));

@@ -170,6 +170,11 @@ namespace Tests
             Assert.NotNull(GameObject.Find("Eff_Fire_Fix(Clone)"));
             Frames(460);
             Assert.Equal(0, inc.state);
+            // the living student stayed inside: killed there, the next fire takes the body
+            Tap("A");
+            Kill(S(4));
+            Tap("X");
+            Assert.True(S(4).isExit);
         }
 
         [Fact]

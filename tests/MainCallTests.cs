@@ -116,7 +116,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LockItemsPutOnAndTakeOffCatEarsHatsAndHeadphones()
+        public void LockItemsPutOnAndTakeOffCatEarsHatsHeadphonesAndRibbons()
         {
             var m = Build();
             void Item(int b) { m.setLockItems(b); Frames(1); }
@@ -146,6 +146,11 @@ namespace Tests
             Assert.Null(On("Headphone"));
             Item(42);
             Assert.Equal(P.playerNeck.transform, On("scarf").transform.parent);
+            // the plain ribbon replaces ribbon 2
+            Item(33);
+            Item(31);
+            Assert.Null(On("ribbon 2"));
+            Assert.NotNull(On("ribbon"));
         }
 
         [Fact]
@@ -258,6 +263,8 @@ namespace Tests
             // the window's button lets both go
             Scene.Frame("O");
             Assert.False(kuji.activeSelf || P.isKuji || maiden.isKuji || P.wait || maiden.wait);
+            // the next slip waits for the next day
+            Assert.Contains("宝くじ購入可まで", Scene.Hud());
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -99,11 +101,14 @@ namespace Tests
             Scene.Frame("B");
             Assert.Equal(20, s.state);
             Assert.Equal(2, s.goalNo);
-            // the follower stops short of the player, where it can be talked to
+            // the follower stops short of the player, where it can be talked to and, as the
+            // lover, holds hands
             s.agent.isStopped = false;
+            P.lover = s.characterNo;
             P.transform.position = new Vector3(0, 0, -5);
             Frames(90);
-            Assert.InRange(Vector3.Distance(s.transform.position, P.transform.position), 0.6f, 0.75f);
+            Assert.InRange(Vector3.Distance(s.transform.position, P.transform.position), 0.4f, 0.6f);
+            Assert.True(P.isHandShake);
             Assert.Contains("(A)Talk", Hud);
         }
 
@@ -230,12 +235,18 @@ namespace Tests
             // a shot is saved as a picture; a shared one is handed to the share sheet
             ShareSheet.Shared.Clear();
             Directory.CreateDirectory(Application.persistentDataPath);
-            int shots = Directory.GetFiles(Application.persistentDataPath, "capture*.png").Length;
+            string[] before = Directory.GetFiles(Application.persistentDataPath, "capture*.png");
             Scene.Frame("L"); Frames(5);
-            Assert.Equal(shots + 1, Directory.GetFiles(Application.persistentDataPath, "capture*.png").Length);
+            Assert.Equal(before.Length + 1, Directory.GetFiles(Application.persistentDataPath, "capture*.png").Length);
+            before = Directory.GetFiles(Application.persistentDataPath, "capture*.png");
             Assert.Empty(ShareSheet.Shared);
-            Scene.Frame("R"); Frames(5);
-            Assert.True(File.Exists(Assert.Single(ShareSheet.Shared)));
+            // a second shot during the shared one's flash is not what is shared
+            Thread.Sleep(2);
+            Scene.Frame("R");
+            string shared = Directory.GetFiles(Application.persistentDataPath, "capture*.png").Except(before).Single();
+            Thread.Sleep(2);
+            Scene.Frame("L"); Frames(5);
+            Assert.Equal(shared, Assert.Single(ShareSheet.Shared));
             Scene.Frame("Y");
             Assert.False(main.SmartPhoneFrame.enabled);
         }

@@ -442,9 +442,9 @@ namespace Yandere
 				this.lookableNearestNo = this.nearestNo(false, true);
 				this.Player2();
 			}
-			else if (this.freeze || this.wait || this.isCommunicate)
+			else if (this.freeze || this.wait || this.isCommunicate || this.isSleep)
 			{
-				// Waiting, frozen or in a talk, a character stands where it is.
+				// Waiting, frozen, in a talk or asleep, a character stands where it is.
 				this.personalSpace();
 			}
 			else if (!this.isDead && this.agent && this.agent.enabled)

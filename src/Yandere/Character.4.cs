@@ -1337,6 +1337,7 @@ namespace Yandere
             if (isDrag == no || isDrag2 == no)
             {
                 dragDisConnect(no);
+                isDrag = isDrag2 = -1;
             }
             Main.Characters[no].isExit = true;
             Main.CharacterObjects[no].SetActive(false);

@@ -749,7 +749,7 @@ namespace Yandere
 			{
 				bool i2 = true;
 				GameObject ff;
-				ff = FindDeep(CharacterObjects[2], "ribbon");
+				ff = FindDeep2(CharacterObjects[2], "ribbon");
 				if (ff)
 				{
 					if (b == 31) i2 = false;
@@ -931,8 +931,8 @@ namespace Yandere
 			}
 			else
 			{
-				// Japanese order puts the given name first with no separator; English puts lname
-				// first with a space.
+				// Japanese order puts the family name (fname) first with no separator; English puts
+				// the given name (lname) first with a space.
 				return getFname(no2) + string.Empty + getLname(no2);
 			}
 		}

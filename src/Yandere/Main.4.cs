@@ -923,6 +923,10 @@ namespace Yandere
 			kujiNumber3 = int.Parse(slip[4]);
 			kujiNumber4 = int.Parse(slip[5]);
 			Characters[2].money -= 500;
+			// The next slip can be bought when the server's slip changes, at the start of the next
+			// day (seconds since 1970, as Character counts now).
+			environment.kujiTimer2 = (long)(System.DateTime.Today.AddDays(1) - new System.DateTime(1970, 1, 1)).TotalSeconds;
+			envSave();
 			string[] lv = new string[] { "大吉", "吉", "中吉", "小吉", "凶" };
 			string[] sec = new string[] { "願望", "恋愛", "学問", "金運" };
 			if (English)
@@ -1014,8 +1018,10 @@ namespace Yandere
 		// Capture, then hand the picture to the phone's share sheet to post it to SNS.
 		public System.Collections.IEnumerator Share()
 		{
-			yield return Capture();
-			ShareSheet.Share(System.IO.Path.Combine(Application.persistentDataPath, lastCapture));
+			Coroutine shot = StartCoroutine(Capture());
+			string picture = lastCapture;
+			yield return shot;
+			ShareSheet.Share(System.IO.Path.Combine(Application.persistentDataPath, picture));
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ namespace Yandere
                 timer = burnTime;
                 GameObject eff = (GameObject)Instantiate(Resources.Load("Eff_Fire_Fix"), transform.position, Quaternion.identity);
                 Destroy(eff, burnTime);
-                foreach (Collider col in inside)
+                foreach (Collider col in inside.ToArray())
                 {
                     if (!col)
                     {
@@ -48,8 +48,12 @@ namespace Yandere
                     {
                         Main.Characters[2].makeDeadbodyToExit(owner.characterNo);
                     }
+                    // Only what the fire took leaves the list; the living stay in it.
+                    if (owner == null || owner.isExit)
+                    {
+                        inside.Remove(col);
+                    }
                 }
-                inside.Clear();
             }
             sw = 0;
 

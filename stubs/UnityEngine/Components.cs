@@ -220,9 +220,9 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-    /// The nearest enabled collider of the scene along the ray, by plain geometry; as in Unity, a
-    /// collider the ray starts inside is not hit.
-    /// </summary>
+        /// The nearest enabled collider of the scene along the ray, by plain geometry; as in Unity, a
+        /// collider the ray starts inside is not hit.
+        /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
