@@ -14,7 +14,6 @@ namespace Example
             // the language the player chose: en or es on the command line, else Japanese
             Yandere.Main.English = args.Length > 0 && args[0] == "en";
             Yandere.Main.Spanish = args.Length > 0 && args[0] == "es";
-            Yandere.Main.Lang = Yandere.Main.English ? 1 : Yandere.Main.Spanish ? 2 : 0;
             Scene.Build();
             Scene.Props();
             Yandere.Main.Characters[2].money = 3000; // the player's purse, as a saved game would hold it

@@ -310,7 +310,7 @@ namespace Example
             }
         }
 
-        /// <summary>Things to play with, 1.5 apart in a row 1.5 behind the start, and the prefabs their actions load.</summary>
+        /// <summary>Things to play with, 1.5 apart in rows 1.5 and 3 behind the start, and the prefabs their actions load.</summary>
         public static void Props()
         {
             Host.RegisterPrefab("ThrowingKnife", Prop("ThrowingKnife", Vector3.zero));
@@ -349,7 +349,7 @@ namespace Example
             return g;
         }
 
-        /// <summary>What the HUD shows: the action texts, the message, the fortune window, the network ghosts, the talk bubbles and point texts, and who is near.</summary>
+        /// <summary>What the HUD shows: the action texts, the info window, the message, the fortune window, the network ghosts, the talk bubbles and point texts, what the player wears, and who is near.</summary>
         public static string Hud()
         {
             var sb = new StringBuilder();

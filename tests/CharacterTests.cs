@@ -11,7 +11,7 @@ namespace Tests
     {
         static Main Build(int students = 2)
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             Main.Auto = false; Main.waypoint = null;
             return Scene.Build(students);
         }

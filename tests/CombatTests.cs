@@ -20,7 +20,7 @@ namespace Tests
 
         static Main Start()
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             Main.isGunUse = false; Main.waypoint = null;
             var m = Scene.Build(2);
             bp = new GameObject("Bullet"); bp.AddComponent<bullet>();

@@ -13,7 +13,7 @@ namespace Tests
         static Character C(int no) => Main.Characters[no];
         static void Build(int students = 2)
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             Main.Auto = false; Main.waypoint = null;
             main = Scene.Build(students);
         }

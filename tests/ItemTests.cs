@@ -14,7 +14,7 @@ namespace Tests
 
         static void Start()
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             Scene.Build();
         }
 

@@ -14,7 +14,7 @@ namespace Tests
     {
         static Main Build(int students = 2)
         {
-            Main.English = Main.Spanish = Main.Auto = false; Main.Lang = 0;
+            Main.English = Main.Spanish = Main.Auto = false;
             var m = Scene.Build(students);
             // a fresh save folder: the slots start empty
             Environment.SetEnvironmentVariable("YANDERE_DATA", Path.Combine(Path.GetTempPath(), "yandere-test-" + Guid.NewGuid()));

@@ -16,7 +16,7 @@ namespace Tests
 
         static Character Start(int students = 1)
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             main = Scene.Build(students);
             main.environment = new envData();
             main.mis1 = new missionData();

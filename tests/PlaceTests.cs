@@ -13,7 +13,7 @@ namespace Tests
 
         static void Begin(int students = 0)
         {
-            Main.English = true; Main.Spanish = false; Main.Lang = 1;
+            Main.English = true; Main.Spanish = false;
             Build(students);
             p = Main.Characters[2];
         }

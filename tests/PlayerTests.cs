@@ -12,7 +12,7 @@ namespace Tests
     {
         static Character Build(int lang = 1)
         {
-            Main.English = lang == 1; Main.Spanish = lang == 2; Main.Lang = lang;
+            Main.English = lang == 1; Main.Spanish = lang == 2;
             Main.Auto = false;
             Scene.Build();
             foreach (var s in Main.Characters.Where(c => c != null && c.characterNo != 2)) s.agent.isStopped = true;

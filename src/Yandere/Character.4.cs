@@ -427,6 +427,7 @@ namespace Yandere
         public void UpdateStatusName()
         {
             StatusText.text = StatusTextOutline.text = "#" + (characterNo + 1) + " " + getName(characterNo);
+            StatusText.color = Color.white;
         }
 
         /// <summary>
@@ -1011,7 +1012,8 @@ namespace Yandere
             }
         }
 
-        // c takes state st: FollowMe follows this character, the others start from where it is now.
+        // c takes state st: FollowMe follows this character, Call comes to where it is now, and the
+        // others take their goal from newGoal.
         void callOver(Character c, int st)
         {
             c.state = st;
@@ -1124,7 +1126,7 @@ namespace Yandere
             Destroy(Instantiate(GunFireEffect, pos, Quaternion.LookRotation(fw)), 0.5f);
         }
 
-        // A hit window for attack.cs; nowSwing tells onlookers for 1.5 s.
+        // A hit window for attack.cs; nowSwing stays on for 1.5 s.
         public void setNowSwing()
         {
             nowSwing = true;
@@ -1138,7 +1140,7 @@ namespace Yandere
             StartCoroutine(endNowFlags());
         }
 
-        // A murder is being done now (seen for 1.5 s).
+        // A murder is being done now (nowMurder, for 1.5 s).
         public void setNowMurder()
         {
             nowMurder = true;

@@ -1103,7 +1103,6 @@ namespace Yandere
 			}
 			canvas = GameObject.Find("/Canvas");
 			isGameOver = false;
-			main2 = GameObject.Find("/Main2").GetComponent<Main2>();
 			environment = SaveData.GetClass<envData>("env", new envData());
 			// No more ghosts than the scene has for them.
 			if (environment.ghostMax > netGhost.Length)
@@ -1113,7 +1112,6 @@ namespace Yandere
 			mis1 = SaveData.GetClass<missionData>("mis", new missionData());
 			timeLine = new string[maxPlayer, 20];
 			timeLineIndex = new int[maxPlayer];
-			startStudy = new bool[maxPlayer];
 			// Benches are the children of /WayPoint/FreeSeat; -1 marks a free seat.
 			GameObject seats = GameObject.Find("/WayPoint/FreeSeat");
 			freeSeat = new GameObject[seats.transform.childCount];

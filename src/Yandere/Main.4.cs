@@ -898,11 +898,15 @@ namespace Yandere
 		public void kujiWindow(bool sw)
 		{
 			SetActive(canvas, "Kuji", sw);
-			if (sw) webGetKujiNumber();
+			if (sw)
+			{
+				webGetKujiNumber();
+				return;
+			}
 			// The window's button closes it (sw false): the player and the seller go on.
 			for (int i = 0; i < Characters.Count; i++)
 			{
-				if (!sw && Characters[i] != null && Characters[i].isKuji)
+				if (Characters[i] != null && Characters[i].isKuji)
 				{
 					Characters[i].isKuji = false;
 					Characters[i].wait = false;

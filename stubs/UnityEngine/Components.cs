@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the built-in components and assets. They hold what
-// the game sets and do nothing else; physics is the host's and is not simulated.
+// the game sets; physics is the host's and is not simulated, beyond velocities, moves on a flat
+// floor and rays against the colliders' shapes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,7 +79,7 @@ namespace UnityEngine
             get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
             set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
         }
-        /// <summary>Reading gives a copy of the array, as Unity's does.</summary>
+        /// <summary>Reading gives a copy of the array, as Unity's does; a material itself is shared.</summary>
         public Material[] materials { get => (Material[])sharedMaterials.Clone(); set => sharedMaterials = value; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
     }
@@ -89,8 +90,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public float startWidth, endWidth;
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetWidth(float start, float end) { }
     }
 
     public enum SkinQuality { Auto, Bone1, Bone2, Bone4 }
@@ -101,24 +101,17 @@ namespace UnityEngine
         public SkinQuality quality;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse, VelocityChange }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1, maxAngularVelocity = 7;
+        public Vector3 velocity;
+        public float maxAngularVelocity = 7;
         public bool isKinematic, useGravity = true;
-        /// <summary>Applies the force to the velocity as one physics step of 0.02 s would.</summary>
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode);
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) =>
-            angularVelocity += Change(new Vector3(x, y, z), mode);
-        Vector3 Change(Vector3 f, ForceMode mode) => mode switch
-        {
-            ForceMode.Force => f * (0.02f / mass),
-            ForceMode.Acceleration => f * 0.02f,
-            ForceMode.Impulse => f / mass,
-            _ => f,
-        };
+        /// <summary>Applies the force to the velocity (mass 1) as one physics step of 0.02 s would.</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Force ? force * 0.02f : force;
+        /// <summary>Spin is not simulated.</summary>
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { }
     }
 
     public class FixedJoint : Component
@@ -168,7 +161,6 @@ namespace UnityEngine
             float b = Vector3.Dot(c, dir), disc = b * b - c.sqrMagnitude + radius * radius;
             if (disc < 0) return null;
             float t = b - (float)Math.Sqrt(disc);
-            if (t < 0) t = c.sqrMagnitude <= radius * radius ? 0 : -1;
             return t < 0 ? null : t;
         }
     }
@@ -206,7 +198,7 @@ namespace UnityEngine
 
     public class Collision
     {
-        /// <summary>Made by the host when it reports a contact.</summary>
+        /// <summary>For the host (the example or a test) to report a contact with OnCollisionEnter.</summary>
         public Collision(GameObject other) { gameObject = other; }
         public GameObject gameObject { get; }
     }
@@ -230,7 +222,7 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (var g in Host.SceneObjects())
             {
-                if (!g.activeInHierarchy || (layerMask & (1 << g.layer)) == 0) continue;
+                if (!g.activeInHierarchy || (layerMask & 1) == 0) continue; // every object is on layer 0
                 foreach (var c in g.GetComponents<Collider>())
                 {
                     if (!c.enabled) continue;

@@ -161,7 +161,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(1);
         public static void InitState(int seed) => rng = new System.Random(seed);
-        /// <summary>Integers: max excluded. Floats: max included.</summary>
+        /// <summary>Integers: max excluded. Floats: from min up to max.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
@@ -170,7 +170,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -183,8 +182,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>The host reports the network; the game's server stand-in is in this process.</summary>
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>Online: the game's server stand-in is in this process.</summary>
+        public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The folder named by the environment variable YANDERE_DATA, else the user's app data folder.</summary>
         public static string persistentDataPath => Environment.GetEnvironmentVariable("YANDERE_DATA") ??
             System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Yandere");

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI, navigation, event, scene and ads namespaces: plain holders of
-// what the game sets.
+// what the game sets; the NavMeshAgent walks straight to its destination.
 using System;
 
 namespace UnityEngine.EventSystems
