@@ -898,15 +898,11 @@ namespace Yandere
 		public void kujiWindow(bool sw)
 		{
 			SetActive(canvas, "Kuji", sw);
-			if (sw)
-			{
-				webGetKujiNumber();
-				return;
-			}
+			if (sw) webGetKujiNumber();
 			// The window's button closes it (sw false): the player and the seller go on.
 			for (int i = 0; i < Characters.Count; i++)
 			{
-				if (Characters[i] != null && Characters[i].isKuji)
+				if (!sw && Characters[i] != null && Characters[i].isKuji)
 				{
 					Characters[i].isKuji = false;
 					Characters[i].wait = false;
