@@ -270,6 +270,7 @@ namespace Tests
             var bed = main.points[3].transform;
             p.transform.position = bed.position + Vector3.right;
             Character c = Lover(bed.position + Vector3.left);
+            c.state = 20; c.goalNo = 2; // following
             Frame("");
             Assert.Contains("(A)Sleep", Hud());
             Frame("A");
@@ -277,6 +278,11 @@ namespace Tests
             Assert.True(c.isSleep); Assert.True(c.anim.GetBool("Sleep"));
             Frame("w");
             Assert.False(p.isSleep);
+            Assert.False(c.isSleep); Assert.False(c.anim.GetBool("Sleep"));
+            Vector3 inBed = c.transform.position;
+            Frames(20, "w"); Frames(60);
+            Assert.True(Vector3.Distance(c.transform.position, p.transform.position) < 0.6f); // she follows
+            Assert.True(Vector3.Distance(c.transform.position, inBed) > 1);
         }
 
         [Fact]

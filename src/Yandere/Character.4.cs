@@ -1427,9 +1427,14 @@ namespace Yandere
             }
         }
 
-        // Moving gets up from a seat, bed, bath or sitType pose; a bench lover gets up too.
+        // Moving gets up from a seat, bed, bath or sitType pose; a bench or bed lover gets up too.
         void standUp()
         {
+            if (isSleep && lover >= 0 && Main.Characters[lover].isSleep)
+            {
+                Main.Characters[lover].isSleep = false;
+                Main.Characters[lover].anim.SetBool("Sleep", false);
+            }
             if (isBath)
             {
                 main.setupHair(characterNo, hairNo, HairReversed, hairColor, eyeColor, megane, cosNo);
