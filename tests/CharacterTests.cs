@@ -85,6 +85,14 @@ namespace Tests
             Assert.Equal(1, Hairs(s));
             s.setupNPC(2, false);
             Assert.True(C(2).controller.enabled);
+            // set up from another character's script, the parts found and hidden are still hers
+            var bubble = s.Fukidasi;
+            s.PenObject.SetActive(true); bubble.SetActive(true); s.Fukidasi = null; s.anim = null; s.playerHead = null; s.type = 4;
+            C(3).setupNPC(4, true);
+            Assert.False(s.PenObject.activeSelf);
+            Assert.Same(bubble, s.Fukidasi);
+            Assert.Same(s.mecanim.GetComponent<Animator>(), s.anim);
+            Assert.Contains(s.playerHead.transform.Cast<Transform>(), t => t.name.StartsWith("Hairband"));
         }
 
         [Fact]

@@ -51,7 +51,13 @@ namespace Tests
             Hit(foot, bag.GetComponent<Collider>());
             Assert.Equal(p.transform.forward * 5 + Vector3.up, cola.GetComponent<Rigidbody>().velocity);
             Assert.Equal(Vector3.zero, bag.GetComponent<Rigidbody>().velocity);
+            // the next kick hurts a student once, whatever limbs it enters
+            Frames(46);
+            Scene.Frame("X");
+            p.anim.Play("Kick");
             Hit(foot, Part(s));
+            Assert.Equal(84f, s.hp);
+            Hit(foot, Part(s, "Head"));
             Assert.Equal(84f, s.hp);
             Hit(foot, Part(p));
             Assert.Equal(100f, p.hp);

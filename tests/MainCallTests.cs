@@ -112,6 +112,8 @@ namespace Tests
             Assert.Null(boy.myMegane);
             m.setupHair(4, 0, false, 2, 0, 0, 0);
             Frames(1);
+            // the face shares the hair's material, by hair colour, not by eye colour
+            Assert.Same(m.maleHairFace[2], boy.skinRender.sharedMaterials[0]);
             Assert.Equal(new[] { 0, 0, 1 }, new[] { "Hair0018", "Hair", "m01_hair" }.Select(n => Count(boy.gameObject, n)));
         }
 

@@ -1414,7 +1414,7 @@ namespace Yandere
                                     Main.Characters[talkingNo].showTalkText("教科書\n無くても\nいいのか？");
                                 }
                             }
-                            else if (Main.Characters[talkingNo].wantAny != -1 && foods[Main.Characters[talkingNo].wantAny] == holdItem.name) //欲しいもの
+                            else if (Main.Characters[talkingNo].wantAny != -1 && foods[Main.Characters[talkingNo].wantAny] != holdItem.name) //欲しいものと違う
                             {
                                 if (Main.English)
                                 {

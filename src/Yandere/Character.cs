@@ -201,7 +201,7 @@ public partial class Character : MonoBehaviour {
 			}
 			return;
 		} else if(Main.Characters[no2].type == 54) {
-			Main.Characters[no2].anim = GetComponent<Animator>();
+			Main.Characters[no2].anim = Main.CharacterObjects[no2].GetComponent<Animator>();
 			Main.Characters[no2].playerHead = FindDeep2(Main.CharacterObjects[no2],"Head_M");
 			Main.Characters[no2].playerTorso = FindDeep2(Main.CharacterObjects[no2],"Spine1_M");
 			Main.Characters[no2].playerHipmaster = FindDeep2(Main.CharacterObjects[no2],"Root_M");
@@ -219,15 +219,15 @@ public partial class Character : MonoBehaviour {
 				Main.Characters[no2].PenObject = FindDeep(Main.CharacterObjects[no2],"writing_implements01_pen");
 			if(Main.Characters[no2].ChalkObject == null)
 				Main.Characters[no2].ChalkObject = FindDeep(Main.CharacterObjects[no2],"chalk01_white");
-			if(Main.Characters[no2].PenObject && Main.Characters[no2].PenObject.active) PenObject.SetActive(false);
-			if(Main.Characters[no2].ChalkObject && Main.Characters[no2].ChalkObject.active) ChalkObject.SetActive(false);
+			if(Main.Characters[no2].PenObject && Main.Characters[no2].PenObject.active) Main.Characters[no2].PenObject.SetActive(false);
+			if(Main.Characters[no2].ChalkObject && Main.Characters[no2].ChalkObject.active) Main.Characters[no2].ChalkObject.SetActive(false);
 		}
 		// From here on, each indicator is looked up only when its field is null. A repeat call
 		// keeps the cached references.
 		if(Main.Characters[no2].Baloon == null)
 			Main.Characters[no2].Baloon = FindDeep(Main.CharacterObjects[no2],"characterUI");
 		if(Main.Characters[no2].Fukidasi == null)
-			Main.Characters[no2].Fukidasi = FindDeep(Baloon,"FukidasiImage");
+			Main.Characters[no2].Fukidasi = FindDeep(Main.Characters[no2].Baloon,"FukidasiImage");
 		if(Main.Characters[no2].FukidasiImage == null)
 			Main.Characters[no2].FukidasiImage = FindDeep(Main.CharacterObjects[no2],"FukidasiImage").GetComponent<SpriteRenderer>();
 		if(Main.Characters[no2].SmileImage == null)
@@ -267,7 +267,7 @@ public partial class Character : MonoBehaviour {
 		// Types 45, 47, 52 and 53 bind the second skeleton after the indicators and return without
 		// touching the animator or agent enabled state.
 		if(Main.Characters[no2].type == 45) {
-			Main.Characters[no2].anim = GetComponent<Animator>();
+			Main.Characters[no2].anim = Main.CharacterObjects[no2].GetComponent<Animator>();
 			Main.Characters[no2].playerHead = FindDeep2(Main.CharacterObjects[no2],"Head_M");
 			Main.Characters[no2].playerTorso = FindDeep2(Main.CharacterObjects[no2],"Spine1_M");
 			Main.Characters[no2].playerHipmaster = FindDeep2(Main.CharacterObjects[no2],"Root_M");
@@ -279,7 +279,7 @@ public partial class Character : MonoBehaviour {
 			Main.Characters[no2].gunfire = FindDeep2(Main.CharacterObjects[no2],"gunFire").transform;
 			return;
 		} else if(Main.Characters[no2].type == 47 || Main.Characters[no2].type == 52 || Main.Characters[no2].type == 53) {
-			Main.Characters[no2].anim = GetComponent<Animator>();
+			Main.Characters[no2].anim = Main.CharacterObjects[no2].GetComponent<Animator>();
 			Main.Characters[no2].playerHead = FindDeep2(Main.CharacterObjects[no2],"Head_M");
 			Main.Characters[no2].playerTorso = FindDeep2(Main.CharacterObjects[no2],"Spine1_M");
 			Main.Characters[no2].playerHipmaster = FindDeep2(Main.CharacterObjects[no2],"Root_M");
@@ -313,13 +313,13 @@ public partial class Character : MonoBehaviour {
 					Main.Characters[no2].agent.updatePosition = true; Main.Characters[no2].agent.updateRotation = true;
 					Main.Characters[no2].timer5 = -1;
 				}
+				// state is reset to 0 before newGoal, so the goal is picked from the base state.
+				Main.Characters[no2].state = 0;
+				Main.Characters[no2].newGoal();
 			} else {
 				if(Main.Characters[no2].anim) Main.Characters[no2].anim.enabled = false;
 				if(Main.Characters[no2].agent) Main.Characters[no2].agent.enabled = false;
 			}
-			// state is reset to 0 before newGoal, so the goal is picked from the base state.
-			Main.Characters[no2].state = 0;
-			Main.Characters[no2].newGoal();
 			return;
 		}
 		// Type 48 tries the ragdoll object first. Other models are picked by sex and model,
@@ -342,12 +342,12 @@ public partial class Character : MonoBehaviour {
 		if(Main.Characters[no2].mecanim == null && Main.Characters[no2].sex == 1)
 			Main.Characters[no2].mecanim = FindDeep(Main.CharacterObjects[no2],"m01_h_rag");
 		if(Main.Characters[no2].anim == null && Main.Characters[no2].mecanim != null)
-				Main.Characters[no2].anim = mecanim.GetComponent<Animator>();
+				Main.Characters[no2].anim = Main.Characters[no2].mecanim.GetComponent<Animator>();
 		// The standard humanoid skeleton is bound only once, while playerHead is null. The
 		// hairband, hair and glasses set up inside are therefore added only on that first call.
 		if(Main.Characters[no2].playerHead == null && FindDeep(Main.CharacterObjects[no2],"Head")) {
 			Main.Characters[no2].playerHead = FindDeep(Main.CharacterObjects[no2],"Head");
-			if(type == 4) {
+			if(Main.Characters[no2].type == 4) {
 				// The Hairband prefab is loaded from Resources. Its parent is the head bone,
 				// placed 0.014 up from the bone origin with no rotation.
 				GameObject obj = (GameObject)Instantiate(Resources.Load("Hairband"),Vector3.zero,Quaternion.identity);

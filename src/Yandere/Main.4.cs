@@ -209,16 +209,16 @@ namespace Yandere
 
 				// The body's material slot order depends on the costume. Costumes 0, 5 and 7..10
 				// put the face first, and the rest put the costume first. The face entry is chosen
-				// by eyeColor.
+				// by hairColor.
 				if ((cosNo == 0) || (cosNo == 5)) {
-					mateSt[0] = maleHairFace[eyeColor];
+					mateSt[0] = maleHairFace[hairColor];
 					mateSt[1] = maleCos[cosNo];
 				} else if ((cosNo >= 7) && (cosNo <= 10)) {
-					mateSt[0] = maleHairFace[eyeColor];
+					mateSt[0] = maleHairFace[hairColor];
 					mateSt[1] = maleCos[cosNo];
 				} else {
 					mateSt[0] = maleCos[cosNo];
-					mateSt[1] = maleHairFace[eyeColor];
+					mateSt[1] = maleHairFace[hairColor];
 				}
 
 				Characters[no].skinRender.sharedMaterials = mateSt;

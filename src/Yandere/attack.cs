@@ -122,7 +122,7 @@ namespace Yandere
             }
             //主人公側が攻撃
             if (victim != null && attacker != null &&
-                attacker.characterNo != victim.characterNo && main.inAttack == true && attacker.characterNo == 2)
+                attacker.characterNo != victim.characterNo && main.inAttack == true && main.FirstAttack == true && attacker.characterNo == 2)
             {
                 AnimatorStateInfo state = attacker.anim.GetCurrentAnimatorStateInfo(0);
                 // Weapon swings are read on animator layer 3 and kicks on layer 0, so both can be
