@@ -37,7 +37,7 @@ namespace Tests
         static void Hit(GameObject by, Collider what) => by.SendMessage("OnTriggerEnter", what);
 
         [Fact]
-        public void KickHurtsAStudentOncePerEntryAndLaunchesAProp()
+        public void KickLaunchesAPropAndTheNextKickHurtsAStudentOnce()
         {
             Build();
             var p = C(2); var s = C(3);

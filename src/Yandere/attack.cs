@@ -4,7 +4,7 @@ namespace Yandere
     /// <summary>
     /// Trigger handler placed on weapon, limb and thrown-object colliders; works out attacker and
     /// victim from the Character on each collider's root object and applies at most one hit per
-    /// trigger entry.
+    /// trigger entry; a kick or swing lands once per attack.
     /// </summary>
     public class attack : MonoBehaviour
     {
@@ -56,7 +56,7 @@ namespace Yandere
                             // speed: 5 along the kicker's facing plus 1 upward.
                             other.GetComponent<Rigidbody>().AddForce(attacker.transform.forward * 5f + Vector3.up, ForceMode.VelocityChange);
                             // Clearing FirstAttack stops the same kick from launching a second
-                            // prop.
+                            // prop or hurting anyone.
                             main.FirstAttack = false;
                             return;
                         }
