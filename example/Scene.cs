@@ -112,7 +112,7 @@ namespace Example
             for (int i = 0; i < row.Length; i++) if (row[i]) row[i].position = new Vector3(i * 3 - 7.5f, 0, -6);
             cafeFood.gameObject.AddComponent<BoxCollider>(); cafeChair.gameObject.AddComponent<BoxCollider>();
 
-            // vehicles, the bus, seats and toilets (H1, H2); the bed and bath at home
+            // vehicles, the bus, seats and toilets; the bed and bath at home
             main.shadow = new GameObject("shadow");
             string[] rides = { "mountine_bike2", "Vespa", "yacht", "Jeep", "Heli", "Car" };
             var mobiles = new GameObject("Mobiles");

@@ -6,7 +6,7 @@ using Yandere;
 
 namespace Tests
 {
-    /// <summary>Jobs B1 (character start, setupNPC), B5 (damage) and C1 (Main's start) in the example's scene.</summary>
+    /// <summary>Character start and setupNPC, damage, and Main's start, in the example's scene.</summary>
     public class CharacterTests
     {
         static Main Build(int students = 2)

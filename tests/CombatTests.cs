@@ -6,7 +6,7 @@ using Scene = Example.Scene;
 
 namespace Tests
 {
-    /// <summary>Jobs G1-G4: weapons, incinerator, zombies, bodies and graves, through the pads.</summary>
+    /// <summary>Weapons, incinerator, zombies, bodies and graves, through the pads.</summary>
     public class CombatTests
     {
         static GameObject bp;

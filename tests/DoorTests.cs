@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs A1-A4: the engine-only scripts, driven by trigger messages and frames.</summary>
+    /// <summary>The engine-only scripts (doors and the bike), driven by trigger messages and frames.</summary>
     public class DoorTests
     {
         static void Frames(int n, float dt = 0.1f) { for (int i = 0; i < n; i++) Host.Step(dt); }

@@ -6,7 +6,7 @@ using Yandere;
 
 namespace Tests
 {
-    /// <summary>Jobs B2-B4: attack, ball2 and bullet on props and colliders, as the game's prefabs carry them.</summary>
+    /// <summary>attack, ball2 and bullet on props and colliders, as the game's prefabs carry them.</summary>
     public class HitTests
     {
         static Main main;

@@ -6,7 +6,7 @@ using Example;
 
 namespace Tests
 {
-    /// <summary>Jobs E1-E7: the player's actions with items, through the pads and Player2.</summary>
+    /// <summary>The player's actions with items, through the pads and Player2.</summary>
     public class ItemTests
     {
         static Character P => Main.Characters[2];

@@ -9,7 +9,7 @@ using Yandere;
 
 namespace Tests
 {
-    /// <summary>Jobs C2-C9: Main's calls, in the example's scene.</summary>
+    /// <summary>Main's calls, in the example's scene.</summary>
     public class MainCallTests
     {
         static Main Build(int students = 2)

@@ -8,7 +8,7 @@ using Yandere;
 
 namespace Tests
 {
-    /// <summary>Jobs F1-F6: the player's actions with people, through the pads.</summary>
+    /// <summary>The player's actions with people, through the pads.</summary>
     public class PeopleTests
     {
         static Main main;

@@ -6,7 +6,7 @@ using static Example.Scene;
 
 namespace Tests
 {
-    /// <summary>Jobs H1-H3: vehicles, sitting and toilets, home; the player through the pads.</summary>
+    /// <summary>Vehicles, sitting and toilets, home; the player through the pads.</summary>
     public class PlaceTests
     {
         static Character p;

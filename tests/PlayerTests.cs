@@ -7,7 +7,7 @@ using Yandere;
 
 namespace Tests
 {
-    /// <summary>Jobs D1-D4: the player's frame (Player2) driven by the pads and the stick.</summary>
+    /// <summary>The player's frame (Player2) driven by the pads and the stick.</summary>
     public class PlayerTests
     {
         static Character Build(int lang = 1)
