@@ -1189,7 +1189,7 @@ namespace Yandere
                 Main.Characters[no].hp = Main.Characters[no].hpMax;
                 Main.Characters[no].NormalFace();
                 Main.Characters[no].restoreRagDoll(no, true, true);
-                Main.Characters[no].state = 0;
+                Main.Characters[no].state = (int)CharacterState.freetime;
                 Main.Characters[no].newGoal();
             }
             else if (s.no == 2 && !Main.Characters[no].isDead)
@@ -1264,7 +1264,7 @@ namespace Yandere
             Main.Characters[no].type = Main.Characters[no].type == 51 ? 0 : Main.Characters[no].type - 7;
             Main.Characters[no].hp = Main.Characters[no].hpMax;
             Main.Characters[no].anim.SetBool("Zombie", false);
-            Main.Characters[no].state = 0;
+            Main.Characters[no].state = (int)CharacterState.freetime;
             Main.Characters[no].newGoal();
         }
 

@@ -309,27 +309,27 @@ namespace Yandere
 			// The state stack holds up to 80 saved states, and stackPoint 0 means it is empty.
 			this.stateStack = new Character.stateInfo[80];
 			this.personalSpace();
-			// Types 40, 41 and 45 start in state 0 and type 47 starts in state 35; type 54 is a
-			// zombie that starts in state 36 and other zombies start in state 22. Other types keep
+			// Types 40, 41 and 45 start in freetime and type 47 in cafeMaid; type 54 is a zombie
+			// that starts in zombie2 and other zombies start in zombie. Other types keep
 			// their state and do not ask for a goal here.
 			if (this.type == 40)
 			{
-				this.state = 0;
+				this.state = (int)CharacterState.freetime;
 				this.newGoal();
 			}
 			else if (this.type == 41)
 			{
-				this.state = 0;
+				this.state = (int)CharacterState.freetime;
 				this.newGoal();
 			}
 			else if (this.type == 47)
 			{
-				this.state = 35;
+				this.state = (int)CharacterState.cafeMaid;
 				this.newGoal();
 			}
 			else if (this.type == 45)
 			{
-				this.state = 0;
+				this.state = (int)CharacterState.freetime;
 				this.newGoal();
 			}
 			else if (this.type == 54)
@@ -338,7 +338,7 @@ namespace Yandere
 				{
 					this.anim.SetBool("Zombie", true);
 				}
-				this.state = 36;
+				this.state = (int)CharacterState.zombie2;
 				this.newGoal();
 			}
 			else if (this.type >= 50)
@@ -347,7 +347,7 @@ namespace Yandere
 				{
 					this.anim.SetBool("Zombie", true);
 				}
-				this.state = 22;
+				this.state = (int)CharacterState.zombie;
 				this.newGoal();
 			}
 			this.holdItem = null;

@@ -1081,12 +1081,12 @@ namespace Yandere
 
                         anim.SetTrigger("Greet2");
                         // The lover link is set both ways. The partner then follows the player
-                        // (state 20, goalNo = player), the same as Follow me.
+                        // (FollowMe, goalNo = player), the same as Follow me.
                         lover = talkingNo;
                         Main.Characters[talkingNo].lover = characterNo;
                         kissTimer = 0;
                         Main.Characters[talkingNo].kissTimer = 0;
-                        Main.Characters[talkingNo].state = 20;
+                        Main.Characters[talkingNo].state = (int)CharacterState.FollowMe;
                         Main.Characters[talkingNo].goal = null;
                         Main.Characters[talkingNo].goalNo = characterNo;
                         Main.Characters[talkingNo].newGoal();
@@ -1833,7 +1833,8 @@ namespace Yandere
 
                     // In photo mode, bystanders within 2.2 units stop, face the player and cheer.
                     // Skipped are slot 2, zombies, the dead or exited, talking or sleeping
-                    // characters, dragged bodies, and states 1, 2, 3, 4, 11 and 18.
+                    // characters, dragged bodies, and those escaping or going to the counselling
+                    // room, to a capture, to the toilet or to the classroom.
                     for (int i = 0; i < Main.CharacterObjects.Count; i++)
                     {
                         if (i == 2 || Main.CharacterObjects[i] == null)
@@ -1861,32 +1862,32 @@ namespace Yandere
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 3)
+                        if (Main.Characters[i].state == (int)CharacterState.gotoAccident)
                         {
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 4)
+                        if (Main.Characters[i].state == (int)CharacterState.gotoCapture)
                         {
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 1)
+                        if (Main.Characters[i].state == (int)CharacterState.escape)
                         {
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 2)
+                        if (Main.Characters[i].state == (int)CharacterState.escape2)
                         {
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 18)
+                        if (Main.Characters[i].state == (int)CharacterState.actToilet)
                         {
                             continue;
                         }
 
-                        if (Main.Characters[i].state == 11)
+                        if (Main.Characters[i].state == (int)CharacterState.gotoClassRoom)
                         {
                             continue;
                         }
@@ -1955,32 +1956,32 @@ namespace Yandere
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 3)
+                            if (Main.Characters[i].state == (int)CharacterState.gotoAccident)
                             {
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 4)
+                            if (Main.Characters[i].state == (int)CharacterState.gotoCapture)
                             {
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 1)
+                            if (Main.Characters[i].state == (int)CharacterState.escape)
                             {
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 2)
+                            if (Main.Characters[i].state == (int)CharacterState.escape2)
                             {
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 18)
+                            if (Main.Characters[i].state == (int)CharacterState.actToilet)
                             {
                                 continue;
                             }
 
-                            if (Main.Characters[i].state == 11)
+                            if (Main.Characters[i].state == (int)CharacterState.gotoClassRoom)
                             {
                                 continue;
                             }
@@ -4058,11 +4059,11 @@ namespace Yandere
                                     }
 
                                     // Stealing from a teacher, or while type is 48, makes the
-                                    // victim go after the player (state 4, reason 4).
+                                    // victim go after the player (gotoCapture, reason 4).
                                     if (isTeacher(Main.Characters[i].type))
                                     {
                                         Main.Characters[i].murderNo = playerNo;
-                                        Main.Characters[i].state = 4;
+                                        Main.Characters[i].state = (int)CharacterState.gotoCapture;
                                         Main.Characters[i].captureReason = 4;
                                         Main.Characters[i].newGoal();
                                     }
@@ -4070,7 +4071,7 @@ namespace Yandere
                                     if (type == 48)
                                     {
                                         Main.Characters[i].murderNo = playerNo;
-                                        Main.Characters[i].state = 4;
+                                        Main.Characters[i].state = (int)CharacterState.gotoCapture;
                                         Main.Characters[i].captureReason = 4;
                                         Main.Characters[i].newGoal();
                                     }
@@ -4424,7 +4425,7 @@ namespace Yandere
             }
 
             if (nearest != -1 && dist > 0.1f && dist < 1.0f && Main.Characters[nearest].type < 50
-                   && !Main.Characters[nearest].isDead && !Main.Characters[nearest].freeze && Main.Characters[nearest].state == 34 && Main.Characters[nearest].cafeOrder != string.Empty)
+                   && !Main.Characters[nearest].isDead && !Main.Characters[nearest].freeze && Main.Characters[nearest].state == (int)CharacterState.cafe && Main.Characters[nearest].cafeOrder != string.Empty)
             {
                 LookAtTarget(nearest);
                 if (holdItem != null)
@@ -4698,7 +4699,7 @@ namespace Yandere
 
                     if (!Main.Characters[nearest].sleep)
                     {
-                        Main.Characters[nearest].state = 20;
+                        Main.Characters[nearest].state = (int)CharacterState.FollowMe;
                         Main.Characters[nearest].goal = null;
                         Main.Characters[nearest].goalNo = characterNo;
                         Main.Characters[nearest].newGoal();
@@ -5429,7 +5430,7 @@ namespace Yandere
                                     //視認判定
                                     if (Main.Characters[i2].lookable(characterNo, 10.0f))
                                     {
-                                        Main.Characters[i2].state = 21;
+                                        Main.Characters[i2].state = (int)CharacterState.Call;
                                         Main.Characters[i2].goal = null;
                                         Main.Characters[i2].reportNo = characterNo;
                                         Main.Characters[i2].goalPos = transform.position;
@@ -5765,7 +5766,7 @@ namespace Yandere
                                     }
                                     Main.Characters[lover].ItemDrop();
                                     Main.Characters[lover].freeze = true;
-                                    Main.Characters[lover].state = 0;
+                                    Main.Characters[lover].state = (int)CharacterState.freetime;
                                     Main.Characters[lover].goalNo = -1;
                                     Main.Characters[lover].goal = null;
                                     Main.Characters[lover].transform.position = main.points[bedn].transform.position;
@@ -5976,7 +5977,7 @@ namespace Yandere
                     if (dd > 3.0f)
                     {
                         getFreeTimeGoal();
-                        Main.Characters[Main.FreeSeats[bedn]].state = 0;
+                        Main.Characters[Main.FreeSeats[bedn]].state = (int)CharacterState.freetime;
                         Main.Characters[Main.FreeSeats[bedn]].newGoal();
                         Main.FreeSeats[bedn] = -1;
                     }

@@ -313,8 +313,8 @@ public partial class Character : MonoBehaviour {
 					Main.Characters[no2].agent.updatePosition = true; Main.Characters[no2].agent.updateRotation = true;
 					Main.Characters[no2].timer5 = -1;
 				}
-				// state is reset to 0 before newGoal, so the goal is picked from the base state.
-				Main.Characters[no2].state = 0;
+				// state is reset to freetime before newGoal, so the goal is picked from the base state.
+				Main.Characters[no2].state = (int)CharacterState.freetime;
 				Main.Characters[no2].newGoal();
 			} else {
 				if(Main.Characters[no2].anim) Main.Characters[no2].anim.enabled = false;
@@ -394,7 +394,7 @@ public partial class Character : MonoBehaviour {
 			// A new goal is chosen for the character here only when no2 is not 2 or Main.Auto is
 			// set.
 			if(no2 != 2 || Main.Auto) {
-				Main.Characters[no2].state = 0;
+				Main.Characters[no2].state = (int)CharacterState.freetime;
 				Main.Characters[no2].newGoal();
 			}
 		} else {

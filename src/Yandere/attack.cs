@@ -156,8 +156,8 @@ namespace Yandere
                 {
                     if (name == "RightFoot" || name == "Ankle_R")
                     {
-                        // Victims in state 25 are left alone by kicks.
-                        if (victim.state == 25)
+                        // Victims on their way to the karate club are left alone by kicks.
+                        if (victim.state == (int)CharacterState.toKarateClub)
                         {
                             return;
                         }
@@ -190,7 +190,7 @@ namespace Yandere
                 {
                     if (name == "RightFoot" || name == "Ankle_R")
                     {
-                        if (victim.state == 25)
+                        if (victim.state == (int)CharacterState.toKarateClub)
                         {
                             return;
                         }
