@@ -9,64 +9,64 @@ namespace Yandere
         {
             // The name must match some descendant, or the AddComponent call below throws on a null
             // object.
-            GameObject hairL = FindDeep(gameObject, name);
+            GameObject part = FindDeep(gameObject, name);
 
             // Branches match substrings, so order matters: a name containing "Head" gets only a
             // sphere; every other name gets a capsule whose defaults the part branches below
             // overwrite.
             if (name.IndexOf("Head") >= 0)
             {
-                hairL.AddComponent(typeof(SphereCollider));
-                hairL.GetComponent<SphereCollider>().center = new Vector3(0, 0.1f, 0);
-                hairL.GetComponent<SphereCollider>().radius = 0.1f;
-                hairL.GetComponent<SphereCollider>().isTrigger = flag;
+                part.AddComponent(typeof(SphereCollider));
+                part.GetComponent<SphereCollider>().center = new Vector3(0, 0.1f, 0);
+                part.GetComponent<SphereCollider>().radius = 0.1f;
+                part.GetComponent<SphereCollider>().isTrigger = flag;
             }
             else
             {
-                hairL.AddComponent(typeof(CapsuleCollider));
+                part.AddComponent(typeof(CapsuleCollider));
                 // Capsule direction 0 is the local X axis, 1 is Y and 2 is Z.
-                hairL.GetComponent<CapsuleCollider>().direction = 0;
-                hairL.GetComponent<CapsuleCollider>().height = 0.2f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.1f;
-                hairL.GetComponent<CapsuleCollider>().isTrigger = flag;
+                part.GetComponent<CapsuleCollider>().direction = 0;
+                part.GetComponent<CapsuleCollider>().height = 0.2f;
+                part.GetComponent<CapsuleCollider>().radius = 0.1f;
+                part.GetComponent<CapsuleCollider>().isTrigger = flag;
 
             }
             // "RightForeArm" contains "ForeArm" but not "RightArm", and "RightUpLeg" contains
             // "UpLeg" but not "RightLeg", so each limb lands in one branch only.
             if (name.IndexOf("RightArm") >= 0 || name.IndexOf("LeftArm") >= 0)
             {
-                hairL.GetComponent<CapsuleCollider>().height = 0.2f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.06f;
+                part.GetComponent<CapsuleCollider>().height = 0.2f;
+                part.GetComponent<CapsuleCollider>().radius = 0.06f;
             }
             else if (name.IndexOf("ForeArm") >= 0)
             {
-                hairL.GetComponent<CapsuleCollider>().height = 0.3f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.07f;
+                part.GetComponent<CapsuleCollider>().height = 0.3f;
+                part.GetComponent<CapsuleCollider>().radius = 0.07f;
             }
             else if (name.IndexOf("UpLeg") >= 0)
             {
-                hairL.GetComponent<CapsuleCollider>().direction = 1;
+                part.GetComponent<CapsuleCollider>().direction = 1;
 
                 // The center is half the height, so the capsule runs from the joint down to -0.318
                 // on Y instead of straddling it.
-                hairL.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.159f, 0);
-                hairL.GetComponent<CapsuleCollider>().height = 0.318f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.095f;
+                part.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.159f, 0);
+                part.GetComponent<CapsuleCollider>().height = 0.318f;
+                part.GetComponent<CapsuleCollider>().radius = 0.095f;
             }
             else if (name.IndexOf("RightLeg") >= 0 || name.IndexOf("LeftLeg") >= 0)
             {
-                hairL.GetComponent<CapsuleCollider>().direction = 1;
+                part.GetComponent<CapsuleCollider>().direction = 1;
                 // The leg capsule spans Y +0.1 to -0.3 (center -0.1, half height 0.2).
-                hairL.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.1f, 0);
-                hairL.GetComponent<CapsuleCollider>().height = 0.4f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.08f;
+                part.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.1f, 0);
+                part.GetComponent<CapsuleCollider>().height = 0.4f;
+                part.GetComponent<CapsuleCollider>().radius = 0.08f;
             }
             else if (name.IndexOf("RightFoot") >= 0 || name.IndexOf("LeftFoot") >= 0)
             {
-                hairL.GetComponent<CapsuleCollider>().direction = 2;
-                hairL.GetComponent<CapsuleCollider>().height = 0.3f;
-                hairL.GetComponent<CapsuleCollider>().radius = 0.04f;
-                hairL.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.04f, 0.03f);
+                part.GetComponent<CapsuleCollider>().direction = 2;
+                part.GetComponent<CapsuleCollider>().height = 0.3f;
+                part.GetComponent<CapsuleCollider>().radius = 0.04f;
+                part.GetComponent<CapsuleCollider>().center = new Vector3(0, -0.04f, 0.03f);
             }
         }
 
@@ -834,7 +834,7 @@ namespace Yandere
         }
 
         // Ends the talk on both sides.
-        void stopTaklingEachOther()
+        void stopTalkingEachOther()
         {
             if (talkingNo >= 0 && Main.Characters[talkingNo] != null)
             {
@@ -898,7 +898,7 @@ namespace Yandere
         Character faceEachOther(int no2)
         {
             Character c = Main.Characters[no2];
-            stopTaklingEachOther();
+            stopTalkingEachOther();
             c.wait = true;
             LookAtNow(no2);
             c.LookAtNow(characterNo);
@@ -1027,15 +1027,15 @@ namespace Yandere
         void information(int no2)
         {
             Character c = Main.Characters[no2];
-            string lv = c.lover >= 0 ? getName(c.lover) : "-";
+            string loverName = c.lover >= 0 ? getName(c.lover) : "-";
             if (Main.English)
             {
-                Text.text = "#" + (no2 + 1) + " " + getName(no2) + "\nClub:" + (c.clubNo >= 100 ? "Council" : clubNameE[c.clubNo]) + "\nLover:" + lv + "\nemotion:" + c.emotion.ToString("0")
+                Text.text = "#" + (no2 + 1) + " " + getName(no2) + "\nClub:" + (c.clubNo >= 100 ? "Council" : clubNameE[c.clubNo]) + "\nLover:" + loverName + "\nemotion:" + c.emotion.ToString("0")
                     + (no2 == characterNo ? "\n$" + money / 100 : "\nEval for you:" + getReputation(no2).ToString("0.0"));
             }
             else
             {
-                Text.text = "#" + (no2 + 1) + " " + getName(no2) + "\n部活:" + (c.clubNo >= 100 ? "生徒会" : clubNameJ[c.clubNo]) + "\n恋人:" + lv + "\n感情:" + c.emotion.ToString("0")
+                Text.text = "#" + (no2 + 1) + " " + getName(no2) + "\n部活:" + (c.clubNo >= 100 ? "生徒会" : clubNameJ[c.clubNo]) + "\n恋人:" + loverName + "\n感情:" + c.emotion.ToString("0")
                     + (no2 == characterNo ? "\n" + money + "円" : "\nあなたへの感情:" + getReputation(no2).ToString("0.0"));
             }
         }
@@ -1494,7 +1494,7 @@ namespace Yandere
 
         // True when the near thing can be carried: a loose one (with a Rigidbody) that is not in
         // buy's items (vaulting horse, vending machine).
-        bool noPickup()
+        bool canPickup()
         {
             return pickupItemObj.GetComponent<Rigidbody>() != null && System.Array.IndexOf(buy.items, pickupItemObj.name) < 0;
         }
@@ -1713,7 +1713,7 @@ namespace Yandere
         }
 
         // A drink machine within 0.6 sells item for 120 (no clerk needed); true while near it.
-        bool autoBender(GameObject machine, string item)
+        bool autoVendor(GameObject machine, string item)
         {
             if (Vector3.Distance(transform.position, machine.transform.position) >= 0.6f)
             {

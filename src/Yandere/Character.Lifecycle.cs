@@ -275,7 +275,7 @@ namespace Yandere
 			this.timer3 = 5f;
 			// Other characters wait a random 10 to 29 seconds before their first timer2 action,
 			// while characters 0 to 3 start at once.
-			this.timer2 = (float)UnityEngine.Random.Range(10, 30);
+			this.timer2 = UnityEngine.Random.Range(10, 30);
 			if (this.characterNo <= 3)
 			{
 				this.timer2 = 0f;

@@ -584,12 +584,12 @@ namespace Yandere
 
                     // Item id and object are swapped together, so each slot keeps its matching
                     // pair.
-                    int iteminthand = isItemHave;
+                    int heldItemNo = isItemHave;
                     isItemHave = isItemHave2;
-                    isItemHave2 = iteminthand;
-                    GameObject itemobjthand = holdItem;
+                    isItemHave2 = heldItemNo;
+                    GameObject heldItemObj = holdItem;
                     holdItem = holdItem2;
-                    holdItem2 = itemobjthand;
+                    holdItem2 = heldItemObj;
 
                     // The stowed item goes on the head if it is a hat or cat ears, otherwise onto
                     // the torso.
@@ -673,9 +673,8 @@ namespace Yandere
             //ロッカー使用中
             if (lockerWindow)
             {
-                // fadeSpeed matches the delay before delayedChange swaps the costume after the
-                // roll.
-                float fadeSpeed = 1.4f;
+                // changeDelay is how long after the roll delayedChange swaps the costume.
+                float changeDelay = 1.4f;
                 float lockerdist = Vector3.Distance(transform.position, myLocker.transform.position);
                 // Walking more than 1.5 units from the locker closes the menu and resets its door.
                 if (lockerdist > 1.5f)
@@ -755,10 +754,10 @@ namespace Yandere
                             cosNo = 0;
                         }
                         // Root motion is on for the roll animation. delayedChange fires after
-                        // fadeSpeed (1.4 s).
+                        // changeDelay (1.4 s).
                         anim.applyRootMotion = true;
                         anim.SetTrigger("Roll");
-                        Invoke("delayedChange", fadeSpeed);
+                        Invoke("delayedChange", changeDelay);
                         return;
                     }
                     else if (main.buttonX())
@@ -837,30 +836,30 @@ namespace Yandere
                 lookTarget = talkingNo;
                 LookAtTarget(talkingNo);
                 string clubtext = string.Empty;
-                int joinedSchoolClubNo = 0;
+                int offeredClubNo = 0;
                 // clubNo 100 on the partner marks the council president. Council membership is
                 // stored as 102.
                 if (Main.Characters[talkingNo].clubNo == 100) //生徒会長なら
                 {
-                    joinedSchoolClubNo = 102;
+                    offeredClubNo = 102;
                     if (Main.English)
                     {
-                        if (clubNo == joinedSchoolClubNo)
+                        if (clubNo == offeredClubNo)
                         {
                             clubtext = "(R)Quit Council ";
                         }
-                        if (clubNo != joinedSchoolClubNo)
+                        if (clubNo != offeredClubNo)
                         {
                             clubtext = "(R)Join Council ";
                         }
                     }
                     else
                     {
-                        if (clubNo == joinedSchoolClubNo)
+                        if (clubNo == offeredClubNo)
                         {
                             clubtext = "(R)生徒会退会 ";
                         }
-                        if (clubNo != joinedSchoolClubNo)
+                        if (clubNo != offeredClubNo)
                         {
                             clubtext = "(R)生徒会入会 ";
                         }
@@ -872,77 +871,77 @@ namespace Yandere
                     // 0 means not a leader, and R then does nothing.
                     if (main.leaders[1] == talkingNo)
                     {
-                        joinedSchoolClubNo = 1;
+                        offeredClubNo = 1;
                     }
 
                     if (main.leaders[2] == talkingNo)
                     {
-                        joinedSchoolClubNo = 2;
+                        offeredClubNo = 2;
                     }
 
                     if (main.leaders[3] == talkingNo)
                     {
-                        joinedSchoolClubNo = 3;
+                        offeredClubNo = 3;
                     }
 
                     if (main.leaders[4] == talkingNo)
                     {
-                        joinedSchoolClubNo = 4;
+                        offeredClubNo = 4;
                     }
 
                     if (main.leaders[5] == talkingNo)
                     {
-                        joinedSchoolClubNo = 5;
+                        offeredClubNo = 5;
                     }
 
                     if (main.leaders[6] == talkingNo)
                     {
-                        joinedSchoolClubNo = 6;
+                        offeredClubNo = 6;
                     }
 
                     if (main.leaders[7] == talkingNo)
                     {
-                        joinedSchoolClubNo = 7;
+                        offeredClubNo = 7;
                     }
 
                     if (main.leaders[8] == talkingNo)
                     {
-                        joinedSchoolClubNo = 8;
+                        offeredClubNo = 8;
                     }
 
                     if (main.leaders[9] == talkingNo)
                     {
-                        joinedSchoolClubNo = 9;
+                        offeredClubNo = 9;
                     }
 
                     if (Main.English)
                     {
-                        if (joinedSchoolClubNo >= 1 && clubNo == joinedSchoolClubNo)
+                        if (offeredClubNo >= 1 && clubNo == offeredClubNo)
                         {
-                            clubtext = "(R)Quit " + clubNameE[joinedSchoolClubNo] + " club ";
+                            clubtext = "(R)Quit " + clubNameE[offeredClubNo] + " club ";
                         }
 
-                        if (joinedSchoolClubNo >= 1 && clubNo != joinedSchoolClubNo)
+                        if (offeredClubNo >= 1 && clubNo != offeredClubNo)
                         {
-                            clubtext = "(R)Join " + clubNameE[joinedSchoolClubNo] + " club ";
+                            clubtext = "(R)Join " + clubNameE[offeredClubNo] + " club ";
                         }
                     }
                     else
                     {
-                        if (joinedSchoolClubNo >= 1 && clubNo == joinedSchoolClubNo)
+                        if (offeredClubNo >= 1 && clubNo == offeredClubNo)
                         {
-                            clubtext = "(R)" + clubNameJ[joinedSchoolClubNo] + "部退部 ";
+                            clubtext = "(R)" + clubNameJ[offeredClubNo] + "部退部 ";
                         }
 
-                        if (joinedSchoolClubNo >= 1 && clubNo != joinedSchoolClubNo)
+                        if (offeredClubNo >= 1 && clubNo != offeredClubNo)
                         {
-                            clubtext = "(R)" + clubNameJ[joinedSchoolClubNo] + "部入部 ";
+                            clubtext = "(R)" + clubNameJ[offeredClubNo] + "部入部 ";
                         }
                     }
                 }
 
                 bool kissable = false;
-                bool kokohakable = false;
+                bool canAskOut = false;
                 // A kiss is offered when the partner's lover is this character and the partner's
                 // kissTimer has run out.
                 if (Main.Characters[talkingNo].kissTimer <= 0.0f && Main.Characters[talkingNo].lover == characterNo)
@@ -953,13 +952,13 @@ namespace Yandere
                 // array. The length test guards against an index past the array.
                 if (talkingNo < Main.Characters[characterNo].reputation.Length && Main.Characters[talkingNo].kissTimer <= 0.0f && Main.Characters[talkingNo].lover != characterNo && Main.Characters[characterNo].reputation[talkingNo] >= 50.0f)
                 {
-                    kokohakable = true;
+                    canAskOut = true;
                 }
 
                 // In zombie mode neither kissing nor asking out is offered.
                 if (main.isZombie)
                 {
-                    kissable = kokohakable = false;
+                    kissable = canAskOut = false;
                 }
 
                 string story = KissAskOutInterval(talkingNo);
@@ -1052,7 +1051,7 @@ namespace Yandere
                         Main.Characters[talkingNo].timer2 = 5.0f;
                         lastCommunicateNo = -1;
                         timer2 = 0.0f;
-                        stopTaklingEachOther();
+                        stopTalkingEachOther();
                     }
                     return;
                 }
@@ -1106,7 +1105,7 @@ namespace Yandere
 
                         PanelImage.enabled = false;
                         isCommunicate = false;
-                        stopTaklingEachOther();
+                        stopTalkingEachOther();
                     }
                     else if (main.buttonB())
                     {
@@ -1129,7 +1128,7 @@ namespace Yandere
                         Main.Characters[talkingNo].reputation[2] -= 10;
                         PanelImage.enabled = false;
                         isCommunicate = false;
-                        stopTaklingEachOther();
+                        stopTalkingEachOther();
                     }
                     else if (main.buttonL())
                     {
@@ -1155,7 +1154,7 @@ namespace Yandere
                         Main.Characters[talkingNo].timer2 = 5.0f;
                         lastCommunicateNo = -1;
                         timer2 = 0.0f;
-                        stopTaklingEachOther();
+                        stopTalkingEachOther();
                     }
                     return;
                 }
@@ -1255,7 +1254,7 @@ namespace Yandere
                                 {
                                     // Dollars are price / 100 in integer division. Example: 100
                                     // shows "+$1".
-                                    pointText("+$" + price / 100 + string.Empty, Color.yellow);
+                                    pointText("+$" + price / 100, Color.yellow);
                                 }
                                 else
                                 {
@@ -1496,7 +1495,7 @@ namespace Yandere
                             PanelImage.enabled = false;
                             Main.Characters[talkingNo].lastCommunicateNo = -1;
                             Main.Characters[talkingNo].timer2 = 0.0f;
-                            stopTaklingEachOther();
+                            stopTalkingEachOther();
                         }
                         else
                         {
@@ -1507,7 +1506,7 @@ namespace Yandere
                         return;
                     }
                 }
-                else if (kokohakable)
+                else if (canAskOut)
                 {
                     if (Main.Spanish)
                     {
@@ -1522,7 +1521,7 @@ namespace Yandere
                         showActionText1("会話中 (X)Skip\n (Y)ほめる (B)けなす\n (A)告白 " + clubtext + "(L)情報\n#" + (talkingNo + 1) + " " + getName(talkingNo) + "\nあなたへの感情:" + getReputation(talkingNo).ToString("0.0") + story);
                     }
 
-                    if (main.buttonA() && kokohakable)
+                    if (main.buttonA() && canAskOut)
                     {
                         playSound(main.SoundEffect22);
                         // The 240 s cooldown is set before LoveYou starts, so the option cannot be
@@ -1583,7 +1582,7 @@ namespace Yandere
                     Main.Characters[talkingNo].timer2 = 5.0f;
                     lastCommunicateNo = -1;
                     timer2 = 0.0f;
-                    stopTaklingEachOther();
+                    stopTalkingEachOther();
                 }
                 else if (main.buttonY())
                 {
@@ -1652,16 +1651,16 @@ namespace Yandere
                         informationNo = talkingNo;
                     }
                 }
-                else if (main.buttonR() && joinedSchoolClubNo > 0)
+                else if (main.buttonR() && offeredClubNo > 0)
                 {
                     //部活もしくは生徒会への入退会
                     playSound(main.SoundEffect22);
                     PanelImage.enabled = false;
                     Main.Characters[talkingNo].LookAtNow(characterNo);
                     // 102 is the council. Quitting also removes the armband.
-                    if (joinedSchoolClubNo == 102) //生徒会
+                    if (offeredClubNo == 102) //生徒会
                     {
-                        if (clubNo == joinedSchoolClubNo)
+                        if (clubNo == offeredClubNo)
                         {
                             if (Main.English)
                             {
@@ -1688,7 +1687,7 @@ namespace Yandere
                         else
                         {
                             main.SetMissionComplete(16);
-                            clubNo = joinedSchoolClubNo;
+                            clubNo = offeredClubNo;
                             if (Main.English)
                             {
                                 Main.Characters[talkingNo].showTalkText("Welcome!");
@@ -1710,19 +1709,19 @@ namespace Yandere
                             isArmBand = true;
                             // The armband is attached under LeftArm of character object 2, with
                             // fixed offsets, and uses armBands[3].
-                            Transform chest = FindDeep(Main.CharacterObjects[2], "LeftArm").transform;
-                            GameObject arm = Instantiate((GameObject)Resources.Load("Yandere/ArmBand"), Vector3.zero, Quaternion.identity, chest);
-                            arm.name = arm.name.Replace("(Clone)", string.Empty);
-                            arm.transform.localPosition = new Vector3(-0.08f, -0.008f, 0.003f);
-                            arm.transform.localRotation = Quaternion.Euler(-85.36f, 194.9f, 73.9f);
-                            armBand = arm.GetComponent<MeshRenderer>();
+                            Transform leftArm = FindDeep(Main.CharacterObjects[2], "LeftArm").transform;
+                            GameObject armBandObj = Instantiate((GameObject)Resources.Load("Yandere/ArmBand"), Vector3.zero, Quaternion.identity, leftArm);
+                            armBandObj.name = armBandObj.name.Replace("(Clone)", string.Empty);
+                            armBandObj.transform.localPosition = new Vector3(-0.08f, -0.008f, 0.003f);
+                            armBandObj.transform.localRotation = Quaternion.Euler(-85.36f, 194.9f, 73.9f);
+                            armBand = armBandObj.GetComponent<MeshRenderer>();
                             armBand.enabled = true;
                             armBand.sharedMaterial = main.armBands[3];
                         }
                     }
                     else
                     {
-                        if (clubNo == joinedSchoolClubNo)
+                        if (clubNo == offeredClubNo)
                         {
                             if (Main.English)
                             {
@@ -1747,7 +1746,7 @@ namespace Yandere
                         else
                         {
                             main.SetMissionComplete(16);
-                            clubNo = joinedSchoolClubNo;
+                            clubNo = offeredClubNo;
                             if (Main.English)
                             {
                                 Main.Characters[talkingNo].showTalkText("Welcome!");
@@ -2040,75 +2039,75 @@ namespace Yandere
             //行動オプション
             if (Main.Spanish)
             {
-                string opt70 = "(B)Agacharse\n";
+                string crouchOption = "(B)Agacharse\n";
                 if (isCrouch)
                 {
-                    opt70 = "(B)Levántate\n";
+                    crouchOption = "(B)Levántate\n";
                 }
 
-                string opt71 = "(X)Patada\n";
+                string attackOption = "(X)Patada\n";
                 // Item ids 100..106 are swing weapons.
                 if (isItemHave >= 100 && isItemHave <= 106)
                 {
-                    opt71 = "(X)Oscilación\n";
+                    attackOption = "(X)Oscilación\n";
                 }
                 else if (isAimWeapon())
                 {
-                    opt71 = "(X)Disparar\n";
+                    attackOption = "(X)Disparar\n";
                 }
 
-                showActionStatic(opt70 + opt71 + "(Y)Mensaje\n(R)Vuelo\n(L)Info");
+                showActionStatic(crouchOption + attackOption + "(Y)Mensaje\n(R)Vuelo\n(L)Info");
             }
             else if (Main.English)
             {
-                string opt70 = "(B)Crouch\n";
+                string crouchOption = "(B)Crouch\n";
                 if (isCrouch)
                 {
-                    opt70 = "(B)StandUp\n";
+                    crouchOption = "(B)StandUp\n";
                 }
 
-                string opt71 = "(X)Kick\n";
+                string attackOption = "(X)Kick\n";
                 // On iOS, Kick is left out of the list unless a weapon replaces it.
                 if (Main.iOS)
                 {
-                    opt71 = string.Empty;
+                    attackOption = string.Empty;
                 }
 
                 if (isItemHave >= 100 && isItemHave <= 106)
                 {
-                    opt71 = "(X)Swing\n";
+                    attackOption = "(X)Swing\n";
                 }
                 else if (isAimWeapon())
                 {
-                    opt71 = "(X)Shoot\n";
+                    attackOption = "(X)Shoot\n";
                 }
 
-                showActionStatic(opt70 + opt71 + "(Y)Message\n(R)Fly\n(L)Info");
+                showActionStatic(crouchOption + attackOption + "(Y)Message\n(R)Fly\n(L)Info");
             }
             else
             {
-                string opt70 = "(B)しゃがむ\n";
+                string crouchOption = "(B)しゃがむ\n";
                 if (isCrouch)
                 {
-                    opt70 = "(B)起立\n";
+                    crouchOption = "(B)起立\n";
                 }
 
-                string opt71 = "(X)キック\n";
+                string attackOption = "(X)キック\n";
                 if (Main.iOS)
                 {
-                    opt71 = string.Empty;
+                    attackOption = string.Empty;
                 }
 
                 if (isItemHave >= 100 && isItemHave <= 106)
                 {
-                    opt71 = "(X)斬撃\n";
+                    attackOption = "(X)斬撃\n";
                 }
                 else if (isAimWeapon())
                 {
-                    opt71 = "(X)射撃\n";
+                    attackOption = "(X)射撃\n";
                 }
 
-                showActionStatic(opt70 + opt71 + "(Y)呼びかけ\n(R)飛行\n(L)情報");
+                showActionStatic(crouchOption + attackOption + "(Y)呼びかけ\n(R)飛行\n(L)情報");
             }
 
             if (Main.vr == 1)
@@ -2227,33 +2226,33 @@ namespace Yandere
 
                         // The ball is released from the hand and becomes a physics body owned by
                         // this character. timer is 4 for sball and 3 for the others.
-                        GameObject ball5 = holdItem;
-                        ball5.transform.parent = null;
-                        ball5.GetComponent<Rigidbody>().useGravity = false;
-                        ball5.GetComponent<Rigidbody>().isKinematic = false;
-                        ball5.GetComponent<SphereCollider>().isTrigger = false;
-                        ball5.GetComponent<ball2>().owner = characterNo;
+                        GameObject thrownBall = holdItem;
+                        thrownBall.transform.parent = null;
+                        thrownBall.GetComponent<Rigidbody>().useGravity = false;
+                        thrownBall.GetComponent<Rigidbody>().isKinematic = false;
+                        thrownBall.GetComponent<SphereCollider>().isTrigger = false;
+                        thrownBall.GetComponent<ball2>().owner = characterNo;
                         if (holdItem.name == "sball")
                         {
-                            ball5.GetComponent<ball2>().timer = 4.0f;
+                            thrownBall.GetComponent<ball2>().timer = 4.0f;
                         }
                         if (holdItem.name == "vball")
                         {
-                            ball5.GetComponent<ball2>().timer = 3.0f;
+                            thrownBall.GetComponent<ball2>().timer = 3.0f;
                         }
 
                         if (holdItem.name == "bball")
                         {
-                            ball5.GetComponent<ball2>().timer = 3.0f;
+                            thrownBall.GetComponent<ball2>().timer = 3.0f;
                         }
                         float dot = Vector3.Dot(transform.forward, cameraTransform.forward);
                         if (dot < 0)
                         {
-                            ball5.GetComponent<Rigidbody>().velocity = transform.forward * 10;
+                            thrownBall.GetComponent<Rigidbody>().velocity = transform.forward * 10;
                         }
                         else
                         {
-                            ball5.GetComponent<Rigidbody>().velocity = (gunTarget.position - gunfire.position).normalized * 10f;
+                            thrownBall.GetComponent<Rigidbody>().velocity = (gunTarget.position - gunfire.position).normalized * 10f;
                         }
 
                         AimWeaponOff();
@@ -2851,29 +2850,29 @@ namespace Yandere
                     transform.position = nurse3.transform.position;
                     // Girls weigh 53 x height, boys 62 x height; model 1 x0.98, model 2 x0.9.
                     // Example: a girl with height 1.1 weighs 58.3 kg.
-                    float weight2 = 53 + (height - 1.0f) * 53;
+                    float weightKg = 53 + (height - 1.0f) * 53;
                     if (sex == 1)
                     {
-                        weight2 = 62 + (height - 1.0f) * 62;
+                        weightKg = 62 + (height - 1.0f) * 62;
                     }
 
                     if (model == 1)
                     {
-                        weight2 *= 0.98f;
+                        weightKg *= 0.98f;
                     }
 
                     if (model == 2)
                     {
-                        weight2 = weight2 * 0.9f;
+                        weightKg = weightKg * 0.9f;
                     }
 
                     if (Main.English)
                     {
-                        showTalkText("My weight is\n" + weight2.ToString("0.0") + "kg");
+                        showTalkText("My weight is\n" + weightKg.ToString("0.0") + "kg");
                     }
                     else
                     {
-                        showTalkText("体重" + weight2.ToString("0.0") + "kg");
+                        showTalkText("体重" + weightKg.ToString("0.0") + "kg");
                     }
                 }
                 return;
@@ -2899,34 +2898,34 @@ namespace Yandere
                     transform.position = nurse2.transform.position;
                     // Girls measure 158 x height cm, boys 170; models 1 x0.95, 2 and 3 x0.9.
                     // Example: a girl with height 1.05 measures 165.9 cm.
-                    float weight = 158 + (height - 1.0f) * 158;
+                    float heightCm = 158 + (height - 1.0f) * 158;
                     if (sex == 1)
                     {
-                        weight = 170 + (height - 1.0f) * 170;
+                        heightCm = 170 + (height - 1.0f) * 170;
                     }
 
                     if (model == 1)
                     {
-                        weight = weight * 0.95f;
+                        heightCm = heightCm * 0.95f;
                     }
 
                     if (model == 2)
                     {
-                        weight = weight * 0.9f;
+                        heightCm = heightCm * 0.9f;
                     }
 
                     if (model == 3)
                     {
-                        weight = weight * 0.9f;
+                        heightCm = heightCm * 0.9f;
                     }
 
                     if (Main.English)
                     {
-                        showTalkText("My height is\n" + weight.ToString("0.0") + "cm");
+                        showTalkText("My height is\n" + heightCm.ToString("0.0") + "cm");
                     }
                     else
                     {
-                        showTalkText("身長" + weight.ToString("0.0") + "cm");
+                        showTalkText("身長" + heightCm.ToString("0.0") + "cm");
                     }
                 }
                 return;
@@ -3083,10 +3082,10 @@ namespace Yandere
 
             distp = Vector3.Distance(transform.position, shop.transform.position);
             // 99 stands for "no clerk". The clerk must be within 2 units of the shop.
-            float distc = 99;
+            float clerkDist = 99;
             if (Main.shopperNo >= 0 && Main.Characters[Main.shopperNo] != null && !Main.Characters[Main.shopperNo].isDead)
             {
-                distc = Vector3.Distance(Main.CharacterObjects[Main.shopperNo].transform.position, shop.transform.position); //店員
+                clerkDist = Vector3.Distance(Main.CharacterObjects[Main.shopperNo].transform.position, shop.transform.position); //店員
             }
 
             // Selling a dragged zombie. Type 54 pays 200 in the Japanese text; English always pays
@@ -3095,7 +3094,7 @@ namespace Yandere
             {
                 if (Main.English)
                 {
-                    if (distc > 2.0f)
+                    if (clerkDist > 2.0f)
                     {
                         showActionText1("You can't buy\nbecause no clerk");
                     }
@@ -3117,7 +3116,7 @@ namespace Yandere
                 }
                 else
                 {
-                    if (distc > 2.0f)
+                    if (clerkDist > 2.0f)
                     {
                         showActionText1("店員がいないので\n買えない");
                     }
@@ -3159,7 +3158,7 @@ namespace Yandere
             {
                 if (Main.English)
                 {
-                    if (distc > 2.0f)
+                    if (clerkDist > 2.0f)
                     {
                         showActionText1("bullets:You can't buy\nbecause no clerk");
                     }
@@ -3186,7 +3185,7 @@ namespace Yandere
                 }
                 else
                 {
-                    if (distc > 2.0f)
+                    if (clerkDist > 2.0f)
                     {
                         showActionText1("弾丸:店員がいないので\n買えない");
                     }
@@ -3773,9 +3772,9 @@ namespace Yandere
             if (pickupItem >= 0 && holdItem == null && pickupItemObj != null && pickupItemObj != holdItem && pickupItemObj != holdItem2)
             {
                 // A bag held by someone else can be neither picked up nor stolen.
-                if ((!isOtherHave || pickupItemObj.name != "bag"))
+                if (!isOtherHave || pickupItemObj.name != "bag")
                 {
-                    if (noPickup())
+                    if (canPickup())
                     {
                         if (isOtherHave)
                         {
@@ -4115,7 +4114,6 @@ namespace Yandere
                     }
 
                     MeshRenderer syrrenderer = holdItem.GetComponent<MeshRenderer>();
-                    Material syrmat = syrrenderer.material;
                     syrrenderer.material = main.syringeMat[1];
                     Destroy(pickupItemObj.gameObject);
                     pickupItem = -1;
@@ -4126,7 +4124,7 @@ namespace Yandere
             }
 
             // Picking up a second item moves the current one to the torso slot.
-            if (pickupItem >= 0 && holdItem != null && holdItem2 == null && holdItem.name != "cart" && noPickup() && !isOtherHave && pickupItemObj != holdItem && pickupItemObj != holdItem2)
+            if (pickupItem >= 0 && holdItem != null && holdItem2 == null && holdItem.name != "cart" && canPickup() && !isOtherHave && pickupItemObj != holdItem && pickupItemObj != holdItem2)
             {
                 if (Main.Spanish)
                 {
@@ -4259,12 +4257,12 @@ namespace Yandere
                             anim.SetBool("Crouch", true);
                             if (Main.Characters[nearest].type == 45 || Main.Characters[nearest].type == 47 || Main.Characters[nearest].type == 54 || Main.Characters[nearest].type == 52 || Main.Characters[nearest].type == 53)
                             {
-                                int zd = UnityEngine.Random.Range(0, 3);
-                                if (zd == 0)
+                                int boneChoice = UnityEngine.Random.Range(0, 3);
+                                if (boneChoice == 0)
                                 {
                                     dragConnect(nearest, "Root_M");
                                 }
-                                else if (zd == 1)
+                                else if (boneChoice == 1)
                                 {
                                     dragConnect(nearest, "Knee_L");
                                 }
@@ -4283,12 +4281,12 @@ namespace Yandere
                             }
                             else if (Main.Characters[nearest].type == 50)
                             {
-                                int zd = UnityEngine.Random.Range(0, 3);
-                                if (zd == 0)
+                                int boneChoice = UnityEngine.Random.Range(0, 3);
+                                if (boneChoice == 0)
                                 {
                                     dragConnect(nearest, "LeftFoot");
                                 }
-                                else if (zd == 1)
+                                else if (boneChoice == 1)
                                 {
                                     dragConnect(nearest, "RightFoot");
                                 }
@@ -4299,12 +4297,12 @@ namespace Yandere
                             }
                             else
                             {
-                                int zd = UnityEngine.Random.Range(0, 3);
-                                if (zd == 0)
+                                int boneChoice = UnityEngine.Random.Range(0, 3);
+                                if (boneChoice == 0)
                                 {
                                     dragConnect(nearest, "LeftFoot");
                                 }
-                                else if (zd == 1)
+                                else if (boneChoice == 1)
                                 {
                                     dragConnect(nearest, "RightFoot");
                                 }
@@ -4622,8 +4620,8 @@ namespace Yandere
                 && !main.SmartPhoneFrame.enabled && dist > 0.1f && dist < 1.0f)
             {
                 // Seconds since 1970, the unit used for kujiTimer2.
-                System.DateTime dt = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
-                long now = (long)(System.DateTime.Now - dt).TotalSeconds;
+                System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+                long now = (long)(System.DateTime.Now - epoch).TotalSeconds;
                 string story = KissAskOutInterval(nearest);
 
                 if (Main.Characters[nearest].type == 49 &&
@@ -5010,22 +5008,22 @@ namespace Yandere
                 }
             }
 
-            if (holdItem == null && autoBender(drink, "Cola"))
+            if (holdItem == null && autoVendor(drink, "Cola"))
             {
                 return;
             }
 
-            if (holdItem == null && autoBender(drink2, "water_bottle"))
+            if (holdItem == null && autoVendor(drink2, "water_bottle"))
             {
                 return;
             }
 
-            if (holdItem == null && autoBender(drink3, "Cola"))
+            if (holdItem == null && autoVendor(drink3, "Cola"))
             {
                 return;
             }
 
-            if (holdItem == null && autoBender(drink4, "Cola"))
+            if (holdItem == null && autoVendor(drink4, "Cola"))
             {
                 return;
             }
@@ -5034,7 +5032,7 @@ namespace Yandere
             distp = Vector3.Distance(transform.position, shop.transform.position);
             if (distp < 0.6f && holdItem == null)
             {
-                if (distc > 2.0f)
+                if (clerkDist > 2.0f)
                 {
                     if (Main.English)
                     {
@@ -5110,8 +5108,8 @@ namespace Yandere
             {
                 // The second stall is staffed by the character at TeacherStartNo + classMax + 4,
                 // who must be within 2.5 units.
-                float distcc = Vector3.Distance(main.points[1].transform.position, Main.Characters[Main.TeacherStartNo + Main.classMax + 4].transform.position);
-                if (distcc < 2.5f) //先生がいる
+                float teacherDist = Vector3.Distance(main.points[1].transform.position, Main.Characters[Main.TeacherStartNo + Main.classMax + 4].transform.position);
+                if (teacherDist < 2.5f) //先生がいる
                 {
                     if (money < 120)
                     {
@@ -5973,8 +5971,8 @@ namespace Yandere
                 // A seat is reclaimed when its owner is more than 3 units away.
                 if (bedn != -1 && Main.FreeSeats[bedn] != -1)
                 {
-                    float dd = Vector3.Distance(Main.Characters[Main.FreeSeats[bedn]].transform.position, Main.freeSeat[bedn].transform.position);
-                    if (dd > 3.0f)
+                    float ownerDist = Vector3.Distance(Main.Characters[Main.FreeSeats[bedn]].transform.position, Main.freeSeat[bedn].transform.position);
+                    if (ownerDist > 3.0f)
                     {
                         getFreeTimeGoal();
                         Main.Characters[Main.FreeSeats[bedn]].state = (int)CharacterState.freetime;
