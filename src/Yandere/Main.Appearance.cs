@@ -5,9 +5,9 @@ namespace Yandere
 	public partial class Main : MonoBehaviour
 	{
 		/// <summary>
-		/// Attaches glasses and hair to character slot no and colours them. For males below slot 60
-		/// it also sets the body materials and mesh and returns early. Every other path ends by
-		/// handing the costume and eye colour to costumeEyeChange2.
+		/// Attaches glasses and hair to character slot no and colours them. For males below slot
+		/// TeacherStartNo (60) it also sets the body materials and mesh and returns early. Every
+		/// other path ends by handing the costume and eye colour to costumeEyeChange2.
 		/// </summary>
 		public void setupHair(int no, int hairNo, bool reverse, int hairColor, int eyeColor, int megane, int cosNo)
 		{
@@ -74,8 +74,8 @@ namespace Yandere
 
 				// Styles below 26 allow hair colours up to 10, and styles 26 and above allow up to
 				// 11. Higher colours are clamped to the top value for that range.
-				if (hairNo < 26 && hairColor >= 11) hairColor = 0xa;
-				if (hairNo >= 26 && hairColor >= 12) hairColor = 0xb;
+				if (hairNo < 26 && hairColor >= 11) hairColor = 10;
+				if (hairNo >= 26 && hairColor >= 12) hairColor = 11;
 			}
 			// Slot 2 as a female swaps three styles for alternates, so style 1 becomes 18, 15
 			// becomes 20 and 17 becomes 21. The swap runs after the clamp, so these replacement
@@ -88,7 +88,7 @@ namespace Yandere
 
 			// This is a substring match, so the first transform whose name contains "Head" is
 			// taken, and the character root counts too.
-			GameObject bo = this.FindDeep(CharacterObjects[no], "Head");
+			GameObject head = this.FindDeep(CharacterObjects[no], "Head");
 
 			// Any previous glasses are removed and the field is cleared first. With megane 0 the
 			// character then ends up with no glasses instead of keeping the old ones.
@@ -100,36 +100,36 @@ namespace Yandere
 
 			if ((megane >= 1) && (megane <= 3))
 			{
-				GameObject mobj;
+				GameObject glasses;
 
 				if (megane == 1)
 				{
-					mobj = Instantiate(Resources.Load("hairs/megane"), Vector3.zero, Quaternion.identity, bo.transform) as GameObject;
+					glasses = Instantiate(Resources.Load("hairs/megane"), Vector3.zero, Quaternion.identity, head.transform) as GameObject;
 				}
 				else if (megane == 2)
 				{
-					mobj = Instantiate(Resources.Load("hairs/megane2"), Vector3.zero, Quaternion.identity, bo.transform) as GameObject;
+					glasses = Instantiate(Resources.Load("hairs/megane2"), Vector3.zero, Quaternion.identity, head.transform) as GameObject;
 				}
 				else
 				{
-					mobj = Instantiate(Resources.Load("hairs/megane3"), Vector3.zero, Quaternion.identity, bo.transform) as GameObject;
+					glasses = Instantiate(Resources.Load("hairs/megane3"), Vector3.zero, Quaternion.identity, head.transform) as GameObject;
 				}
 				// Dropping "(Clone)" keeps the instance name equal to the prefab name, which later
 				// name lookups rely on.
-				mobj.name = mobj.name.Replace("(Clone)", string.Empty); ;
-				Characters[no].myMegane = mobj.GetComponent<MeshRenderer>();
+				glasses.name = glasses.name.Replace("(Clone)", string.Empty);
+				Characters[no].myMegane = glasses.GetComponent<MeshRenderer>();
 
 				if (Characters[no].sex == 1)
 				{
-					mobj.transform.localScale = new Vector3(0.36f, 0.35f, 0.39f);
-					mobj.transform.localPosition = new Vector3(0, -1.1852f, 0.0322f);
-					mobj.transform.localRotation = Quaternion.Euler(0, 0, 0);
+					glasses.transform.localScale = new Vector3(0.36f, 0.35f, 0.39f);
+					glasses.transform.localPosition = new Vector3(0, -1.1852f, 0.0322f);
+					glasses.transform.localRotation = Quaternion.Euler(0, 0, 0);
 				}
 				else
 				{
-					mobj.transform.localScale = new Vector3(0.34f, 0.35f, 0.39f);
-					mobj.transform.localPosition = new Vector3(0, -1.19f, 0.0254f);
-					mobj.transform.localRotation = Quaternion.Euler(0, 0, 0);
+					glasses.transform.localScale = new Vector3(0.34f, 0.35f, 0.39f);
+					glasses.transform.localPosition = new Vector3(0, -1.19f, 0.0254f);
+					glasses.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
 				}
 
@@ -139,22 +139,22 @@ namespace Yandere
 			//------------
 			//男
 
-			if ((Characters[no].sex == 1) && (no < 60)) {
+			if ((Characters[no].sex == 1) && (no < TeacherStartNo)) {
 				// These are the defaults used for male style 0.
-				string hairPrefub = "hairs/m01_hair";
+				string hairPath = "hairs/m01_hair";
 				Vector3 hairPos = new Vector3(0, -1.535f, 0.02f);
 				Quaternion hairRot = Quaternion.Euler(0, 0, 0);
 
 				if (hairNo == 1) {
-					hairPrefub = "hairs/m02_hair";
+					hairPath = "hairs/m02_hair";
 					hairPos = new Vector3(0, -1.618f, 0.0394f);
 				}
 				if (hairNo == 2) {
-					hairPrefub = "hairs/Hair0018";
+					hairPath = "hairs/Hair0018";
 					hairPos = new Vector3(0, -1.446f, 0.0267f);
 				}
 				if (hairNo == 3) {
-					hairPrefub = "hairs/m03_hair";
+					hairPath = "hairs/m03_hair";
 					hairPos = new Vector3(0, -1.618f, 0.0394f);
 				}
 
@@ -165,8 +165,8 @@ namespace Yandere
 				if (Characters[no].myHairObj) AllDestroy(Characters[no].myHairObj);
 
 
-				var hairPrefub2 = (GameObject)Resources.Load(hairPrefub);
-				GameObject hairGobj = Instantiate(hairPrefub2, UnityEngine.Vector3.zero, Quaternion.identity, bo.transform) as GameObject;
+				var hairPrefab = (GameObject)Resources.Load(hairPath);
+				GameObject hairGobj = Instantiate(hairPrefab, Vector3.zero, Quaternion.identity, head.transform);
 				hairGobj.transform.localPosition = hairPos;
 				hairGobj.transform.localRotation = hairRot;
 				hairGobj.name = hairGobj.name.Replace("(Clone)", string.Empty);
@@ -189,10 +189,10 @@ namespace Yandere
 					// The male style 2 prefab is skinned. Its root is kept so that AllDestroy can
 					// remove it whole, and only the "Hair" child holds the renderer.
 					Characters[no].myHairObj = hairGobj;
-					GameObject bo1 = this.FindDeep2(hairGobj, "Hair");
+					GameObject hairChild = this.FindDeep2(hairGobj, "Hair");
 
 					Characters[no].myHair = null;
-					Characters[no].myHair2 = bo1.GetComponent<SkinnedMeshRenderer>();
+					Characters[no].myHair2 = hairChild.GetComponent<SkinnedMeshRenderer>();
 
 					Material[] hMates0 = Characters[no].myHair2.materials;
 					hMates0[0] = hairMaterials[hairColor];
@@ -241,8 +241,8 @@ namespace Yandere
 
 			// The path is made by plain concatenation, so style 5 gives "hairs/Hair005" and style
 			// 18 gives "hairs/Hair0018".
-			string hairPrefub02 = "hairs/Hair00" + hairNo;
-			var hairPrefub22 = (GameObject)Resources.Load(hairPrefub02);
+			string hairPath02 = "hairs/Hair00" + hairNo;
+			var hairPrefab02 = (GameObject)Resources.Load(hairPath02);
 			Vector3 hairPos02 = new Vector3(0, -1.44f, 0.0189f);
 			Quaternion hairRot02 = Quaternion.Euler(0, 0, 0);
 
@@ -394,7 +394,7 @@ namespace Yandere
 			}
 
 			//------
-			GameObject hairGobj02 = Instantiate(hairPrefub22, UnityEngine.Vector3.zero, Quaternion.identity, bo.transform) as GameObject;
+			GameObject hairGobj02 = Instantiate(hairPrefab02, Vector3.zero, Quaternion.identity, head.transform);
 
 			hairGobj02.transform.localPosition = hairPos02;
 			hairGobj02.transform.localRotation = hairRot02;
@@ -420,8 +420,7 @@ namespace Yandere
 			{
 				Characters[no].myHairObj = hairGobj02;
 				Characters[no].myHair = null;
-				GameObject bak = hairGobj02;
-				hairGobj02 = this.FindDeep2(bak, "Hair");
+				hairGobj02 = this.FindDeep2(hairGobj02, "Hair");
 				Characters[no].myHair2 = hairGobj02.GetComponent<SkinnedMeshRenderer>();
 			}
 			else  if (hairNo == 27)
@@ -489,20 +488,20 @@ namespace Yandere
 
 			if (hairNo == 15)
 			{
-				MeshRenderer hairGobj02m = hairGobj02.GetComponent<MeshRenderer>();
+				MeshRenderer hairRenderer = hairGobj02.GetComponent<MeshRenderer>();
 
-				Material[] hMates0 = hairGobj02m.materials;
+				Material[] hMates0 = hairRenderer.materials;
 				hMates0[0] = hair02[hairColor];
-				hairGobj02m.sharedMaterials = hMates0;
+				hairRenderer.sharedMaterials = hMates0;
 			}
 
 			if (hairNo == 16)
 			{
-				MeshRenderer hairGobj02m = hairGobj02.GetComponent<MeshRenderer>();
+				MeshRenderer hairRenderer = hairGobj02.GetComponent<MeshRenderer>();
 
-				Material[] hMates0 = hairGobj02m.materials;
+				Material[] hMates0 = hairRenderer.materials;
 				hMates0[0] = hair01[hairColor];
-				hairGobj02m.sharedMaterials = hMates0;
+				hairRenderer.sharedMaterials = hMates0;
 			}
 
 			// Styles 7..13 need at least two material slots. Slot 0 gets NakahairMaterials and
@@ -511,9 +510,9 @@ namespace Yandere
 			{
 				//ヘアースプレー色を付ける
 
-				MeshRenderer hairGobj02m = hairGobj02.GetComponent<MeshRenderer>();
+				MeshRenderer hairRenderer = hairGobj02.GetComponent<MeshRenderer>();
 
-				Material[] hMates0 = hairGobj02m.materials;
+				Material[] hMates0 = hairRenderer.materials;
 
 				if (no == playerNo)
 				{
@@ -537,7 +536,7 @@ namespace Yandere
 					}
 				}
 
-				hairGobj02m.sharedMaterials = hMates0;
+				hairRenderer.sharedMaterials = hMates0;
 			}
 
 			//反転
@@ -581,84 +580,84 @@ namespace Yandere
 		}
 		/// <summary>
 		/// Sets the body mesh and materials for a costume and eye colour. Out-of-range costumes are
-		/// clamped, and the clamped value is written back to ob.cosNo.
+		/// clamped, and the clamped value is written back to cc.cosNo.
 		/// </summary>
-		public void costumeEyeChange2(Character ob, int cosNo, int eyeColor, int LOD)
+		public void costumeEyeChange2(Character cc, int cosNo, int eyeColor, int LOD)
 		{
-			if (ob.type == 45 ||
-			   ob.type == 47 ||
-				ob.type == 50) {
+			if (cc.type == 45 ||
+			   cc.type == 47 ||
+				cc.type == 50) {
 				return;
 			}
 
-			if (ob.type >= 52 && ob.type <= 54) {
+			if (cc.type >= 52 && cc.type <= 54) {
 				return;
 			}
-			if (ob.characterNo == 2 && ob.sex == 0 && ob.model >= 2) {
+			if (cc.characterNo == 2 && cc.sex == 0 && cc.model >= 2) {
 				return;
 			}
 
 			// Only female costumes 14..25 keep isLongSkirt; any other costume clears it.
-			if (ob.sex == 0) {
+			if (cc.sex == 0) {
 				if (!((cosNo >= 14) && (cosNo <= 25)))
 				{
-					ob.isLongSkirt = false;
+					cc.isLongSkirt = false;
 				}
 			}
 
 			// For males the face texture is chosen by the character's stored hair colour, not by
 			// eyeColor.
-			int hcc = ob.hairColor;
+			int hairColor = cc.hairColor;
 
-			if (ob == null) return;
-			if (ob.skinRender == null) return;
+			if (cc == null) return;
+			if (cc.skinRender == null) return;
 
 			//念のため
-			if (cosNo < 0) cosNo = ob.cosNo = 0;
+			if (cosNo < 0) cosNo = cc.cosNo = 0;
 
-			if (ob.sex == 1)
+			if (cc.sex == 1)
 			{
 				//念のため
 				if (eyeColor > 4) eyeColor = 4;
 				if (eyeColor < 0) eyeColor = 0;
-				if (cosNo > 10) { ob.cosNo = 10; cosNo = 10; }
-				if (hcc < 0) hcc = 0;
-				if (hcc > 4) hcc = 4;
+				if (cosNo > 10) { cc.cosNo = 10; cosNo = 10; }
+				if (hairColor < 0) hairColor = 0;
+				if (hairColor > 4) hairColor = 4;
 			}
 			else
 			{
 				//念のため
-				if (ob.model == 1 && (cosNo > 36)) { cosNo = ob.cosNo = 36; }
-				if (ob.model == 0 && (cosNo > 39)) { cosNo = ob.cosNo = 39; }
+				if (cc.model == 1 && (cosNo > 36)) { cosNo = cc.cosNo = 36; }
+				if (cc.model == 0 && (cosNo > 39)) { cosNo = cc.cosNo = 39; }
 				if (eyeColor > 7) eyeColor = 7;
 				if (eyeColor < 0) eyeColor = 0;
 			}
 
 			//男子
-			if (ob.sex == 1 && (ob.characterNo < 60)) {
-				Material[] mateSt = ob.skinRender.materials;
+			if (cc.sex == 1 && (cc.characterNo < TeacherStartNo)) {
+				Material[] mateSt = cc.skinRender.materials;
 				if ((cosNo == 0) || (cosNo == 5)) {
-					mateSt[0] = maleHairFace[hcc];
+					mateSt[0] = maleHairFace[hairColor];
 					mateSt[1] = maleCos[cosNo];
 				} else if ((cosNo >= 7) && (cosNo <= 10)) {
-					mateSt[0] = maleHairFace[hcc];
+					mateSt[0] = maleHairFace[hairColor];
 					mateSt[1] = maleCos[cosNo];
 				} else {
 					mateSt[0] = maleCos[cosNo];
-					mateSt[1] = maleHairFace[hcc];
+					mateSt[1] = maleHairFace[hairColor];
 				}
-				ob.skinRender.sharedMaterials = mateSt;
+				cc.skinRender.sharedMaterials = mateSt;
 				if ((cosNo >= 7) && (cosNo <= 10)) {
-					ob.skinRender.sharedMesh = maleMesh[7];
+					cc.skinRender.sharedMesh = maleMesh[7];
 				} else {
-					ob.skinRender.sharedMesh = maleMesh[cosNo];
+					cc.skinRender.sharedMesh = maleMesh[cosNo];
 				}
 
 				return;
 			}
 
 			// Model 1 with costume 8 keeps its current mesh and materials unchanged.
-			if (ob.model == 1 && (cosNo == 8)) {
+			if (cc.model == 1 && (cosNo == 8)) {
 				return;
 			}
 
@@ -666,92 +665,92 @@ namespace Yandere
 			if ((cosNo >= 2) && (cosNo <= 7)) LOD = 0;
 			if ((cosNo >= 11) && (cosNo <= 12)) LOD = 0;
 
-			if (ob.model == 1)
+			if (cc.model == 1)
 			{
 				//旧型
 
-				if (cosNo == 25 || ob.isLongSkirt)
+				if (cosNo == 25 || cc.isLongSkirt)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[10];
+					cc.skinRender.sharedMesh = humanoidMeshes2[10];
 				}
 				else if (cosNo == 11)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[8];
+					cc.skinRender.sharedMesh = humanoidMeshes2[8];
 				}
 				else if (cosNo == 12 || cosNo == 7)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[7];
+					cc.skinRender.sharedMesh = humanoidMeshes2[7];
 				}
 				else if (cosNo == 30 || cosNo == 33 || cosNo == 34 || cosNo == 35)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[11];
+					cc.skinRender.sharedMesh = humanoidMeshes2[11];
 				}
 				else if (cosNo == 36)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[0];
+					cc.skinRender.sharedMesh = humanoidMeshes2[0];
 				}
 				else if (cosNo == 31)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[12];
+					cc.skinRender.sharedMesh = humanoidMeshes2[12];
 				}
 				else if (cosNo == 32)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[13];
+					cc.skinRender.sharedMesh = humanoidMeshes2[13];
 				}
 				else if ((cosNo >= 8 && cosNo <= 10) || (cosNo >= 13))
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[1];
+					cc.skinRender.sharedMesh = humanoidMeshes2[1];
 				}
 				else
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes2[cosNo];
+					cc.skinRender.sharedMesh = humanoidMeshes2[cosNo];
 				}
 
 			}
 			else {
 				//新型
 
-				if (cosNo == 25 || ob.isLongSkirt)
+				if (cosNo == 25 || cc.isLongSkirt)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[10];
+					cc.skinRender.sharedMesh = humanoidMeshes[10];
 				}
 				else if (cosNo == 11)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[8];
+					cc.skinRender.sharedMesh = humanoidMeshes[8];
 				}
 				else if (cosNo == 12 || cosNo == 7)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[7];
+					cc.skinRender.sharedMesh = humanoidMeshes[7];
 				}
 				else if (cosNo == 39)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[0];
+					cc.skinRender.sharedMesh = humanoidMeshes[0];
 				}
 				else if (cosNo == 30 || cosNo == 36 || cosNo == 37 || cosNo == 38)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[11];
+					cc.skinRender.sharedMesh = humanoidMeshes[11];
 				}
 				else if (cosNo == 31)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[12];
+					cc.skinRender.sharedMesh = humanoidMeshes[12];
 				}
 				else if (cosNo >= 32 && cosNo <= 35)
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[13];
+					cc.skinRender.sharedMesh = humanoidMeshes[13];
 				}
 				else if ((cosNo >= 8 && cosNo <= 10) || (cosNo >= 13))
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[1];
+					cc.skinRender.sharedMesh = humanoidMeshes[1];
 				}
 				else
 				{
-					ob.skinRender.sharedMesh = humanoidMeshes[cosNo];
+					cc.skinRender.sharedMesh = humanoidMeshes[cosNo];
 				}
 			}
 
 
-			if (ob.model == 1) {
-				Material[] mateSt = ob.skinRender.materials;
+			if (cc.model == 1) {
+				Material[] mateSt = cc.skinRender.materials;
 				//旧型
 				if (cosNo == 11)
 				{
@@ -811,12 +810,12 @@ namespace Yandere
 					mateSt[0] = faceMaterials[eyeColor];
 				}
 
-				ob.skinRender.sharedMaterials = mateSt;
+				cc.skinRender.sharedMaterials = mateSt;
 
 			}
 			else {
 				//新型
-				Material[] mateSt = ob.skinRender.materials;
+				Material[] mateSt = cc.skinRender.materials;
 				if ((cosNo == 7) || (cosNo == 12))
 				{
 					mateSt[0] = faceMaterials[eyeColor];
@@ -859,11 +858,11 @@ namespace Yandere
 					mateSt[0] = costuneMaterials[cosNo];
 					mateSt[1] = faceMaterials[eyeColor];
 				}
-				ob.skinRender.sharedMaterials = mateSt;
-				if (ob.type == 4)
+				cc.skinRender.sharedMaterials = mateSt;
+				if (cc.type == 4)
 				{
 					// Type 4 is skinned with two bones per vertex.
-					ob.skinRender.quality = SkinQuality.Bone2;
+					cc.skinRender.quality = SkinQuality.Bone2;
 				}
 			}
 
@@ -881,12 +880,12 @@ namespace Yandere
 
 			for (int n = 0; n < 20; n++)
 			{
-				Vector3 last = start;
-				last += Vector3.forward * Random.Range(-dis, dis);
-				last += Vector3.right * Random.Range(-dis, dis);
-				if (!Physics.Linecast(start, last))
+				Vector3 point = start;
+				point += Vector3.forward * Random.Range(-dis, dis);
+				point += Vector3.right * Random.Range(-dis, dis);
+				if (!Physics.Linecast(start, point))
 				{
-					return last - start;
+					return point - start;
 				}
 			}
 
@@ -918,10 +917,10 @@ namespace Yandere
 			string[] slip = GameServer.GetKuji().Split(',');
 			kujiNumber = int.Parse(slip[0]);
 			kujiLevel = int.Parse(slip[1]);
-			kujiNumber1 = int.Parse(slip[2]);
-			kujiNumber2 = int.Parse(slip[3]);
-			kujiNumber3 = int.Parse(slip[4]);
-			kujiNumber4 = int.Parse(slip[5]);
+			kujiWish = int.Parse(slip[2]);
+			kujiLove = int.Parse(slip[3]);
+			kujiStudy = int.Parse(slip[4]);
+			kujiMoney = int.Parse(slip[5]);
 			Characters[2].money -= 500;
 			// The next slip can be bought when the server's slip changes, at the start of the next
 			// day (seconds since 1970, as Character counts now).
@@ -935,7 +934,7 @@ namespace Yandere
 				sec = new string[] { "Wish", "Love", "Study", "Money" };
 			}
 			canvas.transform.Find("Kuji").GetComponentInChildren<UnityEngine.UI.Text>().text = "No." + kujiNumber + " " + lv[kujiLevel] + "\n" +
-				sec[0] + kujiNumber1 + " " + sec[1] + kujiNumber2 + " " + sec[2] + kujiNumber3 + " " + sec[3] + kujiNumber4;
+				sec[0] + kujiWish + " " + sec[1] + kujiLove + " " + sec[2] + kujiStudy + " " + sec[3] + kujiMoney;
 		}
 
 		public void webCmdSend(string from, string to, string cmd)
@@ -984,15 +983,15 @@ namespace Yandere
 				for (int i = 0; i < environment.ghostMax; i++)
 				{
 					// A slot with no other player for it is cleared.
-					string[] g = (i < others.Length ? others[i] : string.Empty).Split(',');
-					netGhost[i].SetActive(g.Length == 5);
+					string[] fields = (i < others.Length ? others[i] : string.Empty).Split(',');
+					netGhost[i].SetActive(fields.Length == 5);
 					netGhostName[i].text = string.Empty;
 					netGhostIsItemHave[i] = -1;
-					if (g.Length == 5)
+					if (fields.Length == 5)
 					{
-						netGhost[i].transform.position = new Vector3(float.Parse(g[1], ic), float.Parse(g[2], ic), float.Parse(g[3], ic));
-						netGhostName[i].text = g[0];
-						netGhostIsItemHave[i] = System.Array.IndexOf(buy.foods, g[4]);
+						netGhost[i].transform.position = new Vector3(float.Parse(fields[1], ic), float.Parse(fields[2], ic), float.Parse(fields[3], ic));
+						netGhostName[i].text = fields[0];
+						netGhostIsItemHave[i] = System.Array.IndexOf(buy.foods, fields[4]);
 					}
 				}
 				yield return new WaitForSeconds(1f);

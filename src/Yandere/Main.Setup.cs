@@ -23,7 +23,7 @@ namespace Yandere
 				Destroy(whether2);
 			}
 		}
-		void Rainny()
+		void Rainy()
 		{
 			// Snow is cleared before rain starts so the snow shader and rain never show together.
 			setSnow(0f);
@@ -240,9 +240,9 @@ namespace Yandere
 			int bx = 16;
 			int by = 11;
 			GameObject fen = GameObject.Find("/Fence2");
-			GameObject fen2 = (GameObject)Resources.Load("StoneFence_Wall_LOD2");
+			GameObject wallPrefab = (GameObject)Resources.Load("StoneFence_Wall_LOD2");
 			Debug.Log(fen);
-			Debug.Log(fen2);
+			Debug.Log(wallPrefab);
 
 			Quaternion q = Quaternion.identity;
 			Quaternion q2 = Quaternion.Euler(0, -90, 0);
@@ -255,20 +255,20 @@ namespace Yandere
 				Vector3 pos = new Vector3(cx * 3, 0, (cy * 3) - 1);
 				// The wall prefab faces along x by default, so the north and south rows use a -90°
 				// yaw and the side walls use identity.
-				var fff = Instantiate(fen2, Vector3.zero, q2, fen.transform);
+				var wall = Instantiate(wallPrefab, Vector3.zero, q2, fen.transform);
 				// The "(Clone)" suffix is stripped so that lookups by name find the pieces by
 				// their prefab name.
-				fff.name = fff.name.Replace("(Clone)", string.Empty);
-				fff.transform.localPosition = pos;
+				wall.name = wall.name.Replace("(Clone)", string.Empty);
+				wall.transform.localPosition = pos;
 			}
 			cy = by;
 			cx = ax;
 			for (cx = ax; cx <= bx; cx++)
 			{
 				Vector3 pos = new Vector3(cx * 3, 0, (cy * 3));
-				var fff = Instantiate(fen2, Vector3.zero, q2, fen.transform);
-				fff.name = fff.name.Replace("(Clone)", string.Empty);
-				fff.transform.localPosition = pos;
+				var wall = Instantiate(wallPrefab, Vector3.zero, q2, fen.transform);
+				wall.name = wall.name.Replace("(Clone)", string.Empty);
+				wall.transform.localPosition = pos;
 			}
 			cx = ax - 1;
 			cy = ay;
@@ -277,18 +277,18 @@ namespace Yandere
 			for (cy = ay; cy <= by - 1; cy++)
 			{
 				Vector3 pos = new Vector3(cx * 3 + 1, 0, cy * 3 + 1);
-				var fff = Instantiate(fen2, Vector3.zero, q, fen.transform);
-				fff.name = fff.name.Replace("(Clone)", string.Empty);
-				fff.transform.localPosition = pos;
+				var wall = Instantiate(wallPrefab, Vector3.zero, q, fen.transform);
+				wall.name = wall.name.Replace("(Clone)", string.Empty);
+				wall.transform.localPosition = pos;
 			}
 			cx = bx + 1;
 			cy = ay;
 			for (cy = ay; cy <= by - 1; cy++)
 			{
 				Vector3 pos = new Vector3(cx * 3 - 1, 0, cy * 3 + 1);
-				var fff = Instantiate(fen2, Vector3.zero, q, fen.transform);
-				fff.name = fff.name.Replace("(Clone)", string.Empty);
-				fff.transform.localPosition = pos;
+				var wall = Instantiate(wallPrefab, Vector3.zero, q, fen.transform);
+				wall.name = wall.name.Replace("(Clone)", string.Empty);
+				wall.transform.localPosition = pos;
 			}
 		}
 		/// <summary>
@@ -320,19 +320,19 @@ namespace Yandere
 		}
 		void setSnow(float snow)
 		{
-			Shader shader1 = Shader.Find("Mobile/Diffuse");
-			Shader shader2 = Shader.Find("Custom/Snow2");
+			Shader diffuseShader = Shader.Find("Mobile/Diffuse");
+			Shader snowShader = Shader.Find("Custom/Snow2");
 			for (int i = 0; i < snowMaterials.Length; i++)
 			{
 				// Exactly 0 swaps back to the plain diffuse shader, so the snow shader only runs
 				// while snow is present. Any tiny nonzero value keeps the snow shader on.
 				if (snow == 0f)
 				{
-					snowMaterials[i].shader = shader1;
+					snowMaterials[i].shader = diffuseShader;
 				}
 				else
 				{
-					snowMaterials[i].shader = shader2;
+					snowMaterials[i].shader = snowShader;
 					// _Snow is only set while the snow shader is active; the diffuse shader would
 					// ignore it.
 					snowMaterials[i].SetFloat("_Snow", snow);
@@ -341,12 +341,12 @@ namespace Yandere
 		}
 		void setOutline()
 		{
-			Shader shader1 = Shader.Find("Toony Colors Free/Regular");
-			Shader shader2 = Shader.Find("Toony Colors Free/Outline");
-			Shader shader3 = Shader.Find("Toon/Face");
-			Shader shader4 = Shader.Find("Toon/FaceOutline");
-			Shader shader5 = Shader.Find("Toon/HairEyeDecal");
-			Shader shader6 = Shader.Find("Toon/HairEyeDecalOutline");
+			Shader regularShader = Shader.Find("Toony Colors Free/Regular");
+			Shader outlineShader = Shader.Find("Toony Colors Free/Outline");
+			Shader faceShader = Shader.Find("Toon/Face");
+			Shader faceOutlineShader = Shader.Find("Toon/FaceOutline");
+			Shader hairEyeShader = Shader.Find("Toon/HairEyeDecal");
+			Shader hairEyeOutlineShader = Shader.Find("Toon/HairEyeDecalOutline");
 
 			// The player's myHair2 material is switched as well because it is not covered by the
 			// shared material arrays.
@@ -356,110 +356,110 @@ namespace Yandere
 				// materials and male hair/face materials have their own shader pairs.
 				if (environment.outline)
 				{
-					Characters[2].myHair2.material.shader = shader2;
+					Characters[2].myHair2.material.shader = outlineShader;
 				}
 				else
 				{
-					Characters[2].myHair2.material.shader = shader1;
+					Characters[2].myHair2.material.shader = regularShader;
 				}
 			}
 			for (int i = 0; i < hairMaterials.Length; i++)
 			{
 				if (environment.outline)
 				{
-					hairMaterials[i].shader = shader2;
+					hairMaterials[i].shader = outlineShader;
 				}
 				else
 				{
-					hairMaterials[i].shader = shader1;
+					hairMaterials[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < costuneMaterials.Length; i++)
 			{
 				if (environment.outline)
 				{
-					costuneMaterials[i].shader = shader2;
+					costuneMaterials[i].shader = outlineShader;
 				}
 				else
 				{
-					costuneMaterials[i].shader = shader1;
+					costuneMaterials[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < maleCos.Length; i++)
 			{
 				if (environment.outline)
 				{
-					maleCos[i].shader = shader2;
+					maleCos[i].shader = outlineShader;
 				}
 				else
 				{
-					maleCos[i].shader = shader1;
+					maleCos[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < NakahairMaterials.Length; i++)
 			{
 				if (environment.outline)
 				{
-					NakahairMaterials[i].shader = shader2;
+					NakahairMaterials[i].shader = outlineShader;
 				}
 				else
 				{
-					NakahairMaterials[i].shader = shader1;
+					NakahairMaterials[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < hair01.Length; i++)
 			{
 				if (environment.outline)
 				{
-					hair01[i].shader = shader2;
+					hair01[i].shader = outlineShader;
 				}
 				else
 				{
-					hair01[i].shader = shader1;
+					hair01[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < hair02.Length; i++)
 			{
 				if (environment.outline)
 				{
-					hair02[i].shader = shader2;
+					hair02[i].shader = outlineShader;
 				}
 				else
 				{
-					hair02[i].shader = shader1;
+					hair02[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < hair03.Length; i++)
 			{
 				if (environment.outline)
 				{
-					hair03[i].shader = shader2;
+					hair03[i].shader = outlineShader;
 				}
 				else
 				{
-					hair03[i].shader = shader1;
+					hair03[i].shader = regularShader;
 				}
 			}
 			for (int i = 0; i < faceMaterials.Length; i++)
 			{
 				if (environment.outline)
 				{
-					faceMaterials[i].shader = shader4;
+					faceMaterials[i].shader = faceOutlineShader;
 				}
 				else
 				{
-					faceMaterials[i].shader = shader3;
+					faceMaterials[i].shader = faceShader;
 				}
 			}
 			for (int i = 0; i < maleHairFace.Length; i++)
 			{
 				if (environment.outline)
 				{
-					maleHairFace[i].shader = shader6;
+					maleHairFace[i].shader = hairEyeOutlineShader;
 				}
 				else
 				{
-					maleHairFace[i].shader = shader5;
+					maleHairFace[i].shader = hairEyeShader;
 				}
 			}
 		}
@@ -479,14 +479,14 @@ namespace Yandere
 		}
 
 		/// <summary>
-		/// b is an item id. Most ids toggle an accessory on the player (index 2) or set a fixed
-		/// hair or outfit number. Some ids fall through several independent if-blocks, so the order
-		/// of these checks matters.
+		/// itemNo is an item id. Most ids toggle an accessory on the player (index 2) or set a
+		/// fixed hair or outfit number. Some ids fall through several independent if-blocks, so
+		/// the order of these checks matters.
 		/// </summary>
-		public void setLockItems(int b)
+		public void setLockItems(int itemNo)
 		{
 			GameObject ob;
-			if (b == 2)
+			if (itemNo == 2)
 			{
 				// Cat ears: if any ear set is worn, pressing any of ids 2, 3 or 38 removes all of
 				// them rather than switching sets. nekoMimi records the set as 1, 2 or 3.
@@ -528,7 +528,7 @@ namespace Yandere
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
-			} else if (b == 3)
+			} else if (itemNo == 3)
 			{
 				if (Characters[2].nekoMimi >= 1)
 				{
@@ -568,7 +568,7 @@ namespace Yandere
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
-			} else if (b == 38)
+			} else if (itemNo == 38)
 			{
 				if (Characters[2].nekoMimi >= 1)
 				{
@@ -608,15 +608,15 @@ namespace Yandere
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
-			} else if (b == 43)
+			} else if (itemNo == 43)
 			{
 				Characters[2].hairNo = 29;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 44)
+			} else if (itemNo == 44)
 			{
 				Characters[2].hairNo = 30;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 42)
+			} else if (itemNo == 42)
 			{
 				GameObject ff;
 				ff = FindDeep(CharacterObjects[2], "scarf");
@@ -630,30 +630,30 @@ namespace Yandere
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
-			} else if (b == 41)
+			} else if (itemNo == 41)
 			{
 				Characters[2].hairNo = 28;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 40)
+			} else if (itemNo == 40)
 			{
 				Characters[2].hairNo = 27;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 39)
+			} else if (itemNo == 39)
 			{
 				Characters[2].hairNo = 26;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 4)
+			} else if (itemNo == 4)
 			{
 				Characters[2].hairNo = 17;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
-			} else if (b == 22)
+			} else if (itemNo == 22)
 			{
 				Characters[2].hairNo = 19;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
 			// Hats are mutually exclusive. Pressing the hat already worn only removes it;
 			// otherwise every entry in hats is cleared before the new hat is equipped.
-			if (b == 45)
+			if (itemNo == 45)
 			{
 				GameObject ff;
 				ff = FindDeep(CharacterObjects[2], "Soldier_helmet");
@@ -686,7 +686,7 @@ namespace Yandere
 					Characters[2].AcceEquip(ob);
 				}
 			}
-			if (b == 23)
+			if (itemNo == 23)
 			{
 				GameObject ff;
 				ff = FindDeep(CharacterObjects[2], "PoliceCap");
@@ -714,7 +714,7 @@ namespace Yandere
 					Characters[2].AcceEquip(ob);
 				}
 			}
-			if (b == 30)
+			if (itemNo == 30)
 			{
 				GameObject ff;
 				ff = FindDeep(CharacterObjects[2], "Soldier_helmet");
@@ -743,16 +743,16 @@ namespace Yandere
 				}
 			}
 			// Ribbons: ids 31..37 map to "ribbon" and "ribbon 1".."ribbon 6". All ribbons are
-			// removed first. i2 turns false only when the one just pressed was already worn, so
+			// removed first. equip turns false only when the one just pressed was already worn, so
 			// that press acts as an unequip.
-			if (b >= 31 && b <= 37)
+			if (itemNo >= 31 && itemNo <= 37)
 			{
-				bool i2 = true;
+				bool equip = true;
 				GameObject ff;
 				ff = FindDeep2(CharacterObjects[2], "ribbon");
 				if (ff)
 				{
-					if (b == 31) i2 = false;
+					if (itemNo == 31) equip = false;
 					Destroy(ff);
 				}
 				for (int i = 1; i <= 6; i++)
@@ -760,26 +760,26 @@ namespace Yandere
 					ff = FindDeep(CharacterObjects[2], "ribbon " + i);
 					if (ff)
 					{
-						if (b - 31 == i) i2 = false;
+						if (itemNo - 31 == i) equip = false;
 						Destroy(ff);
 					}
 				}
-				if (i2)
+				if (equip)
 				{
-					if (b == 31)
+					if (itemNo == 31)
 					{
 						ob = (GameObject)Instantiate(Resources.Load("ribbon"));
 					}
 					else
 					{
-						ob = (GameObject)Instantiate(Resources.Load("ribbon " + (b - 31)));
+						ob = (GameObject)Instantiate(Resources.Load("ribbon " + (itemNo - 31)));
 					}
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 					Characters[2].ribbonObj = ob;
 				}
 			}
-			if (b == 24)
+			if (itemNo == 24)
 			{
 				GameObject tt;
 				tt = FindDeep(CharacterObjects[2], "Hairband");
@@ -794,41 +794,41 @@ namespace Yandere
 					Characters[2].AcceEquip(ob);
 				}
 			}
-			if (b == 25)
+			if (itemNo == 25)
 			{
 				Characters[2].hairNo = 22;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
 			// This else-if chain is separate from the one above, so ids already handled earlier
 			// (for example 5..15 are not) must not be reused here.
-			if (b == 26)
+			if (itemNo == 26)
 			{
 				Characters[2].hairNo = 23;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
-			else if (b == 27)
+			else if (itemNo == 27)
 			{
 				Characters[2].isLongSkirt = true;
 				Characters[2].cosNo = 25;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
-			else if (b == 28)
+			else if (itemNo == 28)
 			{
 				Characters[2].hairNo = 24;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
-			else if (b == 29)
+			else if (itemNo == 29)
 			{
 				Characters[2].hairNo = 25;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
-			else if (b >= 5 && b <= 15)
+			else if (itemNo >= 5 && itemNo <= 15)
 			{
-				// Outfit ids 5..15 map to cosNo 14..24, e.g. b = 5 gives 14.
-				Characters[2].cosNo = b + 9;
+				// Outfit ids 5..15 map to cosNo 14..24, e.g. itemNo = 5 gives 14.
+				Characters[2].cosNo = itemNo + 9;
 				setupHair(2, Characters[2].hairNo, Characters[2].HairReversed, Characters[2].hairColor, Characters[2].eyeColor, Characters[2].megane, Characters[2].cosNo);
 			}
-			else if (b == 16)
+			else if (itemNo == 16)
 			{
 				GameObject dd = FindDeep(CharacterObjects[2], "Headphone");
 				if (dd)
@@ -837,38 +837,38 @@ namespace Yandere
 				}
 				// Pressing the headphone id already equipped removes it and returns early. Any
 				// other headphone id replaces the current one.
-				if (Characters[2].headphone == b)
+				if (Characters[2].headphone == itemNo)
 				{
 					Characters[2].headphone = 0;
 					return;
 				}
-				else if (Characters[2].headphone != b)
+				else if (Characters[2].headphone != itemNo)
 				{
-					Characters[2].headphone = b;
+					Characters[2].headphone = itemNo;
 					ob = (GameObject)Instantiate(Resources.Load("Headphone"));
 					ob.name = ob.name.Replace("(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
 			}
-			else if (b >= 17 && b <= 21)
+			else if (itemNo >= 17 && itemNo <= 21)
 			{
 				GameObject dd = FindDeep(CharacterObjects[2], "Headphone");
 				if (dd)
 				{
 					Destroy(dd);
 				}
-				if (Characters[2].headphone == b)
+				if (Characters[2].headphone == itemNo)
 				{
 					Characters[2].headphone = 0;
 					return;
 				}
-				else if (Characters[2].headphone != b)
+				else if (Characters[2].headphone != itemNo)
 				{
-					Characters[2].headphone = b;
-					ob = (GameObject)Instantiate(Resources.Load("Headphone" + (b - 15).ToString()));
+					Characters[2].headphone = itemNo;
+					ob = (GameObject)Instantiate(Resources.Load("Headphone" + (itemNo - 15).ToString()));
 					// Prefabs "Headphone2".."Headphone6" are renamed to plain "Headphone" so the
 					// removal lookup above finds them whichever variant is worn.
-					ob.name = ob.name.Replace((b - 15).ToString() + "(Clone)", string.Empty);
+					ob.name = ob.name.Replace((itemNo - 15).ToString() + "(Clone)", string.Empty);
 					Characters[2].AcceEquip(ob);
 				}
 			}
@@ -933,7 +933,7 @@ namespace Yandere
 			{
 				// Japanese order puts the family name (fname) first with no separator; English puts
 				// the given name (lname) first with a space.
-				return getFname(no2) + string.Empty + getLname(no2);
+				return getFname(no2) + getLname(no2);
 			}
 		}
 		string getFname(int no2)
@@ -1180,7 +1180,7 @@ namespace Yandere
 			snowRoutine = null;
 			if (w == 1)
 			{
-				Rainny();
+				Rainy();
 			}
 			else if (w == 2)
 			{

@@ -309,10 +309,10 @@ public partial class Main : MonoBehaviour {
 
 	//---御神籤
 	public int kujiNumber;//御神籤の現在の値
-	private int kujiNumber1;
-	private int kujiNumber2;
-	private int kujiNumber3;
-	private int kujiNumber4;
+	private int kujiWish;
+	private int kujiLove;
+	private int kujiStudy;
+	private int kujiMoney;
 
 	public int reimuNo;
 	public int kujiLevel;
