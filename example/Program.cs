@@ -23,18 +23,18 @@ namespace Example
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
                 // "keys N" runs N frames with the keys
-                var w = line.Split(' ');
-                int n = int.TryParse(w[^1], out var k) ? k : 1;
-                string keys = w.Length > 1 ? w[0] : n == 1 ? line : "";
+                var words = line.Split(' ');
+                int n = int.TryParse(words[^1], out var k) ? k : 1;
+                string keys = words.Length > 1 ? words[0] : n == 1 ? line : "";
                 // "ghost NAME": another player's client sends the server its position, in front of the player
-                if (w[0] == "ghost" && w.Length == 2)
+                if (words[0] == "ghost" && words.Length == 2)
                 {
                     var p = Yandere.Main.Characters[2].transform;
-                    GameServer.SendPosition(w[1], p.position + p.forward * 0.5f);
+                    GameServer.SendPosition(words[1], p.position + p.forward * 0.5f);
                     keys = "";
                 }
                 // "item N": the setup menu's lock-item button N (accessories, hair, outfits)
-                if (w[0] == "item" && w.Length == 2)
+                if (words[0] == "item" && words.Length == 2)
                 {
                     Scene.main.setLockItems(n);
                     keys = "";

@@ -4,11 +4,11 @@ using UnityEngine;
 /// Spins the wheel and pedals of a bicycle model found by child name.
 /// </summary>
 public class bikeTear : MonoBehaviour {
-	GameObject zenrin,pedal,handle;
+	GameObject frontWheel,pedal,handle;
     float angle;
     // Use this for initialization
     void Start () {
-		zenrin = FindDeep(this.gameObject, "Cylinder098");
+		frontWheel = FindDeep(this.gameObject, "Cylinder098");
 		pedal		= FindDeep(this.gameObject,"PedalPivot");
 		handle = FindDeep(this.gameObject, "HandleSet");
     }
@@ -17,7 +17,7 @@ public class bikeTear : MonoBehaviour {
 	void Update () {
         // angle is added on every frame, so the spin speed rises by 0.3 degrees per frame every
         // second and wraps at 360.
-        zenrin.transform.Rotate(new Vector3(0f, 0f, angle));
+        frontWheel.transform.Rotate(new Vector3(0f, 0f, angle));
 		pedal.transform.Rotate(new Vector3(0f, 0f, angle));
         angle += Time.deltaTime * 0.3f;
         if (angle >= 360f)

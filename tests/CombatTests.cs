@@ -9,7 +9,7 @@ namespace Tests
     /// <summary>Weapons, incinerator, zombies, bodies and graves, through the pads.</summary>
     public class CombatTests
     {
-        static GameObject bp;
+        static GameObject bulletPrefab;
         static Character P => Main.Characters[2];
         static Character S(int n) => Main.Characters[n];
         static string Hud => Scene.Hud();
@@ -23,8 +23,8 @@ namespace Tests
             Main.English = true; Main.Spanish = false;
             Main.isGunUse = false; Main.waypoint = null;
             var m = Scene.Build(2);
-            bp = new GameObject("Bullet"); bp.AddComponent<bullet>();
-            Host.RegisterPrefab("Bullet", bp);
+            bulletPrefab = new GameObject("Bullet"); bulletPrefab.AddComponent<bullet>();
+            Host.RegisterPrefab("Bullet", bulletPrefab);
             Place(S(3), new Vector3(-20, 0, -20)); Place(S(4), new Vector3(20, 0, -20));
             return m;
         }
@@ -40,7 +40,7 @@ namespace Tests
             return g;
         }
         static GameObject Syringe() { var g = Item("syringe"); g.AddComponent<Syringe>(); g.AddComponent<MeshRenderer>(); return g; }
-        static bullet[] Shots() => Object.FindObjectsOfType<bullet>().Where(x => x.gameObject != bp).ToArray();
+        static bullet[] Shots() => Object.FindObjectsOfType<bullet>().Where(x => x.gameObject != bulletPrefab).ToArray();
 
         static void Touch(GameObject g) => P.SendMessage("OnTriggerEnter", g.GetComponent<Collider>());
 

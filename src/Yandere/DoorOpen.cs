@@ -8,7 +8,7 @@ public class DoorOpen : MonoBehaviour
 {
     public GameObject doorL;
     public GameObject doorR;
-    bool closeOK;
+    bool closing;
     Vector3 oldPosL;
     Vector3 oldPosR;
     // Use this for initialization
@@ -21,7 +21,7 @@ public class DoorOpen : MonoBehaviour
         }
         oldPosL = doorL.transform.localPosition;
         oldPosR = doorR.transform.localPosition;
-        closeOK = false;
+        closing = false;
     }
 
     // Update is called once per frame
@@ -31,7 +31,7 @@ public class DoorOpen : MonoBehaviour
         {
             return;
         }
-        if (closeOK)
+        if (closing)
         {
             if (doorR.transform.localPosition.x < 0)
             {
@@ -47,7 +47,7 @@ public class DoorOpen : MonoBehaviour
                 // Snapping back removes the last step's overshoot past x 0.
                 doorR.transform.localPosition = oldPosR;
                 doorL.transform.localPosition = oldPosL;
-                closeOK = false;
+                closing = false;
             }
         }
 
@@ -55,7 +55,7 @@ public class DoorOpen : MonoBehaviour
     void OnTriggerStay(Collider other)
     {
         // Any contact cancels a close already under way.
-        closeOK = false;
+        closing = false;
         if (doorL == null)
         {
             return;
@@ -74,7 +74,7 @@ public class DoorOpen : MonoBehaviour
     }
     void OnTriggerExit(Collider other)
     {
-        closeOK = true;
+        closing = true;
     }
 }
 }

@@ -59,10 +59,10 @@ namespace Yandere
             {
                 return;
             }
-            string sss = col.gameObject.transform.root.name;
+            string rootName = col.gameObject.transform.root.name;
             // Touching a character is left to OnTriggerEnter; any other non-ground surface drops
             // the ball.
-            if (sss == "f02_h_tomoka" || sss == "f05_h_satomi" || sss == "p_Naoko" || sss == "p_Sakura" || sss == "npc" || sss == "Sakura" || sss == "Naoko")
+            if (rootName == "f02_h_tomoka" || rootName == "f05_h_satomi" || rootName == "p_Naoko" || rootName == "p_Sakura" || rootName == "npc" || rootName == "Sakura" || rootName == "Naoko")
             {
                 return;
             }

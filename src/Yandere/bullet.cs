@@ -113,8 +113,8 @@ namespace Yandere
 
 
 
-            GameObject col = other.gameObject.transform.root.gameObject;
-            if (col.name == "f02_h_tomoka" || col.name == "f05_h_satomi" || col.name == "m01_h_satosi" || col.name == "p_Naoko" || col.name == "p_Sakura")
+            GameObject root = other.gameObject.transform.root.gameObject;
+            if (root.name == "f02_h_tomoka" || root.name == "f05_h_satomi" || root.name == "m01_h_satosi" || root.name == "p_Naoko" || root.name == "p_Sakura")
             {
                 return;
             }
@@ -134,11 +134,11 @@ namespace Yandere
             {
                 if (other.name == "Mine" || other.name == "BigMine")
                 {
-                    Mime m = other.GetComponent<Mime>();
+                    Mime mine = other.GetComponent<Mime>();
                     // Zeroing the safety timer makes the mine explode even while it is still
                     // arming.
-                    m.safetyTimer = 0f;
-                    m.Explore();
+                    mine.safetyTimer = 0f;
+                    mine.Explore();
                     Destroy(this.gameObject);
                     firstFlag = false;
                     return;
@@ -147,15 +147,15 @@ namespace Yandere
 
             if (firstFlag && other.name != "shield")
             {
-                if (col.name == "npc" || col.name == "Sakura" || col.name == "Naoko")
+                if (root.name == "npc" || root.name == "Sakura" || root.name == "Naoko")
                 {
-                    Character character = col.GetComponent<Character>();
+                    Character character = root.GetComponent<Character>();
                     if (character.isMobile == true)
                     {
                         return;
                     }
                     character.timer3 = 0f;
-                    float distance = Vector3.Distance(shootPos, col.transform.position);
+                    float distance = Vector3.Distance(shootPos, root.transform.position);
                     // From 30 units or more the hit goes through getDamage2b, the branch logged as
                     // stealth.
                     if (distance >= 30f)
@@ -189,8 +189,8 @@ namespace Yandere
             // along its path.
             Destroy(this.gameObject);
             ps = (GameObject)Resources.Load("Explosion");
-            GameObject Es = (GameObject)Instantiate(ps, this.transform.position - this.transform.forward * 0.2f, transform.rotation);
-            Destroy(Es, 2f);
+            GameObject explosion = Instantiate(ps, this.transform.position - this.transform.forward * 0.2f, transform.rotation);
+            Destroy(explosion, 2f);
         }
     }
 }
